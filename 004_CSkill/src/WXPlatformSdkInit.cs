@@ -1,0 +1,9 @@
+using WXSdk;
+
+public class WXPlatformSdkInit : BasePlatformSdkInit
+{
+    public override void Init()
+    {
+        WGPlatform.instance.Init();
+    }
+}
