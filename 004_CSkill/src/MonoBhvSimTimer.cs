@@ -71,7 +71,7 @@ public class MonoBhvSimTimer {
                 obj = m_list[i];
                 UpdateData(obj);
 
-                if (obj.time < 0)
+                if (obj.time <= 0)
                 {
                     m_list.RemoveAt(i);
                     i--;
