@@ -1,5 +1,5 @@
 using UnityEngine;
-using LitTween;
+using static LitTween;
 
 /// <summary>
 /// Fades a pressed NGUI widget up to 0.8 alpha and, a few seconds after release, back down to 0.4.

@@ -1,4 +1,3 @@
-using Lite;
 using UnityEngine;
 
 public class BFBuffDrop : BFEdible

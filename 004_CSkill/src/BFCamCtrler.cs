@@ -1,4 +1,3 @@
-using GameLogic;
 using UnityEngine;
 
 // 客户端摄像机管理类，操控摄像机的各种输入输出

@@ -5,6 +5,9 @@ using UnityEngine;
 /// </summary>
 public class BFFishAction
 {
+    // The trigger type of a frame action that the action itself raised.
+    public const int kAction = 0;
+
     public DelegateFunc onFinish;
     public bool isFinish;
 

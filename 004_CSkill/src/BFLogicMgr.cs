@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJson;
 using CSkill;
 
 //战场管理，游戏的逻辑控制中心

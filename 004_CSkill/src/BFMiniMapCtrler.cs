@@ -279,7 +279,7 @@ public class BFMiniMapCtrler
             case BFEntityType.KingFish:
                 // Robot and KingFish are assumed to be BFFish here.
                 BFFish fish = et as BFFish;
-                type = fish.isPlayerFocused ? BFMiniMapObjectType.SelfFish : BFMiniMapObjectType.EnemyFish;
+                type = fish.isPlayerFocused ? BFMiniMapObjectType.Self : BFMiniMapObjectType.Opponent;
                 break;
             case BFEntityType.Wormhole:
                 type = BFMiniMapObjectType.NeutralUnit;

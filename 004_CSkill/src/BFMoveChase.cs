@@ -33,7 +33,7 @@ public class BFMoveChase : BFMoveClientDrive
         m_groupIdx = (int)param[4];
 
         //追击技能瞬间触发.....
-        if(m_chaseType == ChaseType.Direct)
+        if(m_chaseType == ChaseType.Chase)
         {
             m_skillData.TriggerSkill();
         }
@@ -102,7 +102,7 @@ public class BFMoveChase : BFMoveClientDrive
 
         if (inRange)
         {
-            if (m_chaseType != ChaseType.Direct)
+            if (m_chaseType != ChaseType.Chase)
             {
                 // Attacks only once facing the target to within 1°.
                 if (Vector3.Angle(m_itf.moveNow.forward, m_itf.moveTarget.rot) < 1f)

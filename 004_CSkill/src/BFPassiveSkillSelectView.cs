@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using syncdata;
 /// <summary>
 /// 被动技能选择
 /// </summary>
@@ -155,7 +154,7 @@ public class BFPassiveSkillSelectView
 			return;
 		}
         PassiveSkillState status = (PassiveSkillState)skill.status;
-        if (status == PassiveSkillState.New)
+        if (status == PassiveSkillState.Unlocked)
         {
             // Only one New offer is queued at a time; a New offer arriving while one is already
             // waiting is dropped, though ShowUnlockSkill still runs.

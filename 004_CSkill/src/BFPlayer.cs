@@ -1,4 +1,3 @@
-using NetWork;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using GameLogic;
 using UnityEngine;
 
 // 拖拖拽拽发炮, 摆动遥感, 有技能释放范围提示

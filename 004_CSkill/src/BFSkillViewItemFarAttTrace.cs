@@ -1,4 +1,3 @@
-using GameLogic;
 using UnityEngine;
 
 // 远程追踪 Far Attack Trace

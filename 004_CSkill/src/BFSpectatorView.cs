@@ -1,5 +1,4 @@
 using UnityEngine;
-using syncdata;
 
 /// <summary>
 /// 观众模式UI

@@ -5,6 +5,7 @@ public class BFTargetFocusInfo {
     /// Why a target is highlighted: a player tap, the player's attack, or an incoming attack.
     /// </summary>
     public enum Type {
+        None,
         PlayerTouch,
         PlayerAttack,
         AttackMe,

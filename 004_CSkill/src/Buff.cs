@@ -1,15 +1,5 @@
 using UnityEngine;
 
-// Buff 叠加规则
-public enum BuffOverlayRule : byte
-{
-	Add,			// 可叠加
-	RefreshTime,	// 刷新时间
-	Replace,		// 相同buff替换
-	NotReplace,		// 不可替换
-	AddTime,		// 累加时间
-}
-
 public class Buff {
 	protected BuffCtrler m_buffCtrler;
 	protected BFBuffCfg.Item m_buffCfg;

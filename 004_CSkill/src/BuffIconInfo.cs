@@ -2,12 +2,6 @@ using UnityEngine;
 using System.Xml;
 
 
-//图标类型
-public enum BuffIconType : int {
-	
-	JinChanLan = 1,			//金蝉甲
-}
-
 /// <summary>
 /// Reads an optional icon id from buff XML; without the attribute no icon is shown.
 /// </summary>

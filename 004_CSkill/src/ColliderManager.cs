@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
-public delegate void HitedCallBack(Transform[] transArr);
-
 public class ColliderManager : MonoBehaviour
 {
     #region instance

@@ -1,6 +1,5 @@
 using LuaFramework;
 using UnityEngine;
-using UnityEngine.UI;
 using LuaInterface;
 
 /// <summary>

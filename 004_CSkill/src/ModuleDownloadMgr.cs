@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
-using CustomLitJson;
+using LitJson;
 using UpdateOnline;
 
 /// <summary>

@@ -1,4 +1,4 @@
-using CustomLitJson;
+using LitJson;
 using UnityEngine;
 
 

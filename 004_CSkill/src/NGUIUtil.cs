@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GameObjExtention;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
 

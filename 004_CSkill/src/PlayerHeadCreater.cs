@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Renvedor;
 
 /// <summary>
 /// 异步获取个人头像

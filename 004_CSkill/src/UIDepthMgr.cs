@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.UI;
 
 /// <summary>
 /// 每个界面的深度由界面树来动态分配

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Reads the bundled version file, compares it with the copy under persistentDataPath, and decides

@@ -1,6 +1,5 @@
 using UnityEngine;
 #if UNITY_5_3 || UNITY_5_3_OR_NEWER
-using UnityEngine.SceneManagement;
 #endif
 
 

@@ -56,7 +56,7 @@ namespace BattleFishAI
             m_maxAwayDistSqrt = maxAwayDist * maxAwayDist;
 
             m_focusTrigger = new EventTrigger();
-            m_focusTrigger.eventType = (int)BFEntityEventType.AddFocus;
+            m_focusTrigger.eventType = (int)BFEntityEventType.CheckAttTarget;
             m_focusTrigger.node = this;
 
             m_moveBackTrigger = new EventTrigger();
@@ -72,7 +72,7 @@ namespace BattleFishAI
             {
                 OnStop();
             }
-            else if (cmd == (int)BFEntityEventType.AddFocus)
+            else if (cmd == (int)BFEntityEventType.CheckAttTarget)
             {
                 bool isNewTarget = IfFocusNewTarget(cmd, param);
                 if (isNewTarget)
@@ -168,7 +168,7 @@ namespace BattleFishAI
             m_fish.moveCtrler.RemoveMovement(BFMoveType.Chase);
             m_owner.UnregisterEventTrigger(m_focusTrigger);
             m_owner.UnregisterEventTrigger(m_moveBackTrigger);
-            // Clearing the focus makes the next AddFocus count as new, even for the same target.
+            // Clearing the focus makes the next CheckAttTarget count as new, even for the same target.
             m_owner.SetVar(BFAIVar.CUR_ATT_TARGET_INFO, null);
             if(m_target!=null)
                 m_target.particleCtrler.HideSlectEff();
@@ -187,7 +187,7 @@ namespace BattleFishAI
         // 判断是否要关注新目标，返回true代表不同
         protected bool IfFocusNewTarget(int eventType, object param)
         {
-            if (eventType == (int)BFEntityEventType.AddFocus)
+            if (eventType == (int)BFEntityEventType.CheckAttTarget)
             {
                 object[] p_arr = param as object[];
                 //先判断参数是否合法

@@ -4,9 +4,7 @@ using System.Xml;
 using UnityEngine;
 using System.Collections;
 using System.IO;
-using ExpressionEvaluator;
 
-using AB;
 
 namespace CSkill {
 	#region 条件info	

@@ -1,5 +1,4 @@
 using System;
-using ExpressionEvaluator;
 using UnityEngine;
 
 namespace CSkill {

@@ -1,6 +1,5 @@
 using System.Xml;
 using CSkill;
-using LibGameLogic;
 using UnityEngine;
 
 namespace CSkill

@@ -184,7 +184,7 @@ namespace CSkill
             }
             return result;
         }
-        public List<SkillData> GetSkillDataLs(CSkill.SkillType1 type)
+        public List<SkillData> GetSkillDataLs(SkillType1 type)
         {
             List<SkillData> result = new List<SkillData>();
             for (int i = 0, icnt = mSkillDataLs.Count; i < icnt; i++)
@@ -197,7 +197,7 @@ namespace CSkill
             }
             return result;
         }
-        public List<SkillData> GetSkillDataLs(CSkill.SkillType2 type) {
+        public List<SkillData> GetSkillDataLs(SkillType2 type) {
             List<SkillData> result = new List<SkillData>();
             for (int i = 0, icnt = mSkillDataLs.Count; i < icnt; i++) {
                 SkillData data = this.mSkillDataLs[i];
@@ -207,7 +207,7 @@ namespace CSkill
             }
             return result;
         }
-        public bool ContainSkillType(CSkill.SkillType1 skillType)
+        public bool ContainSkillType(SkillType1 skillType)
         {
             for (int i = 0, icnt = mSkillDataLs.Count; i < icnt; i++)
             {

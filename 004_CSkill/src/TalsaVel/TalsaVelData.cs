@@ -1,26 +1,6 @@
 using System.Collections.Generic;
 
 
-namespace TalsaVel
-{
-public enum CallbackFuncId
-{
-    // 由于微信的回调事件，都用的callbackId，而java传过来的回调funcid都是-2
-    // 故这里的定义从-2起算
-    WXShareResp = -2,
-    WXAuthResp = -3,
-	WXPayResp = -4,
-}
-
-public enum HttpMethod
-{
-    GET,
-    POST,
-}
-
-
-}
-
 
 namespace TalsaVel.WX
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace WXSdk
 {
-    public delegate void LoginDelegate(LoginRet ret);
-    public delegate void RefreshTokenDelegate(LoginRet ret);
 
     public class WXSdkEvent
     {
