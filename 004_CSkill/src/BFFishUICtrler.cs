@@ -120,7 +120,7 @@ public class BFFishUICtrler
 
                     //设置性别
                     UISprite sprGender = uiSlot.GetObj<UISprite>("gender");
-                    string genderStr = playerInfo.gender == (int)PlayerMO.Gender.Male ? "icon_sex_male" : "icon_sex_famale";
+                    string genderStr = playerInfo.gender == Gender_E.Male ? "icon_sex_male" : "icon_sex_famale";
                     sprGender.spriteName = genderStr;
 
                     //设置城市

@@ -75,7 +75,7 @@ public class BFMoveChase : BFMoveClientDrive
         // After a stop-move normal attack, the fish holds still until the skill finishes.
         if (m_stopMove)
         {
-            if (m_skillData.state == SkillState.finished)
+            if (m_skillData.state == CSkillState.Ready)
             {
                 m_stopMove = false;
             }

@@ -50,7 +50,7 @@ public class BFVortex : BFStatic
         if (m_trans.childCount > 0)
         {
             GameObject go = m_trans.GetChild(0).gameObject;
-            UnityUtils.LoopRotate(go, new Vector3(360f, 0f, 0f), new Vector3(0f, 0f, 0f), ROTATE_DURATION_ONE_CIRCLE);
+            NGUIUtil.LoopRotate(go, new Vector3(360f, 0f, 0f), new Vector3(0f, 0f, 0f), ROTATE_DURATION_ONE_CIRCLE);
         }
     }
 

@@ -107,7 +107,7 @@ public class BFWorld
 			}
 			else
 			{
-				Debuger.LogError("实体找不到 type={0} subId={1}", data.type, data.subId);
+				GameLogger.LogFormatError("实体找不到 type={0} subId={1}", data.type, data.subId);
 			}
 		}
 

@@ -37,7 +37,7 @@ public class GData{
 		JsonData jsonData = JsonMapper.ToObject(ValueStr);
 		bool hasKey = false;
 		for(int i=0;i<jsonData.Count;i++){
-			if (jsonData [i].Contains (Key)) {
+			if (jsonData [i].ContainsKey (Key)) {
 				jsonData[i][Key] = Value;
 				hasKey = true;
 			}
@@ -60,7 +60,7 @@ public class GData{
 		}
 		JsonData jsonData = JsonMapper.ToObject(ValueStr);
 		for(int i=0;i<jsonData.Count;i++){
-			if (jsonData [i].Contains (Key)) {
+			if (jsonData [i].ContainsKey (Key)) {
 				return jsonData[i][Key].ToString();
 			}
 		}

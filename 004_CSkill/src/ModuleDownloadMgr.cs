@@ -57,7 +57,7 @@ public class ModuleDownloadMgr
         string bundleFilePath = Application.streamingAssetsPath + "/" + bundleName;
         if(File.Exists(bundleFilePath))
         {
-            string filePathMd5 = UnityUtils.GetMD5FromFile(bundleFilePath);
+            string filePathMd5 = UpdateOnline.Util.GetMD5FromFile(bundleFilePath);
             // Both sides are lower-cased, so a hex digest written in either case matches.
             if(filePathMd5.ToLower() == cfgItem.md5.ToLower())
             {

@@ -200,7 +200,7 @@ public class PlayerHeadCreater : MonoBehaviour
         if (widget != null)
         {
             // The new frame gets a depth one above this node's widget.
-            UnityUtils.AdjustWidget(obj, widget.depth + 1);
+            UIDepthMgr.AdjustWidgetDepth(obj, widget.depth + 1);
         }
         m_isCompleteCreate = true;
         yield return null;
