@@ -600,12 +600,6 @@ public enum SkillType2 {
 	NorAttExclusive = 6,
 }
 
-public enum SpRpcOp {
-	Request = 0,
-	Response = 1,
-	Unknown = 2,
-}
-
 public enum StandardDlgType {
 	Default = 0,
 	BigBtn = 1,

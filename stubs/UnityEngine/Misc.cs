@@ -433,21 +433,84 @@ namespace UnityEngine
         public override string ToString() { return text; }
     }
 
+    // Unity's JsonUtility: public and [SerializeField] fields only, no properties.
     public static class JsonUtility
     {
         public static string ToJson(object obj) { return ToJson(obj, false); }
         public static string ToJson(object obj, bool prettyPrint)
         {
-            return System.Text.Json.JsonSerializer.Serialize(obj, obj.GetType(), Options(prettyPrint));
+            if (obj == null) return "";
+            return System.Text.Json.JsonSerializer.Serialize(ToTree(obj), new System.Text.Json.JsonSerializerOptions { WriteIndented = prettyPrint });
         }
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
         public static object FromJson(string json, Type type)
         {
-            return System.Text.Json.JsonSerializer.Deserialize(json, type, Options(false));
+            if (string.IsNullOrEmpty(json)) return null;
+            using (var doc = System.Text.Json.JsonDocument.Parse(json))
+            {
+                var obj = Activator.CreateInstance(type, true);
+                Fill(obj, doc.RootElement);
+                return obj;
+            }
         }
-        private static System.Text.Json.JsonSerializerOptions Options(bool pretty)
+        public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
-            return new System.Text.Json.JsonSerializerOptions { IncludeFields = true, WriteIndented = pretty };
+            using (var doc = System.Text.Json.JsonDocument.Parse(json)) Fill(objectToOverwrite, doc.RootElement);
+        }
+
+        private static IEnumerable<System.Reflection.FieldInfo> Fields(Type t)
+        {
+            foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))) yield return f;
+        }
+        private static object ToTree(object v)
+        {
+            if (v == null || v is string || v.GetType().IsPrimitive) return v;
+            if (v.GetType().IsEnum) return Convert.ToInt32(v);
+            if (v is IList)
+            {
+                var l = new List<object>();
+                foreach (var x in (IList)v) l.Add(ToTree(x));
+                return l;
+            }
+            var d = new Dictionary<string, object>();
+            foreach (var f in Fields(v.GetType())) d[f.Name] = ToTree(f.GetValue(v));
+            return d;
+        }
+        private static void Fill(object obj, System.Text.Json.JsonElement e)
+        {
+            if (e.ValueKind != System.Text.Json.JsonValueKind.Object) return;
+            foreach (var f in Fields(obj.GetType()))
+            {
+                System.Text.Json.JsonElement v;
+                if (e.TryGetProperty(f.Name, out v)) f.SetValue(obj, Value(v, f.FieldType));
+            }
+        }
+        private static object Value(System.Text.Json.JsonElement v, Type t)
+        {
+            if (v.ValueKind == System.Text.Json.JsonValueKind.Null) return null;
+            if (t == typeof(string)) return v.ValueKind == System.Text.Json.JsonValueKind.String ? v.GetString() : v.GetRawText();
+            if (t == typeof(bool)) return v.GetBoolean();
+            if (t.IsEnum) return Enum.ToObject(t, v.GetInt64());
+            if (t.IsPrimitive) return Convert.ChangeType(v.GetDouble(), t, System.Globalization.CultureInfo.InvariantCulture);
+            if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+            {
+                var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                var items = new List<object>();
+                foreach (var x in v.EnumerateArray()) items.Add(Value(x, et));
+                if (t.IsArray)
+                {
+                    var arr = Array.CreateInstance(et, items.Count);
+                    for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i);
+                    return arr;
+                }
+                var list = (IList)Activator.CreateInstance(t);
+                foreach (var x in items) list.Add(x);
+                return list;
+            }
+            var o = Activator.CreateInstance(t, true);
+            Fill(o, v);
+            return o;
         }
     }
 }

@@ -120,6 +120,7 @@ namespace UnityEngine
             var newGo = CloneTree(srcGo, map);
             newGo.name = srcGo.name + "(Clone)";
             newGo.transform.SetParent(parent, worldStays);
+            if (parent == null) EngineLoop.AddRoot(newGo);
             if (!worldStays || parent == null)
             {
                 newGo.transform.localPosition = srcGo.transform.localPosition;
