@@ -296,7 +296,7 @@ public class BFEntityRunner
 			case SyncAtrType.Hp:
                 fish.hp = value;
 			    if (fish.type == BFEntityType.FollowFish)
-			        fish.BeAttacked();
+			        fish.BeAttacked(-1);
 				break;
 			case SyncAtrType.HpRecover:
 				break;

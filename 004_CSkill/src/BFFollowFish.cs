@@ -127,7 +127,7 @@ public class BFFollowFish : BFFish
 
     public void OnAttackTo()
     {
-        moveCtrler.SwitchMovement(BFMoveType.FollowGroup);
+        moveCtrler.SwitchMovement(BFMoveType.FollowGroup, false);
     }
 
     public void OnAttackHit(Vector3 enemyPos, float enemyRadius)
@@ -137,7 +137,7 @@ public class BFFollowFish : BFFish
 
     public void OnAttackBack()
     {
-        moveCtrler.SwitchMovement(BFMoveType.FollowGroup);
+        moveCtrler.SwitchMovement(BFMoveType.FollowGroup, false);
         moveCtrler.Active(true);
     }
 
@@ -232,7 +232,7 @@ public class BFFollowFish : BFFish
             m_radius = cfgItem.radius;
             // After a radius change the group re-lays its formation, and both collider systems get
             // the new radius.
-            m_group.UpdateGroup();
+            m_group.UpdateGroup(false);
             ColliderManager.instance.UpdateFishRadius(m_trans, m_radius);
             BFColliderMgr.instance.UpdateColRadius(m_trans, m_radius);
         }

@@ -436,7 +436,7 @@ public class BFFollowGroup : BFFish
 			m_mv = moveCtrler.SetMovement(BFMoveType.FollowKing, null, m_king, m_alignPosToKing) as BFMoveFollowKing;
 			if (m_isAutoFight)
 			{
-				moveCtrler.SetMovement(BFMoveType.AutoFight);
+				moveCtrler.SetMovement(BFMoveType.AutoFight, null);
 			}
 		}
 		else
@@ -538,7 +538,7 @@ public class BFFollowGroup : BFFish
 		// 自身也开启运动交给服务器驱动
 		if (this.isPlayerSelf)
 		{
-			moveCtrler.SetMovement(BFMoveType.ServerDrive);
+			moveCtrler.SetMovement(BFMoveType.ServerDrive, null);
 		}
     
     var fishes = followFishes;

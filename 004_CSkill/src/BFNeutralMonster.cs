@@ -77,7 +77,7 @@ public class BFNeutralMonster : BFFish
         base.AddToCollisionDetect();
         // Adds a search circle of the monster's radius on top of the base collision entries;
         // RemoveFromCollisionDetect mirrors it.
-        BFColliderMgr.instance.AddCol(BFColLayerType.SelfSearchCircle_OtherFish, false, tagId, m_trans, (BFFloat)m_radius);
+        BFColliderMgr.instance.AddCol(BFColLayerType.SelfSearchCircle_OtherFish, false, tagId, m_trans, (BFFloat)m_radius, false);
     }
 
     protected override void RemoveFromCollisionDetect()

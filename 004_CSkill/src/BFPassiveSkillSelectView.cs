@@ -50,7 +50,7 @@ public class BFPassiveSkillSelectView
 			CSkill.SkillInfo skillInfo = CSkill.CSkillMgr.instance.FindSkillById(skillId);
 			m_icon.spriteName = skillInfo.spriteName;
 			m_nameLbl.text = skillInfo.name;
-			string desc = skillInfo.GetDesc();
+			string desc = skillInfo.GetDesc(1);
 		    LuaCall.CallFunc("LuaCommonUi.AddPressTips",
 		                      m_btn.gameObject,
 		                      string.Empty,

@@ -51,7 +51,7 @@ public class ModuleDownloadPanel
         // The click closure and the completion closure share this flag. It blocks a second StartUp
         // while one is running and is cleared on completion.
         bool doloading = false;
-        UILabel progressLbl = UnityUtils.SetLabel(slot, "game0ProgressLbl", "0%");
+        UILabel progressLbl = slot.SetLabel("game0ProgressLbl", "0%");
         UnityUtils.SetBtnBhv(slot, "game0Btn", (GameObject btn) =>
         {
             //isdoloading

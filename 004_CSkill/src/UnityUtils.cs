@@ -1,9 +1,10 @@
+using System;
 using UnityEngine;
 
 /// <summary>
 /// Small helpers on GameObjects, colours and the device.
 /// </summary>
-public class UnityUtils
+public static class UnityUtils
 {
     /// <summary>
     /// 0xRRGGBBAA to a Color.
@@ -24,7 +25,7 @@ public class UnityUtils
     /// <summary>
     /// Puts the object and everything under it on the layer.
     /// </summary>
-    public static void changeAllDescendant(Transform trans, int layer)
+    public static void changeAllDescendant(this Transform trans, int layer)
     {
         if (trans == null)
         {
@@ -51,6 +52,38 @@ public class UnityUtils
         {
             ps.startSize *= scale;
             ps.startSpeed *= scale;
+        }
+    }
+
+    /// <summary>
+    /// Makes a slot's button call onClick with the button's object when it is clicked.
+    /// </summary>
+    public static void SetBtnBhv(PrefabSlot slot, string name, Action<GameObject> onClick)
+    {
+        slot.SetBtnClicked(name, onClick);
+    }
+
+    public static void SetBtnBhv(PrefabSlot slot, string name, Action onClick)
+    {
+        slot.SetBtnClicked(name, delegate(GameObject go) { onClick(); });
+    }
+
+    /// <summary>
+    /// Draws the particle effects under go just above (or, with below, just under) the panel:
+    /// their render queue becomes the panel's starting queue plus or minus offset.
+    /// </summary>
+    public static void ChangeParticleRenderQueue(GameObject go, UIPanel panel, bool below, int offset)
+    {
+        int queue = panel.startingRenderQueue + (below ? -offset : offset);
+        foreach (Renderer r in go.GetComponentsInChildren<Renderer>(true))
+        {
+            foreach (Material m in r.materials)
+            {
+                if (m != null)
+                {
+                    m.renderQueue = queue;
+                }
+            }
         }
     }
 
