@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Named game events: listeners registered under a name receive every DispatchEvent of that name,

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
+using UnityEngine;
 
 /// <summary>
 /// 导表出的图集管理

@@ -172,13 +172,21 @@ public class UIScrollView : MonoBehaviour
     public bool restrictWithinPanel = true;
     public bool disableDragIfFits;
     public float momentumAmount = 35f;
+    public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
+    public float scrollWheelFactor = 0.25f;
     public OnDragNotification onDragStarted;
     public OnDragNotification onDragFinished;
     public OnDragNotification onStoppedMoving;
-    private UIPanel m_panel;
+    public OnDragNotification onDrag;
+    public OnDragNotification onMomentumMove;
+    protected UIPanel mPanel;
 
-    public UIPanel panel { get { if (m_panel == null) m_panel = GetComponent<UIPanel>(); return m_panel; } }
-    void Awake() { onAwake(); }
+    public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }
+    void Awake()
+    {
+        mPanel = GetComponent<UIPanel>();
+        onAwake();
+    }
     public virtual void onAwake() { }
     public bool isDragging { get; private set; }
 
@@ -199,6 +207,7 @@ public class UIScrollView : MonoBehaviour
         isDragging = true;
         if (onDragStarted != null) onDragStarted();
         MoveRelative(delta);
+        if (onDrag != null) onDrag();
         isDragging = false;
         if (onDragFinished != null) onDragFinished();
         if (onStoppedMoving != null) onStoppedMoving();
