@@ -212,7 +212,7 @@ public class BFDataMgr
             CommonUi.DestroyWaitLoadingPanel();
             PanelMgr.instance.hidePanel(30001, true);
             GamePreloader _p = GamePreloader.CreatePreloaderPanel(true, false);
-            _p.EnqueueActionUnit(delegate
+            _p.EnqueueActionUnit(delegate()
             {
                 LuaManager.instance.CallFunction("BFMainPatternPanel.ShowPanel");
             }, 0.01f);

@@ -418,7 +418,7 @@ public class BFMainPanel : BasePanel
                     return;
                 }
                 label.text = string.Format("{0:d2}:{1:d2}", time / 60, time % 60);
-            }, true);
+            }, true, 1);
 
             GTimer.AddEvent(gevent);
         }

@@ -187,7 +187,7 @@ public class Helper_mono : MonoBehaviour
     {
         // Reuses the registered GM panel if one exists. Otherwise it builds a new one under the
         // game panel.
-        GMPanel gmPanel = PanelMgr.instance.getPanel(PanelMgr.GMPanel) as GMPanel;
+        GMPanel gmPanel = PanelMgr.instance.getPanel(GamePanelDef.GM) as GMPanel;
         if (gmPanel == null)
         {
             GameObject go = NGUIComponentFactory.createPanel(GlobalObjs.s_gamePanel, "GMPnael", Vector3.zero);

@@ -96,7 +96,7 @@ namespace Holoville.HOTween
             if (m_parms.m_onCompleteWParms != null)
                 m_parms.m_onCompleteWParms(new TweenEvent { tween = this, parms = m_parms.m_onCompleteParms });
         }
-        internal override bool IsLinkedTo(object target) { return ReferenceEquals(target, m_target); }
+        public override bool IsLinkedTo(object target) { return ReferenceEquals(target, m_target); }
         internal override void CollectTargets(List<object> targets) { if (!targets.Contains(m_target)) targets.Add(m_target); }
         internal override void CollectTweeners(object target, List<Tweener> result) { if (IsLinkedTo(target)) result.Add(this); }
         internal override bool TargetGone { get { var o = m_target as UnityEngine.Object; return m_target is UnityEngine.Object && !o; } }
@@ -246,7 +246,7 @@ namespace Holoville.HOTween
         }
         protected override void Rewound() { m_lastTime = -1f; foreach (var i in m_items) i.Value.Rewind(); }
         protected override void Completed() { }
-        internal override bool IsLinkedTo(object target)
+        public override bool IsLinkedTo(object target)
         {
             foreach (var i in m_items) if (i.Value.IsLinkedTo(target)) return true;
             return false;
@@ -381,7 +381,7 @@ namespace Holoville.HOTween
             protected abstract void Apply(float time);
             protected abstract void Completed();
             protected virtual void Rewound() { }
-            internal abstract bool IsLinkedTo(object target);
+            public abstract bool IsLinkedTo(object target);
             internal abstract void CollectTargets(List<object> targets);
             internal abstract void CollectTweeners(object target, List<Tweener> result);
             internal virtual bool TargetGone { get { return false; } }

@@ -7,6 +7,9 @@ public class UIWidgetContainer : MonoBehaviour { }
 
 public class UIButtonColor : UIWidgetContainer
 {
+    public enum State { Normal, Hover, Pressed, Disabled }
+    public State state { get; private set; }
+    public virtual void SetState(State s, bool instant) { state = s; }
     public GameObject tweenTarget;
     public Color defaultColor = Color.white;
     public Color hover = Color.white;
@@ -21,6 +24,9 @@ public class UIButton : UIButtonColor
     public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
     public string normalSprite;
+    public string hoverSprite;
+    public string pressedSprite;
+    public string disabledSprite;
     public bool isEnabled { get { return enabled; } set { enabled = value; } }
 
     protected virtual void OnClick()
@@ -481,7 +487,7 @@ public static class NGUITools
         foreach (var w in go.GetComponentsInChildren<UIWidget>(true)) depth = Mathf.Max(depth, w.depth);
         return depth + 1;
     }
-    public static BoxCollider AddWidgetCollider(GameObject go)
+    public static BoxCollider AddWidgetCollider(this GameObject go)
     {
         var box = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
         var w = go.GetComponent<UIWidget>();

@@ -118,6 +118,12 @@ public class UILabel : UIWidget
     public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; } }
     public NGUIText.Alignment alignment { get { return mAlignment; } set { mAlignment = value; } }
     public int spacingX;
+    public Vector2 effectDistance = Vector2.one;
+    public bool applyGradient;
+    public Color gradientTop = Color.white;
+    public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f);
+    public bool useFloatSpacing;
+    public bool multiLine = true;
     public int spacingY;
     public int maxLineCount;
     public bool supportEncoding = true;

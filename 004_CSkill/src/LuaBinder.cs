@@ -1,0 +1,34 @@
+using LuaInterface;
+
+/// <summary>
+/// Registers every Wrap with a Lua state: classes in the global table, the HOTween ones under
+/// Holoville.HOTween, base classes before the classes that name them.
+/// </summary>
+public static class LuaBinder
+{
+    public static void Bind(LuaState L)
+    {
+        L.BeginModule(null);
+        AnimationEventReceiveWrap.Register(L);
+        AudioManagerWrap.Register(L);
+        DepthLevelWrap.Register(L);
+        EventDispatcherWrap.Register(L);
+        GDataTypeWrap.Register(L);
+        GDataWrap.Register(L);
+        NewPlayerGuideCfgItemWrap.Register(L);
+        ParticleManagerWrap.Register(L);
+        PlatformSdkMgrWrap.Register(L);
+        ScreenAnchorWrap.Register(L);
+        SpriteAtlasManagerWrap.Register(L);
+        TweenScoreRollWrap.Register(L);
+        UIButtonExWrap.Register(L);
+        UIDepthMgrWrap.Register(L);
+        L.BeginModule("Holoville");
+        L.BeginModule("HOTween");
+        Holoville_HOTween_EaseTypeWrap.Register(L);
+        Holoville_HOTween_SequenceWrap.Register(L);
+        L.EndModule();
+        L.EndModule();
+        L.EndModule();
+    }
+}
