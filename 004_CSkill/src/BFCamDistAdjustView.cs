@@ -1,4 +1,5 @@
 using UnityEngine;
+using LuaFramework;
 
 /// <summary>
 /// Lets the player pick one of three camera distances and applies the choice when the view is

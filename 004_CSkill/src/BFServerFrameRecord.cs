@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using UnityEngine;
+using LuaFramework;
 
 /// <summary>
 /// Keeps every recorded frame in memory until OutputLog runs; the static list is shared by the

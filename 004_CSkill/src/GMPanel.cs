@@ -1,4 +1,5 @@
 using UnityEngine;
+using LuaFramework;
 
 /// <summary>
 /// 万能接口
