@@ -42,3 +42,49 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    /// <summary>What the game's scene holds: the "GlobalObjs" object and the objects its PrefabSlot names.</summary>
+    public static class Scene
+    {
+        public static GameObject Build()
+        {
+            var root = new GameObject("GlobalObjs");
+            var slot = root.AddComponent<PrefabSlot>();
+            var items = new List<PrefabSlot.Item>();
+            GameObject Child(string name)
+            {
+                var go = new GameObject(name);
+                go.transform.SetParent(root.transform, false);
+                items.Add(new PrefabSlot.Item { name = name, obj = go });
+                return go;
+            }
+            Child("GamePanel").AddComponent<UIPanel>();
+            var camRoot = Child("3DCamRoot");
+            foreach (var cam in new[] { "MainCam", "NguiCam", "AuxCam0", "AuxCam1", "AuxCam2" })
+            {
+                var c = Child(cam).AddComponent<Camera>();
+                if (cam == "MainCam") { c.gameObject.tag = "MainCamera"; c.transform.SetParent(camRoot.transform, false); }
+                if (cam == "NguiCam") c.gameObject.AddComponent<UICamera>();
+            }
+            Child("fishContainer");
+            Child("foodContainer");
+            Child("neutralContainer");
+            slot.items = items.ToArray();
+            GlobalObjs.Init();
+            return root;
+        }
+
+        /// <summary>Opens the shipped config bundles the way the start does, and reads the resource and text tables.</summary>
+        public static void LoadConfig()
+        {
+            bool done = false;
+            CfgBundleLoader.CreateLoader(() => done = true);
+            for (int i = 0; i < 20 && !done; i++) EngineLoop.Frame(1f / 30f);
+            if (!done) throw new InvalidOperationException("config bundles did not load");
+            ResourceManager.instance.Initialize();
+            I18NS.instance.initialize();
+        }
+    }
+}
