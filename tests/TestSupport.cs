@@ -22,7 +22,7 @@ namespace Game.Tests
             Debug.logWritten += m_listener;
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Debug.logWritten -= m_listener;
             EngineLoop.Reset();

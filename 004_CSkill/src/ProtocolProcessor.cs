@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -41,7 +42,8 @@ public class ProtocolProcessor
     }
 
     /// <summary>
-    /// A message nobody registered for is logged and dropped.
+    /// A message nobody registered for is logged and dropped. A callback that throws is logged and
+    /// the others still run.
     /// </summary>
     public static void Dispatch(SpRpcResult result)
     {
@@ -58,7 +60,14 @@ public class ProtocolProcessor
         }
         foreach (Callback cb in list.ToArray())
         {
-            cb(result.Protocol.Name, result.Arg);
+            try
+            {
+                cb(result.Protocol.Name, result.Arg);
+            }
+            catch (Exception e)
+            {
+                GameLogger.LogError(string.Format("ProtocolProcessor {0}: {1}", result.Protocol.Name, e));
+            }
         }
     }
 }

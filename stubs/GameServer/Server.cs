@@ -1,0 +1,278 @@
+// Stand-in for the game and room servers: answers the requests the client sends and relays each room's frames, as a lockstep relay does; it does not rebuild the game's server rules.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace GameServer
+{
+    public class Server
+    {
+        private readonly SpTypeManager m_c2s = SpTypeManager.Import(c2s.sproto);
+        private readonly SpTypeManager m_s2c = SpTypeManager.Import(s2c.sproto);
+        private readonly List<Client> m_clients = new List<Client>();
+        private readonly Dictionary<int, Room> m_rooms = new Dictionary<int, Room>();
+        private TcpListener m_listener;
+        private Timer m_frameTimer;
+        private int m_nextRoom = 1;
+        private int m_nextRefid = 1000;
+
+        /// <summary>Milliseconds between two room frames (the client's logic frame, 0.1 s).</summary>
+        public int frameMs = 100;
+        public int port { get; private set; }
+        public Action<string> log = Console.WriteLine;
+
+        public void Start(int listenPort)
+        {
+            m_listener = new TcpListener(IPAddress.Loopback, listenPort);
+            m_listener.Start();
+            port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
+            m_frameTimer = new Timer(_ => Tick(), null, frameMs, frameMs);
+            new Thread(Accept) { IsBackground = true }.Start();
+            log("GameServer listening on 127.0.0.1:" + port);
+        }
+
+        public void Stop()
+        {
+            m_frameTimer?.Dispose();
+            m_listener?.Stop();
+            lock (m_clients) foreach (var c in m_clients) c.Close();
+        }
+
+        private void Accept()
+        {
+            while (true)
+            {
+                TcpClient tcp;
+                try { tcp = m_listener.AcceptTcpClient(); }
+                catch (Exception) { return; }
+                var c = new Client(this, tcp, new SpRpc(m_c2s, m_s2c, "package"));
+                lock (m_clients) m_clients.Add(c);
+                new Thread(c.Run) { IsBackground = true }.Start();
+            }
+        }
+
+        internal void Dropped(Client c)
+        {
+            lock (m_clients) m_clients.Remove(c);
+            lock (m_rooms) foreach (var r in m_rooms.Values) r.members.Remove(c);
+        }
+
+        private static SpObject T(params object[] kv) { return new SpObject(SpObject.ArgType.Table, kv); }
+
+        // One request of a client; the answer goes back with the request's session.
+        internal void Handle(Client c, SpRpcResult req)
+        {
+            string name = req.Protocol.Name;
+            var a = req.Arg ?? new SpObject(SpObject.ArgType.Table);
+            log("recv " + name);
+            switch (name)
+            {
+                case "heartbeat":
+                    return;
+                case "login":
+                    c.uid = "uid_" + a.AsString("openid", "guest", false);
+                    c.Reply(req, T("errorCode", 0, "now", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                        "accountInfo", T("uid", c.uid, "nickname", a.AsString("openid", "guest", false), "openid", a.AsString("openid", "", false))));
+                    return;
+                case "gm":
+                    c.Reply(req, T("ok", true, "msg", "gm " + a.AsString("cmd", "", false) + " done"));
+                    return;
+                case "fishcome_match_players":
+                {
+                    Room room;
+                    lock (m_rooms)
+                    {
+                        room = new Room { id = m_nextRoom++, sceneType = a.AsInt("scene_type", 1, false) };
+                        m_rooms[room.id] = room;
+                    }
+                    c.Reply(req, T("error_code", 0, "time", 0));
+                    c.Push("fcome_match_result", T("error_code", 0, "zone_refid", room.id, "node_ip", "127.0.0.1", "port", port));
+                    return;
+                }
+                case "fishcome_reconnect":
+                {
+                    Room room = FindRoom(c);
+                    c.Reply(req, room == null ? T("error_code", 1) : T("error_code", 0, "zone_refid", room.id, "node_ip", "127.0.0.1", "port", port));
+                    return;
+                }
+                case "fishcome_login_zone":
+                {
+                    Room room;
+                    lock (m_rooms) m_rooms.TryGetValue(a.AsInt("zone_refid", 0, false), out room);
+                    if (room == null) { c.Reply(req, T("error_code", 1)); return; }
+                    c.uid = a.AsString("uid", c.uid, false);
+                    c.refid = Interlocked.Increment(ref m_nextRefid);
+                    lock (room) { room.members.Add(c); room.joined.Add(c); }
+                    c.Reply(req, T("error_code", 0, "zone_refid", room.id, "scene_type", room.sceneType, "scene_id", 1,
+                        "unit_refid", c.refid, "unit_baseid", 1, "team_id", c.refid, "posx", 0, "posy", 0, "vecx", 1000, "vecy", 0,
+                        "speed", 5000, "color_id", 1, "left_time", 720));
+                    return;
+                }
+                case "fishcome_sync_time":
+                case "fishcome_role_revive":
+                    c.Reply(req, T("error_code", 0));
+                    return;
+                case "fishcome_leave_zone":
+                {
+                    Room room = FindRoom(c);
+                    if (room != null) lock (room) room.members.Remove(c);
+                    c.Reply(req, T("error_code", 0));
+                    return;
+                }
+                case "fishcome_frame_update":
+                {
+                    Room room = FindRoom(c);
+                    if (room != null) lock (room) room.inputs.Add(a);
+                    return;
+                }
+                default:
+                    log("no answer for " + name);
+                    if (req.Protocol.HasResponse) c.Reply(req, T());
+                    return;
+            }
+        }
+
+        private Room FindRoom(Client c)
+        {
+            lock (m_rooms) foreach (var r in m_rooms.Values) lock (r) if (r.members.Contains(c)) return r;
+            return null;
+        }
+
+        // Each tick every room sends one frame to all its players: the units of players who have just
+        // joined and the moves, attacks and requests its players sent since the last frame.
+        private void Tick()
+        {
+            List<Room> rooms;
+            lock (m_rooms) rooms = new List<Room>(m_rooms.Values);
+            foreach (var room in rooms)
+            {
+                SpObject frame;
+                List<Client> members;
+                lock (room)
+                {
+                    if (room.members.Count == 0) continue;
+                    frame = T("frameno", ++room.frameno);
+                    var units = new SpObject(SpObject.ArgType.Array);
+                    foreach (var j in room.joined)
+                        units.Append(T("refid", j.refid, "baseid", 1, "team_id", j.refid, "is_dead", false, "unit_type", 1, "type", 2,
+                            "posx", 0, "posy", 0, "vecx", 1000, "vecy", 0, "speed", 5000,
+                            "playerinfo", T("openid", j.uid ?? "", "nickname", j.uid ?? "", "color_id", 1)));
+                    room.joined.Clear();
+                    if (units.Count > 0) frame.Insert("units", units);
+                    var moves = new SpObject(SpObject.ArgType.Array);
+                    var attacks = new SpObject(SpObject.ArgType.Array);
+                    foreach (var input in room.inputs)
+                    {
+                        var m = input["moves"];
+                        if (m != null && m.AsArray() != null) foreach (var mv in m.AsArray()) moves.Append(mv);
+                        var at = input["attacks"];
+                        if (at != null && at.AsArray() != null)
+                            foreach (var x in at.AsArray())
+                                attacks.Append(T("refid", x.AsInt("refid", 0, false), "skill_id", x.AsInt("skill_id", 0, false), "action_id", 0,
+                                    "attacker_refid", x.AsInt("refid", 0, false), "attacked_refid", x.AsInt("target_refid", 0, false), "status", 0,
+                                    "client_bullet_refid", x.AsInt("bullet_refid", 0, false), "trigger_type", 0));
+                        if (input["auto_combat"] != null) frame.Insert("auto_combat", input["auto_combat"].AsBoolean());
+                    }
+                    room.inputs.Clear();
+                    if (moves.Count > 0) frame.Insert("moves", moves);
+                    if (attacks.Count > 0) frame.Insert("attacks", attacks);
+                    members = new List<Client>(room.members);
+                }
+                foreach (var c in members) c.Push("fishcome_frame_update", frame);
+            }
+        }
+
+        private class Room
+        {
+            public int id;
+            public int sceneType;
+            public int frameno;
+            public readonly List<Client> members = new List<Client>();
+            public readonly List<Client> joined = new List<Client>();
+            public readonly List<SpObject> inputs = new List<SpObject>();
+        }
+    }
+
+    /// <summary>One client connection: packages with a two-byte big-endian length in front.</summary>
+    internal class Client
+    {
+        private readonly Server m_server;
+        private readonly TcpClient m_tcp;
+        private readonly NetworkStream m_stream;
+        private readonly SpRpc m_rpc;
+        public string uid;
+        public int refid;
+
+        public Client(Server server, TcpClient tcp, SpRpc rpc)
+        {
+            m_server = server;
+            m_tcp = tcp;
+            m_stream = tcp.GetStream();
+            m_rpc = rpc;
+        }
+
+        public void Run()
+        {
+            var head = new byte[2];
+            try
+            {
+                while (ReadAll(head))
+                {
+                    var pkg = new byte[(head[0] << 8) | head[1]];
+                    if (!ReadAll(pkg)) break;
+                    SpRpcResult r;
+                    lock (m_rpc) r = m_rpc.Dispatch(pkg);
+                    if (r.Op != SpRpcOp.Request || r.Protocol == null) { m_server.log("unknown package"); continue; }
+                    m_server.Handle(this, r);
+                }
+            }
+            catch (Exception e)
+            {
+                m_server.log("connection error: " + e.Message);
+            }
+            Close();
+            m_server.Dropped(this);
+        }
+
+        private bool ReadAll(byte[] buf)
+        {
+            int n = 0;
+            while (n < buf.Length)
+            {
+                int k = m_stream.Read(buf, n, buf.Length - n);
+                if (k <= 0) return false;
+                n += k;
+            }
+            return true;
+        }
+
+        public void Reply(SpRpcResult req, SpObject args)
+        {
+            if (!req.Protocol.HasResponse) return;
+            byte[] pkg;
+            lock (m_rpc) pkg = m_rpc.Response(req.Protocol.Name, args, req.Session);
+            Write(pkg);
+        }
+
+        public void Push(string name, SpObject args)
+        {
+            byte[] pkg;
+            lock (m_rpc) pkg = m_rpc.Request(name, args);
+            Write(pkg);
+        }
+
+        private void Write(byte[] pkg)
+        {
+            var frame = new byte[pkg.Length + 2];
+            frame[0] = (byte)(pkg.Length >> 8);
+            frame[1] = (byte)pkg.Length;
+            Array.Copy(pkg, 0, frame, 2, pkg.Length);
+            try { lock (m_stream) m_stream.Write(frame, 0, frame.Length); }
+            catch (Exception) { Close(); }
+        }
+
+        public void Close() { m_tcp.Close(); }
+    }
+}
