@@ -17,7 +17,6 @@ public static class LuaBinder
         GDataWrap.Register(L);
         NewPlayerGuideCfgItemWrap.Register(L);
         ParticleManagerWrap.Register(L);
-        PlatformSdkMgrWrap.Register(L);
         ScreenAnchorWrap.Register(L);
         SpriteAtlasManagerWrap.Register(L);
         TweenScoreRollWrap.Register(L);

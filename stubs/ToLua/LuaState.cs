@@ -141,6 +141,7 @@ end
         private static int GcObject(IntPtr L)
         {
             var s = Get(L);
+            if (s == null) return 0;
             var p = s.m_lua.ToUserData(1);
             if (p != IntPtr.Zero) s.translator.Remove(System.Runtime.InteropServices.Marshal.ReadInt32(p));
             return 0;
@@ -149,7 +150,12 @@ end
         // Pushes a C# function as a Lua function that raises the errors it reports.
         internal void PushCSFunction(LuaCSFunction fn)
         {
-            KeraLua.LuaFunction f = p => fn(p);
+            // An exception must not cross into the native Lua code: it becomes the error marker.
+            KeraLua.LuaFunction f = p =>
+            {
+                try { return fn(p); }
+                catch (Exception e) { return LuaDLL.toluaL_exception(p, e); }
+            };
             m_keepAlive.Add(f);
             m_lua.RawGetInteger(LuaRegistry.Index, m_wrapRef);
             m_lua.PushCFunction(f);
@@ -359,9 +365,10 @@ end
 
         public void Dispose()
         {
-            s_states.Remove(m_lua.Handle);
-            if (mainState == this) mainState = null;
+            IntPtr handle = m_lua.Handle;
             m_lua.Dispose();
+            s_states.Remove(handle);
+            if (mainState == this) mainState = null;
         }
     }
 
