@@ -17,6 +17,7 @@ public static class LuaBinder
         GDataWrap.Register(L);
         NewPlayerGuideCfgItemWrap.Register(L);
         ParticleManagerWrap.Register(L);
+        PlatformSdkMgrWrap.Register(L);
         ScreenAnchorWrap.Register(L);
         SpriteAtlasManagerWrap.Register(L);
         TweenScoreRollWrap.Register(L);

@@ -121,7 +121,7 @@ namespace TalsaVel.SFish
             {
                 Connect(state => {
                   
-                    if (state == (int)NetState.CONNECT_FAILED || state == (int)NetState.DISCONNECTED)
+                    if (state == (int)NetState.ConnectFail || state == (int)NetState.Disconnect)
                     {
                         if (cb != null)
                             cb(-2, string.Empty);
@@ -138,7 +138,7 @@ namespace TalsaVel.SFish
             Action<int> state2 = null;
             state2 = state => {
                 
-                if (state == (int)NetState.CONNECT_FAILED || state == (int)NetState.DISCONNECTED || state == (int)NetState.CONNECT_SUCCESS)
+                if (state == (int)NetState.ConnectFail || state == (int)NetState.Disconnect || state == (int)NetState.ConnectSuccess)
                 {
                     mLsn.onStateChange = null;
                     if (cb != null)
@@ -190,7 +190,7 @@ namespace TalsaVel.SFish
             });
 
             GameLogger.Log("send login_openid2_login_do:");
-            Util.DumpObject(args);
+            LuaFramework.Util.DumpObject(args);
 
             ClientNet.instance.Send("login_openid2_login_do", args);
         }
@@ -215,7 +215,7 @@ namespace TalsaVel.SFish
             {
                 Connect(netstate =>
                 {
-                    if (netstate == (int)NetState.CONNECT_FAILED || netstate == (int)NetState.DISCONNECTED)
+                    if (netstate == (int)NetState.ConnectFail || netstate == (int)NetState.Disconnect)
                     {
                         if (cb != null)
                             cb(-2, null, null, null);
@@ -247,7 +247,7 @@ namespace TalsaVel.SFish
         void onLoginOpenid2LoginDoResponse(string protoname, SpObject args)
         {
             GameLogger.Log("onResponse: login_openid2_login_do");
-            Util.DumpObject(args);
+            LuaFramework.Util.DumpObject(args);
 
             if (args["error_code"] == null)
             {

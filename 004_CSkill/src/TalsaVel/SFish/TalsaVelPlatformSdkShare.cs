@@ -6,21 +6,21 @@ namespace TalsaVel.SFish
     {
         public override void ShareTextToSession(string title, string text)
         {
-            ST.share.ShareText(WxShareScene.Session, text, title);
+            ST.share.ShareText(WxShareScene.Session, text, title, null);
         }
 
         public override void ShareUrlToWXSession(string title, string txt, string url, byte[] icon)
         {
             ST.share.ShareUrl(
                 WxShareScene.Session,
-                url, title, txt, icon);
+                url, title, txt, icon, null);
         }
 
         public override void SharePicToWXSession(string title, string desc, byte[] picture)
         {
             ST.share.SharePic(
                 WxShareScene.Session,
-                title, desc, picture);
+                title, desc, picture, null);
         }
     }
 }
