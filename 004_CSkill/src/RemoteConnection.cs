@@ -57,7 +57,7 @@ public class RemoteConnection
         Post(delegate { Notify(NetState.ConnectStart, ip + ":" + port); });
         TcpClient client = new TcpClient();
         m_client = client;
-        client.BeginConnect(ip, port, delegate(IAsyncResult ar)
+        AsyncCallback connected = delegate(IAsyncResult ar)
         {
             try
             {
@@ -81,7 +81,21 @@ public class RemoteConnection
                 Notify(NetState.ConnectSuccess, null);
             });
             Receive(client, stream, generation);
-        }, null);
+        };
+        try
+        {
+            client.BeginConnect(ip, port, connected, null);
+        }
+        catch (Exception e)
+        {
+            // A missing or bad address fails the same way a refused connection does.
+            Post(delegate
+            {
+                if (generation != m_generation) return;
+                m_client = null;
+                Notify(NetState.ConnectFail, e.Message);
+            });
+        }
     }
 
     private void Receive(TcpClient client, NetworkStream stream, int generation)

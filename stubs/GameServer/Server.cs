@@ -76,6 +76,20 @@ namespace GameServer
                     c.Reply(req, T("errorCode", 0, "now", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
                         "accountInfo", T("uid", c.uid, "nickname", a.AsString("openid", "guest", false), "openid", a.AsString("openid", "", false))));
                     return;
+                case "login_openid2_login_do":
+                    c.state = Guid.NewGuid().ToString("N");
+                    c.Reply(req, T("error_code", 0, "state", c.state));
+                    return;
+                case "login_openid2_callback":
+                    // Any code from the SDK signs in the local test account, for the state this server gave.
+                    if (c.state == null || a.AsString("state", "", false) != c.state || string.IsNullOrEmpty(a.AsString("code", "", false)))
+                    {
+                        c.Reply(req, T("error_code", 3));
+                        return;
+                    }
+                    c.Reply(req, T("error_code", 0, "openid", "local-test-account", "access_token", "token-" + Guid.NewGuid().ToString("N"),
+                        "refresh_token", "refresh-" + Guid.NewGuid().ToString("N")));
+                    return;
                 case "gm":
                     c.Reply(req, T("ok", true, "msg", "gm " + a.AsString("cmd", "", false) + " done"));
                     return;
@@ -203,6 +217,7 @@ namespace GameServer
         private readonly NetworkStream m_stream;
         private readonly SpRpc m_rpc;
         public string uid;
+        public string state;
         public int refid;
 
         public Client(Server server, TcpClient tcp, SpRpc rpc)

@@ -29,6 +29,8 @@ public class WxSdk
         #if UNITY_EDITOR
         
         #elif UNITY_STANDALONE
+            // The stand-alone player reaches the same native SDK calls as Android's.
+            s_instance = new TalsaVel.WX.WxSdkAndroid();
         #elif UNITY_IOS
         #elif UNITY_ANDROID
             s_instance = new TalsaVel.WX.WxSdkAndroid();
