@@ -11,10 +11,12 @@ public static class LuaBinder
         L.BeginModule(null);
         AnimationEventReceiveWrap.Register(L);
         AudioManagerWrap.Register(L);
+        BFLuaUtilWrap.Register(L);
         DepthLevelWrap.Register(L);
         EventDispatcherWrap.Register(L);
         GDataTypeWrap.Register(L);
         GDataWrap.Register(L);
+        LoginMgrWrap.Register(L);
         NewPlayerGuideCfgItemWrap.Register(L);
         ParticleManagerWrap.Register(L);
         PlatformSdkMgrWrap.Register(L);

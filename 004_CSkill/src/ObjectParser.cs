@@ -62,7 +62,7 @@ public class ObjectParser
         }
         if (type == typeof(bool))
         {
-            return value == "1" || bool.Parse(value);
+            return value == "1" || (value != "0" && bool.Parse(value));
         }
         if (type == typeof(string[]))
         {

@@ -183,6 +183,8 @@ namespace LuaInterface
         {
             var s = S(L);
             if (s.IsNil(stackPos)) return null;
+            // An enum may come as its number.
+            if (type.IsEnum && s.Type(stackPos) == LuaType.Number) return Enum.ToObject(type, (long)s.ToNumber(stackPos));
             object o = type == typeof(object) ? ToVarObject(L, stackPos) : ToObject(L, stackPos);
             if (o == null || !type.IsInstanceOfType(o)) throw LuaDLL.ArgError(L, stackPos, type.FullName);
             return o;

@@ -1,0 +1,72 @@
+// The player host: like the engine loading the game's scene, it creates the scene's objects (GlobalObjs and the one carrying Runner) and runs the frame loop.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+namespace GamePlayer
+{
+    public static class Scene
+    {
+        /// <summary>What the scene holds: "GlobalObjs" with a PrefabSlot naming the game panel, the camera root,
+        /// the cameras and the three containers.</summary>
+        public static GameObject BuildGlobalObjs()
+        {
+            var root = new GameObject("GlobalObjs");
+            var slot = root.AddComponent<PrefabSlot>();
+            var items = new List<PrefabSlot.Item>();
+            Func<string, Transform, GameObject> child = (name, parent) =>
+            {
+                var go = new GameObject(name);
+                go.transform.SetParent(parent, false);
+                items.Add(new PrefabSlot.Item { name = name, obj = go });
+                return go;
+            };
+            var ui = child("UIRoot", root.transform);
+            var nguiCam = child("NguiCam", ui.transform);
+            nguiCam.AddComponent<Camera>().orthographic = true;
+            nguiCam.AddComponent<UICamera>();
+            child("GamePanel", ui.transform).AddComponent<UIPanel>();
+            var camRoot = child("3DCamRoot", root.transform);
+            var main = child("MainCam", camRoot.transform);
+            main.tag = "MainCamera";
+            main.AddComponent<Camera>();
+            foreach (var aux in new[] { "AuxCam0", "AuxCam1", "AuxCam2" }) child(aux, camRoot.transform).AddComponent<Camera>();
+            child("fishContainer", root.transform);
+            child("foodContainer", root.transform);
+            child("neutralContainer", root.transform);
+            slot.items = items.ToArray();
+            return root;
+        }
+
+        /// <summary>The whole scene: GlobalObjs, then the object carrying Runner, whose Awake starts the game.</summary>
+        public static GameObject Load()
+        {
+            BuildGlobalObjs();
+            var runner = new GameObject("Runner");
+            runner.AddComponent<Runner>();
+            return runner;
+        }
+    }
+
+    public static class Program
+    {
+        /// <summary>Usage: Player [frames] — runs until the game quits, or for that many frames at 30 a second.</summary>
+        public static int Main(string[] args)
+        {
+            int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
+            const float dt = 1f / 30f;
+            Scene.Load();
+            var clock = Stopwatch.StartNew();
+            for (int i = 0; i < frames && !EngineLoop.quitRequested; i++)
+            {
+                EngineLoop.Frame(dt);
+                // Keeps to real time, so the game's clocks and the server's frames agree.
+                int wait = (int)((i + 1) * dt * 1000 - clock.ElapsedMilliseconds);
+                if (wait > 0) Thread.Sleep(wait);
+            }
+            return 0;
+        }
+    }
+}
