@@ -74,16 +74,22 @@ namespace UnityEngine
         public WrapMode wrapMode;
         public AnimationCullingType cullingType;
 
+        /// <summary>A clip the object's art would hold: missing art is a blank one-second clip of that name.</summary>
         public AnimationState this[string name]
         {
             get
             {
+                if (name == null) return null;
                 foreach (var s in m_states) if (s.name == name) return s;
-                return null;
+                var clip = new AnimationClip { name = name };
+                var state = new AnimationState { clip = clip, name = name };
+                m_states.Add(state);
+                return state;
             }
         }
         public int GetClipCount() { return m_states.Count; }
         public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
+        public bool Contains(string name) { return name != null; }
         public void AddClip(AnimationClip c, string newName)
         {
             RemoveClip(newName);
