@@ -25,7 +25,10 @@ namespace GamePlayer
             };
             var ui = child("UIRoot", root.transform);
             var nguiCam = child("NguiCam", ui.transform);
-            nguiCam.AddComponent<Camera>().orthographic = true;
+            var uiCam = nguiCam.AddComponent<Camera>();
+            uiCam.orthographic = true;
+            // NGUI's pixel-perfect root: a widget unit is a screen pixel.
+            uiCam.orthographicSize = Screen.height / 2f;
             nguiCam.AddComponent<UICamera>();
             child("GamePanel", ui.transform).AddComponent<UIPanel>();
             var camRoot = child("3DCamRoot", root.transform);
@@ -44,7 +47,7 @@ namespace GamePlayer
         public static GameObject Load()
         {
             BuildGlobalObjs();
-            var runner = new GameObject("Runner");
+            var runner = new GameObject("runner");
             runner.AddComponent<Runner>();
             return runner;
         }

@@ -59,9 +59,12 @@ public class RemoteConnection
         m_client = client;
         AsyncCallback connected = delegate(IAsyncResult ar)
         {
+            NetworkStream stream;
             try
             {
                 client.EndConnect(ar);
+                // Closed while connecting: the client is already disposed.
+                stream = client.GetStream();
             }
             catch (Exception e)
             {
@@ -73,7 +76,6 @@ public class RemoteConnection
                 });
                 return;
             }
-            NetworkStream stream = client.GetStream();
             Post(delegate
             {
                 if (generation != m_generation) return;
