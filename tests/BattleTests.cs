@@ -1,0 +1,54 @@
+extern alias server;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>A battle entered from the program's start, in this process. The game's singletons live as long
+    /// as the process, so these run in a test process of their own (README, .ci/run).</summary>
+    public class BattleTests : EngineTest
+    {
+        private readonly server::GameServer.Server m_server = new server::GameServer.Server { log = s => { } };
+
+        public BattleTests() { m_server.Start(7788); }
+
+        public override void Dispose()
+        {
+            m_server.Stop();
+            base.Dispose();
+        }
+
+        private static BFKingFish LocalKing()
+        {
+            var ctrler = BFLogicMgr.instance.playCtrler;
+            return ctrler == null || ctrler.localPlayer == null ? null : ctrler.localPlayer.kingFish;
+        }
+
+        [Fact]
+        public void TheJoystickSteersTheKingFishAndLeavingTheRoomClosesTheBattle()
+        {
+            GamePlayer.Scene.Load();
+            Assert.True(RunUntil(() => LocalKing() != null && GlobalObjs.s_curMainPanel != null, 20f), string.Join("\n", Log));
+            var king = LocalKing();
+            var from = king.planePos;
+
+            // A finger put down on open water and dragged to the right, as the joystick reads it.
+            Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(400, 300), phase = TouchPhase.Began });
+            RunUntil(() => false, 0.2f);
+            for (int i = 0; i < 90; i++)
+            {
+                Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(400 + 10 * i, 300), phase = TouchPhase.Moved });
+                RunUntil(() => true);
+                System.Threading.Thread.Sleep(28);
+            }
+            Assert.True(king.planePos.x > from.x + 1f, "king at " + king.planePos);
+            Assert.True(Mathf.Abs(king.planePos.y - from.y) < 0.5f);
+            Input.SetTouches();
+
+            var panel = GlobalObjs.s_curMainPanel;
+            BFDataMgr.instance.ExitRoomRequest();
+            Assert.True(RunUntil(() => panel == null, 5f));
+            Assert.DoesNotContain(LogType.Exception, LogTypes);
+        }
+    }
+}
