@@ -25,12 +25,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheJoystickSteersTheKingFishAndLeavingTheRoomClosesTheBattle()
+        public void TheJoystickSteersTheKingFishTheCameraFollowsAndLeavingTheRoomClosesTheBattle()
         {
             GamePlayer.Scene.Load();
             Assert.True(RunUntil(() => LocalKing() != null && GlobalObjs.s_curMainPanel != null, 20f), string.Join("\n", Log));
             var king = LocalKing();
             var from = king.planePos;
+            var cam = GlobalObjs.s_camRoot.transform;
+            var camFrom = cam.position;
 
             // A finger put down on open water and dragged to the right, as the joystick reads it.
             Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(400, 300), phase = TouchPhase.Began });
@@ -43,6 +45,9 @@ namespace Game.Tests
             }
             Assert.True(king.planePos.x > from.x + 1f, "king at " + king.planePos);
             Assert.True(Mathf.Abs(king.planePos.y - from.y) < 0.5f);
+            // The camera root follows the king across the plane and keeps its own depth.
+            Assert.True(Mathf.Abs(cam.position.z - king.trans.position.z) < 0.5f && cam.position.z > camFrom.z + 1f);
+            Assert.Equal(camFrom.x, cam.position.x);
             Input.SetTouches();
 
             var panel = GlobalObjs.s_curMainPanel;
