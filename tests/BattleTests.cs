@@ -30,6 +30,8 @@ namespace Game.Tests
             GamePlayer.Scene.Load();
             Assert.True(RunUntil(() => LocalKing() != null && GlobalObjs.s_curMainPanel != null, 20f), string.Join("\n", Log));
             var king = LocalKing();
+            // The room's first frame brings the food of the food table, in a row to the king's right.
+            Assert.True(RunUntil(() => BFLogicMgr.instance.world.GetEntityList().Exists(e => e.type == BFEntityType.FishFood), 3f));
             var from = king.planePos;
             var cam = GlobalObjs.s_camRoot.transform;
             var camFrom = cam.position;

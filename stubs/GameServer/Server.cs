@@ -1,6 +1,7 @@
 // Stand-in for the game and room servers: answers the requests the client sends and relays each room's frames, as a lockstep relay does; it does not rebuild the game's server rules.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -174,6 +175,12 @@ namespace GameServer
                             "posx", 0, "posy", 0, "vecx", 1000, "vecy", 0, "speed", 5000,
                             "playerinfo", T("openid", j.uid ?? "", "nickname", j.uid ?? "", "color_id", 1)));
                     room.joined.Clear();
+                    // The first frame also brings the room's first food, a row of each kind in the food table.
+                    if (room.frameno == 1)
+                        foreach (int baseid in FoodIds())
+                            for (int k = 1; k <= 5; k++)
+                                units.Append(T("refid", ++m_nextRefid, "baseid", baseid, "team_id", 0, "is_dead", false, "unit_type", 3, "type", 1,
+                                    "posx", 2000 * k, "posy", 3000 * (baseid - 1), "vecx", 0, "vecy", 0, "speed", 0));
                     if (units.Count > 0) frame.Insert("units", units);
                     var moves = new SpObject(SpObject.ArgType.Array);
                     var attacks = new SpObject(SpObject.ArgType.Array);
@@ -196,6 +203,18 @@ namespace GameServer
                 }
                 foreach (var c in members) c.Push("fishcome_frame_update", frame);
             }
+        }
+
+        // The ids of the shipped food table (Data's unessentialconfig bundle, beside Game.csproj or under GAME_ROOT).
+        private static IEnumerable<int> FoodIds()
+        {
+            string root = Environment.GetEnvironmentVariable("GAME_ROOT");
+            for (var d = new DirectoryInfo(AppContext.BaseDirectory); root == null && d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) root = d.FullName;
+            string file = Path.Combine(root ?? ".", "Data/assets/res/assets/resources/res/config/unessentialconfig.bundle/bfFishFoodCfg.xml");
+            if (!File.Exists(file)) yield break;
+            foreach (var item in System.Xml.Linq.XDocument.Load(file).Root.Elements("item"))
+                yield return (int)item.Attribute("id");
         }
 
         private class Room
