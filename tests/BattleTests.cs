@@ -25,7 +25,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheJoystickSteersTheKingFishTheCameraFollowsAndLeavingTheRoomClosesTheBattle()
+        public void TheJoystickSteersTheKingFishTheCameraFollowsThePausePanelSetsTheMusicAndLeavesTheRoom()
         {
             GamePlayer.Scene.Load();
             Assert.True(RunUntil(() => LocalKing() != null && GlobalObjs.s_curMainPanel != null, 20f), string.Join("\n", Log));
@@ -52,10 +52,19 @@ namespace Game.Tests
             Assert.Equal(camFrom.x, cam.position.x);
             Input.SetTouches();
 
+            // The back button (top left) opens the pause panel; its music slider sets the music volume,
+            // and its exit button leaves the room, which closes the battle and keeps the volume.
             var panel = GlobalObjs.s_curMainPanel;
-            BFDataMgr.instance.ExitRoomRequest();
+            Assert.True(UICamera.Click(new Vector3(50, 670)));
+            RunUntil(() => false, 0.2f);
+            var pause = panel.transform.Find("pause_Panel/BFPausePanel(Clone)").GetComponent<PrefabSlot>();
+            pause.GetObj<OptionSettingSilder>("music").GetComponent<UISlider>().value = 0.25f;
+            Assert.Equal(0.25f, AudioManager.instance.musicFactor);
+            Assert.True(UICamera.Click(new Vector3(640, 160)));
             Assert.True(RunUntil(() => panel == null, 5f));
+            Assert.Equal("0.25", GData.Get(GDataType.MusicVolume, ""));
             Assert.DoesNotContain(LogType.Exception, LogTypes);
+            Assert.DoesNotContain(LogType.Error, LogTypes);
         }
     }
 }
