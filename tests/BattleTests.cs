@@ -1,4 +1,3 @@
-extern alias server;
 using UnityEngine;
 using Xunit;
 
@@ -6,17 +5,9 @@ namespace Game.Tests
 {
     /// <summary>A battle entered from the program's start, in this process. The game's singletons live as long
     /// as the process, so these run in a test process of their own (README, .ci/run).</summary>
-    public class BattleTests : EngineTest
+    public class BattleTests : ServerTest
     {
-        private readonly server::GameServer.Server m_server = new server::GameServer.Server { log = s => { } };
-
-        public BattleTests() { m_server.Start(7788); }
-
-        public override void Dispose()
-        {
-            m_server.Stop();
-            base.Dispose();
-        }
+        public BattleTests() : base(7788) { }
 
         private static BFKingFish LocalKing()
         {

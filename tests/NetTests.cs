@@ -6,17 +6,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class NetTests : EngineTest
+    public class NetTests : ServerTest
     {
-        private readonly server::GameServer.Server m_server = new server::GameServer.Server { log = s => { } };
-
-        public NetTests() { m_server.Start(0); }
-
-        public override void Dispose()
-        {
-            m_server.Stop();
-            base.Dispose();
-        }
+        public NetTests() : base(0) { }
 
         private class States : INetStateListener
         {

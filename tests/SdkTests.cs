@@ -1,4 +1,3 @@
-extern alias server;
 using System.Collections.Generic;
 using LuaFramework;
 using TalsaVel;
@@ -7,16 +6,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class SdkTests : EngineTest
+    public class SdkTests : ServerTest
     {
-        private readonly server::GameServer.Server m_server = new server::GameServer.Server { log = s => { } };
         private readonly List<string> m_events = new List<string>();
         private readonly MyEventHandler m_ok, m_failed;
 
-        public SdkTests()
+        public SdkTests() : base(0)
         {
             PlayerPrefs.DeleteAll();
-            m_server.Start(0);
             m_ok = objs => { m_events.Add("ok"); return null; };
             m_failed = objs => { m_events.Add("failed:" + objs[0]); return null; };
             EventDispatcher.instance.Regist("ON_SDK_LOGIN_SUCCESS", m_ok);
@@ -30,7 +27,6 @@ namespace Game.Tests
         {
             EventDispatcher.instance.UnRegist("ON_SDK_LOGIN_SUCCESS", m_ok);
             EventDispatcher.instance.UnRegist("ON_SDK_LOGIN_FAILED", m_failed);
-            m_server.Stop();
             PlayerPrefs.DeleteAll();
             base.Dispose();
         }

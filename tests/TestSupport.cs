@@ -1,3 +1,4 @@
+extern alias server;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -39,6 +40,20 @@ namespace Game.Tests
                 System.Threading.Thread.Sleep(5);
             }
             return false;
+        }
+    }
+
+    /// <summary>An engine test with the server stand-in listening on the given port (0: any free one).</summary>
+    public abstract class ServerTest : EngineTest
+    {
+        protected readonly server::GameServer.Server m_server = new server::GameServer.Server { log = s => { } };
+
+        protected ServerTest(int port) { m_server.Start(port); }
+
+        public override void Dispose()
+        {
+            m_server.Stop();
+            base.Dispose();
         }
     }
 }
