@@ -51,6 +51,11 @@ namespace Game.Tests
             var pause = panel.transform.Find("pause_Panel/BFPausePanel(Clone)").GetComponent<PrefabSlot>();
             pause.GetObj<OptionSettingSilder>("music").GetComponent<UISlider>().value = 0.25f;
             Assert.Equal(0.25f, AudioManager.instance.musicFactor);
+            // The battle music (asked for by name, volume 0.8 in the audio table) follows the slider.
+            var bgm = AudioManager.instance.GetBgmAudioCtrlerByIndex(0).audioSource;
+            Assert.True(bgm.isPlaying);
+            Assert.Equal("bgm_game", bgm.clip.name);
+            Assert.Equal(0.2f, bgm.volume, 3);
             Assert.True(UICamera.Click(new Vector3(640, 160)));
             Assert.True(RunUntil(() => panel == null, 5f));
             Assert.Equal("0.25", GData.Get(GDataType.MusicVolume, ""));
