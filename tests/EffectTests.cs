@@ -7,6 +7,23 @@ namespace Game.Tests
     public class EffectTests : EngineTest
     {
         [Fact]
+        public void ACachedEffectGoesBackToItsPoolWhenItsTimeIsUpAndAnUncachedOneIsDestroyed()
+        {
+            Scene.LoadConfig();
+            var first = ParticleManager.instance.PlayParticle(35127, 0.2f);
+            Assert.True(first.activeSelf);
+            Assert.True(RunUntil(() => !first.activeSelf));
+            var again = ParticleManager.instance.PlayParticle(35127, 0.2f);
+            Assert.Same(first, again);
+            Assert.True(again.activeSelf);
+
+            // Resource 40001 is not cached: the played copy is destroyed after its time.
+            var once = ParticleManager.instance.PlayParticle(40001, 0.2f);
+            Assert.True(RunUntil(() => once == null));
+            ParticleManager.instance.ClearCache();
+        }
+
+        [Fact]
         public void MilaDorRipplesTheNormalTextureWhereThePlayerPresses()
         {
             var go = new GameObject("Main Camera");
