@@ -24,6 +24,9 @@ namespace Game.Tests
             // The room's first frame brings the food of the food table, in a row to the king's right.
             Assert.True(RunUntil(() => BFLogicMgr.instance.world.GetEntityList().Exists(e => e.type == BFEntityType.FishFood), 3f));
             var from = king.planePos;
+            // The round's countdown starts from the room's left_time (720 s) and goes down a second at a time.
+            var clock = NGUIUtil.FindUIObject<UILabel>(GlobalObjs.s_curMainPanel, "timesLabel");
+            Assert.Equal("12:00", clock.text);
             var cam = GlobalObjs.s_camRoot.transform;
             var camFrom = cam.position;
 
@@ -38,6 +41,8 @@ namespace Game.Tests
             }
             Assert.True(king.planePos.x > from.x + 1f, "king at " + king.planePos);
             Assert.True(Mathf.Abs(king.planePos.y - from.y) < 0.5f);
+            var left = System.TimeSpan.ParseExact(clock.text, @"mm\:ss", null).TotalSeconds;
+            Assert.InRange(left, 700, 719);
             // The camera root follows the king across the plane and keeps its own depth.
             Assert.True(Mathf.Abs(cam.position.z - king.trans.position.z) < 0.5f && cam.position.z > camFrom.z + 1f);
             Assert.Equal(camFrom.x, cam.position.x);
