@@ -203,7 +203,8 @@ public class CWWW
         m_downloadSize[m_index] = this.m_fs.Length;
 
         this.m_ns = response.GetResponseStream();
-        this.m_ns.ReadTimeout = 15000;
+        // .NET's HTTP response streams take no read timeout (the request's Timeout covers them); Mono's do.
+        if (this.m_ns.CanTimeout) this.m_ns.ReadTimeout = 15000;
 
         Debug.Log("CWWW request start.");
 

@@ -1,4 +1,4 @@
-// Stand-in for the game and room servers: answers the requests the client sends and relays each room's frames, as a lockstep relay does; it does not rebuild the game's server rules.
+// Stand-in for the game, room and update servers and the package host: answers the requests the client sends and relays each room's frames, as a lockstep relay does; it does not rebuild the game's server rules.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,17 +38,21 @@ namespace GameServer
         {
             m_frameTimer?.Dispose();
             m_listener?.Stop();
+            m_updateListener?.Stop();
+            if (m_http != null && m_http.IsListening) m_http.Close();
             lock (m_clients) foreach (var c in m_clients) c.Close();
         }
 
-        private void Accept()
+        private void Accept() { Accept(m_listener, () => new SpRpc(m_c2s, m_s2c, "package")); }
+
+        private void Accept(TcpListener listener, Func<SpRpc> rpc)
         {
             while (true)
             {
                 TcpClient tcp;
-                try { tcp = m_listener.AcceptTcpClient(); }
+                try { tcp = listener.AcceptTcpClient(); }
                 catch (Exception) { return; }
-                var c = new Client(this, tcp, new SpRpc(m_c2s, m_s2c, "package"));
+                var c = new Client(this, tcp, rpc());
                 lock (m_clients) m_clients.Add(c);
                 new Thread(c.Run) { IsBackground = true }.Start();
             }
@@ -142,6 +146,15 @@ namespace GameServer
                     if (room != null) lock (room) room.inputs.Add(a);
                     return;
                 }
+                case "get_update_info":
+                {
+                    // The description of Data/Update, unless the client already has its version.
+                    string text = File.ReadAllText(Path.Combine(updateFolder, "update.json"));
+                    string newest = System.Text.Json.JsonDocument.Parse(text).RootElement.GetProperty("newest_version").GetString();
+                    if (a.AsString("res_version", "", false) == newest) text = "{\"update_type\":0}";
+                    c.Reply(req, T("error_code", 0, "attach_msg", text));
+                    return;
+                }
                 default:
                     log("no answer for " + name);
                     if (req.Protocol.HasResponse) c.Reply(req, T());
@@ -205,13 +218,78 @@ namespace GameServer
             }
         }
 
-        // The ids of the shipped food table (Data's unessentialconfig bundle, beside Game.csproj or under GAME_ROOT).
-        private static IEnumerable<int> FoodIds()
+        // The update server: the update protocol as the client's UpdateChecker declares it.
+        private const string UpdateSchema = @"
+.package {
+	type 0 : integer
+	session 1 : integer
+}
+get_update_info 1 {
+	request {
+		phone_plat 0 : integer
+		client_version 1 : string
+		res_version 2 : string
+		login_channel 3 : string
+	}
+	response {
+		error_code 0 : integer
+		attach_msg 1 : string
+		update_bonus 2 : string
+		update_text 3 : string
+	}
+}
+heartbeat 2 {
+}";
+        private TcpListener m_updateListener;
+        private HttpListener m_http;
+        public string updateFolder = Path.Combine(DataRoot(), "Data/Update");
+
+        /// <summary>Answers get_update_info on updatePort and serves the files of Data/Update over HTTP on httpPort.</summary>
+        public void StartUpdate(int updatePort, int httpPort)
+        {
+            var types = SpTypeManager.Import(UpdateSchema);
+            m_updateListener = new TcpListener(IPAddress.Loopback, updatePort);
+            m_updateListener.Start();
+            new Thread(() => Accept(m_updateListener, () => new SpRpc(types, types, "package"))) { IsBackground = true }.Start();
+            m_http = new HttpListener();
+            m_http.Prefixes.Add("http://127.0.0.1:" + httpPort + "/");
+            m_http.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+            log("update server on 127.0.0.1:" + updatePort + ", files on http://127.0.0.1:" + httpPort + "/");
+        }
+
+        private void Serve()
+        {
+            while (true)
+            {
+                HttpListenerContext ctx;
+                try { ctx = m_http.GetContext(); }
+                catch (Exception) { return; }
+                string file = Path.Combine(updateFolder, Path.GetFileName(ctx.Request.Url.AbsolutePath));
+                log("http " + ctx.Request.Url.AbsolutePath);
+                try
+                {
+                    if (!File.Exists(file)) ctx.Response.StatusCode = 404;
+                    else using (var f = File.OpenRead(file)) { ctx.Response.ContentLength64 = f.Length; f.CopyTo(ctx.Response.OutputStream); }
+                }
+                catch (Exception e) { log("http error: " + e.Message); }
+                ctx.Response.Close();
+            }
+        }
+
+        // The checkout: the folder holding Game.csproj, or GAME_ROOT.
+        private static string DataRoot()
         {
             string root = Environment.GetEnvironmentVariable("GAME_ROOT");
             for (var d = new DirectoryInfo(AppContext.BaseDirectory); root == null && d != null; d = d.Parent)
                 if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) root = d.FullName;
-            string file = Path.Combine(root ?? ".", "Data/assets/res/assets/resources/res/config/unessentialconfig.bundle/bfFishFoodCfg.xml");
+            return root ?? ".";
+        }
+
+        // The ids of the shipped food table (Data's unessentialconfig bundle).
+        private static IEnumerable<int> FoodIds()
+        {
+            string file = Path.Combine(DataRoot(), "Data/assets/res/assets/resources/res/config/unessentialconfig.bundle/bfFishFoodCfg.xml");
             if (!File.Exists(file)) yield break;
             foreach (var item in System.Xml.Linq.XDocument.Load(file).Root.Elements("item"))
                 yield return (int)item.Attribute("id");

@@ -1,0 +1,94 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The hot update against the update server stand-in (the ports of serverconfig.xml and Data/Update).</summary>
+    public class UpdateTests : ServerTest
+    {
+        private readonly System.Collections.Generic.List<string> m_served = new System.Collections.Generic.List<string>();
+
+        public UpdateTests() : base(0)
+        {
+            m_server.log = s => { lock (m_served) m_served.Add(s); };
+            Clean();
+            bool read = false;
+            VersionMgr.Initialize(() => read = true);
+            Assert.True(RunUntil(() => read));
+        }
+
+        public override void Dispose()
+        {
+            Updater.Dispose();
+            Downloader.Dispose();
+            base.Dispose();
+            Clean();
+        }
+
+        private static void Clean()
+        {
+            string dir = Application.persistentDataPath;
+            foreach (var f in new[] { "version.txt", "1.zip", "updateInfo.txt" })
+                if (File.Exists(Path.Combine(dir, f))) File.Delete(Path.Combine(dir, f));
+            if (Directory.Exists(Path.Combine(dir, "res"))) Directory.Delete(Path.Combine(dir, "res"), true);
+        }
+
+        [Fact]
+        public void ANewerVersionIsDownloadedExtractedAndSaved()
+        {
+            m_server.StartUpdate(7789, 7790);
+            object done = null;
+            Updater.Create().Startup(r => done = r);
+            Assert.True(RunUntil(() => done != null, 10f), string.Join("\n", Log));
+
+            Assert.Equal("1.0.1", VersionMgr.data.resIdentifer);
+            Assert.Contains("1.0.1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "version.txt")));
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "res/assets/resources/res/config/essentialconfig.bundle/textConfig.xml")));
+            Assert.Contains("http /1.zip", m_served);
+        }
+
+        [Fact]
+        public void AnUpToDateVersionDownloadsNothing()
+        {
+            m_server.StartUpdate(7789, 7790);
+            VersionMgr.data.resIdentifer = "1.0.1";
+            Updater.Create().Startup(r => { });
+            Assert.True(RunUntil(() => Log.Contains("dont need update.")));
+            RunUntil(() => false, 0.3f);
+            Assert.DoesNotContain("http /1.zip", m_served);
+            Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "1.zip")));
+        }
+
+        [Fact]
+        public void ABadPackageAndAnUnreachableUpdateServerLeaveTheVersion()
+        {
+            // No update server listening: the check fails to connect.
+            Updater.Create().Startup(r => { });
+            Assert.True(RunUntil(() => Log.Exists(l => l.Contains("UpdateChecker NetState.ConnectFail"))));
+            Updater.Dispose();
+
+            // A package whose bytes are no zip: downloaded, but not extracted, and the version stays.
+            string folder = Path.Combine(Path.GetTempPath(), "update-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                byte[] bad = System.Text.Encoding.ASCII.GetBytes("not a zip");
+                File.WriteAllBytes(Path.Combine(folder, "1.zip"), bad);
+                string md5 = System.BitConverter.ToString(System.Security.Cryptography.MD5.HashData(bad)).Replace("-", "").ToLowerInvariant();
+                File.WriteAllText(Path.Combine(folder, "update.json"), "{\"update_type\":1,\"package_type\":1,\"newest_version\":\"1.0.1\"," +
+                    "\"package_infos\":[{\"url\":\"http://127.0.0.1:7790/1.zip\",\"md5\":\"" + md5 + "\",\"size\":" + bad.Length + "}]}");
+                m_server.updateFolder = folder;
+                m_server.StartUpdate(7789, 7790);
+                Updater.Create().Startup(r => { });
+                Assert.True(RunUntil(() => Log.Exists(l => l.Contains("extract failed.")), 10f));
+                Assert.Equal("1.0.0", VersionMgr.data.resIdentifer);
+                Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "version.txt")));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
