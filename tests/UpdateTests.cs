@@ -49,6 +49,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheModulePanelDownloadsItsModuleAndShowsTheProgress()
+        {
+            m_server.StartUpdate(7789, 7790);
+            Scene.Build();
+            Scene.LoadConfig();
+            ModuleDownloadCfg.instance.Init();
+            string saved = Path.Combine(Application.streamingAssetsPath, "towerdefense.bundle");
+            try
+            {
+                Assert.False(ModuleDownloadMgr.instance.CheckIfModuleHasDownload((int)DownloadMoudle.TowerDefense));
+                ModuleDownloadMgr.instance.ShowDownloadPanel(GlobalObjs.s_gamePanel);
+                var slot = GlobalObjs.s_gamePanel.GetComponentInChildren<PrefabSlot>();
+                var slider = slot.GetObj<UISlider>("game0Slider");
+                UICamera.Click(slot.GetObj<UIButtonEx>("game0Btn").gameObject);
+                Assert.True(RunUntil(() => !slider.gameObject.activeSelf, 5f));
+
+                Assert.Contains("http /towerdefense.bundle", m_served);
+                Assert.True(ModuleDownloadMgr.instance.CheckIfModuleHasDownload((int)DownloadMoudle.TowerDefense));
+                Assert.Matches(@"^\d+%$", slot.GetObj<UILabel>("game0ProgressLbl").text);
+            }
+            finally
+            {
+                if (File.Exists(saved)) File.Delete(saved);
+            }
+        }
+
+        [Fact]
         public void AnUpToDateVersionDownloadsNothing()
         {
             m_server.StartUpdate(7789, 7790);
