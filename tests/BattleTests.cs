@@ -48,6 +48,20 @@ namespace Game.Tests
             Assert.Equal(camFrom.x, cam.position.x);
             Input.SetTouches();
 
+            // A kill notice in a room frame shows the kill tip with the killer's and the dead fish's names.
+            var frame = new SpObject(SpObject.ArgType.Table, "frameno", (int)BFDataMgr.instance.serverFrame,
+                "killnotices", new SpObject(SpObject.ArgType.Array));
+            frame["killnotices"].Append(new SpObject(SpObject.ArgType.Table, "killer_nickname", "fin", "killer_baseid", 1,
+                "dead_nickname", "gill", "dead_baseid", 1, "count", 1));
+            ProtocolProcessor.Dispatch(new SpRpcResult(SpRpcOp.Request,
+                SpTypeManager.Import(s2c.sproto).GetProtocolByName("fishcome_frame_update"), frame, 0));
+            var killTips = GlobalObjs.s_curMainPanel.transform.Find("killTips");
+            Assert.True(RunUntil(() => killTips.GetComponentInChildren<PrefabSlot>() != null));
+            var tip = killTips.GetComponentInChildren<PrefabSlot>();
+            Assert.Equal("fin", tip.GetObj<UILabel>("killerNick").text);
+            Assert.Equal("gill", tip.GetObj<UILabel>("deadNick").text);
+            Assert.Equal("head_1", tip.GetObj<UISprite>("killerPic").spriteName);
+
             // The back button (top left) opens the pause panel; its music slider sets the music volume,
             // and its exit button leaves the room, which closes the battle and keeps the volume.
             var panel = GlobalObjs.s_curMainPanel;
