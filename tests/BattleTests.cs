@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Sp;
 
 namespace Game.Tests
 {
@@ -8,6 +9,14 @@ namespace Game.Tests
     public class BattleTests : ServerTest
     {
         public BattleTests() : base(7788) { }
+
+        /// <summary>A room frame, as the room server would push it, with the sections given.</summary>
+        private static SpRpcResult Frame(params object[] sections)
+        {
+            var frame = T("frameno", (int)BFDataMgr.instance.serverFrame);
+            for (int i = 0; i < sections.Length; i += 2) frame.Insert((string)sections[i], sections[i + 1]);
+            return new SpRpcResult(SpRpcOp.Request, SpTypeManager.Import(s2c.sproto).GetProtocolByName("fishcome_frame_update"), frame, 0);
+        }
 
         private static BFKingFish LocalKing()
         {
@@ -48,13 +57,17 @@ namespace Game.Tests
             Assert.Equal(camFrom.x, cam.position.x);
             Input.SetTouches();
 
-            // A kill notice in a room frame shows the kill tip with the killer's and the dead fish's names.
-            var frame = new SpObject(SpObject.ArgType.Table, "frameno", (int)BFDataMgr.instance.serverFrame,
-                "killnotices", new SpObject(SpObject.ArgType.Array));
-            frame["killnotices"].Append(new SpObject(SpObject.ArgType.Table, "killer_nickname", "fin", "killer_baseid", 1,
-                "dead_nickname", "gill", "dead_baseid", 1, "count", 1));
-            ProtocolProcessor.Dispatch(new SpRpcResult(SpRpcOp.Request,
-                SpTypeManager.Import(s2c.sproto).GetProtocolByName("fishcome_frame_update"), frame, 0));
+            // The room's verdicts come in its frames: the first food is eaten by the king, which gains
+            // experience and score; then a kill notice shows the kill tip with both names.
+            var food = BFLogicMgr.instance.world.GetEntityList().Find(e => e.type == BFEntityType.FishFood);
+            int foodTag = food.tagId;
+            var eaten = Frame("status", A(T("refid", foodTag, "status", (int)BFEntityStatus.Dead, "killer_refid", king.tagId)),
+                "attrs", A(T("refid", king.tagId, "attrs", A(T("type", (int)SyncAtrType.Exp, "value", 5), T("type", (int)SyncAtrType.Score, "value", 1)))));
+            ProtocolProcessor.Dispatch(eaten);
+            Assert.True(RunUntil(() => king.exp == 5 && BFLogicMgr.instance.world.GetEntity(foodTag) == null));
+            Assert.Equal(1, king.score);
+
+            ProtocolProcessor.Dispatch(Frame("killnotices", A(T("killer_nickname", "fin", "killer_baseid", 1, "dead_nickname", "gill", "dead_baseid", 1, "count", 1))));
             var killTips = GlobalObjs.s_curMainPanel.transform.Find("killTips");
             Assert.True(RunUntil(() => killTips.GetComponentInChildren<PrefabSlot>() != null));
             var tip = killTips.GetComponentInChildren<PrefabSlot>();

@@ -1,20 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Sp;
 
 namespace Game.Tests
 {
     /// <summary>The room frame as BFSyncFrameParser reads it, before BFLogicMgr applies it.</summary>
     public class FrameParserTests
     {
-        private static SpObject T(params object[] kv) { return new SpObject(SpObject.ArgType.Table, kv); }
-
-        private static SpObject A(params SpObject[] items)
-        {
-            var a = new SpObject(SpObject.ArgType.Array);
-            foreach (var i in items) a.Append(i);
-            return a;
-        }
-
         [Fact]
         public void UnitsAndMovesComeInThousandthsWithTheSpawnMoveFirstAndInfoByUnitType()
         {

@@ -102,4 +102,17 @@ namespace Game.Tests
             I18NS.instance.initialize();
         }
     }
+
+    /// <summary>Sproto tables and arrays, written the way the server's messages are.</summary>
+    public static class Sp
+    {
+        public static SpObject T(params object[] kv) { return new SpObject(SpObject.ArgType.Table, kv); }
+
+        public static SpObject A(params SpObject[] items)
+        {
+            var a = new SpObject(SpObject.ArgType.Array);
+            foreach (var i in items) a.Append(i);
+            return a;
+        }
+    }
 }
