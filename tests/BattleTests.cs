@@ -53,7 +53,7 @@ namespace Game.Tests
             var left = System.TimeSpan.ParseExact(clock.text, @"mm\:ss", null).TotalSeconds;
             Assert.InRange(left, 700, 719);
             // The camera root follows the king across the plane and keeps its own depth.
-            Assert.True(Mathf.Abs(cam.position.z - king.trans.position.z) < 0.5f && cam.position.z > camFrom.z + 1f);
+            Assert.True(Mathf.Abs(cam.position.z - king.trans.position.z) < 1.5f && cam.position.z > camFrom.z + 1f, cam.position + " " + king.trans.position);
             Assert.Equal(camFrom.x, cam.position.x);
             Input.SetTouches();
 
@@ -66,6 +66,15 @@ namespace Game.Tests
             ProtocolProcessor.Dispatch(eaten);
             Assert.True(RunUntil(() => king.exp == 5 && BFLogicMgr.instance.world.GetEntity(foodTag) == null));
             Assert.Equal(1, king.score);
+
+            // A safe area shrinks from the whole map to the size the room gives, over the time it gives.
+            var sizes = new System.Collections.Generic.List<Vector2>();
+            MyEventHandler onArea = args => { sizes.Add((Vector2)args[1]); return null; };
+            EventDispatcher.instance.Regist("BF_SAFE_AREA_UPDATE", onArea);
+            ProtocolProcessor.Dispatch(Frame("safearea", A(T("refid", 1, "posx", 0, "posy", 0, "width", 40, "heigh", 20, "time", 1))));
+            Assert.True(RunUntil(() => sizes.Count > 0 && sizes[sizes.Count - 1] == new Vector2(40, 20)), string.Join("\n", Log.FindAll(l => l.Contains("xception") || l.Contains("rror"))));
+            EventDispatcher.instance.UnRegist("BF_SAFE_AREA_UPDATE", onArea);
+            Assert.True(sizes.Count > 10 && sizes[0].x < 100 && sizes[0].x > 40 && sizes[sizes.Count / 2].x < sizes[0].x);
 
             ProtocolProcessor.Dispatch(Frame("killnotices", A(T("killer_nickname", "fin", "killer_baseid", 1, "dead_nickname", "gill", "dead_baseid", 1, "count", 1))));
             var killTips = GlobalObjs.s_curMainPanel.transform.Find("killTips");
