@@ -8,7 +8,9 @@ namespace Game.Tests
     /// as the process, so these run in a test process of their own (README, .ci/run).</summary>
     public class BattleTests : ServerTest
     {
-        public BattleTests() : base(7788) { }
+        private readonly System.Collections.Generic.List<string> m_received = new System.Collections.Generic.List<string>();
+
+        public BattleTests() : base(7788) { m_server.log = s => { lock (m_received) m_received.Add(s); }; }
 
         /// <summary>A room frame, as the room server would push it, with the sections given.</summary>
         private static SpRpcResult Frame(params object[] sections)
@@ -67,12 +69,20 @@ namespace Game.Tests
             Assert.True(RunUntil(() => king.exp == 5 && BFLogicMgr.instance.world.GetEntity(foodTag) == null));
             Assert.Equal(1, king.score);
 
+            // Killed by the room, the king waits on the revive panel, whose button asks the room to
+            // revive it (fishcome_role_revive) and closes the panel.
+            ProtocolProcessor.Dispatch(Frame("status", A(T("refid", king.tagId, "status", (int)BFEntityStatus.Dead, "killer_refid", 0))));
+            Transform revive = null;
+            Assert.True(RunUntil(() => king.isDead && (revive = GlobalObjs.s_curMainPanel.transform.Find("BFResurgence(Clone)")) != null));
+            UICamera.Click(revive.GetComponent<PrefabSlot>().GetObj("button") as GameObject);
+            Assert.True(RunUntil(() => revive == null && m_received.Contains("recv fishcome_role_revive")));
+
             // A safe area shrinks from the whole map to the size the room gives, over the time it gives.
             var sizes = new System.Collections.Generic.List<Vector2>();
             MyEventHandler onArea = args => { sizes.Add((Vector2)args[1]); return null; };
             EventDispatcher.instance.Regist("BF_SAFE_AREA_UPDATE", onArea);
             ProtocolProcessor.Dispatch(Frame("safearea", A(T("refid", 1, "posx", 0, "posy", 0, "width", 40, "heigh", 20, "time", 1))));
-            Assert.True(RunUntil(() => sizes.Count > 0 && sizes[sizes.Count - 1] == new Vector2(40, 20)), string.Join("\n", Log.FindAll(l => l.Contains("xception") || l.Contains("rror"))));
+            Assert.True(RunUntil(() => sizes.Count > 0 && sizes[sizes.Count - 1] == new Vector2(40, 20)), string.Join(" ", sizes) + string.Join("\n", Log.FindAll(l => l.Contains("xception"))));
             EventDispatcher.instance.UnRegist("BF_SAFE_AREA_UPDATE", onArea);
             Assert.True(sizes.Count > 10 && sizes[0].x < 100 && sizes[0].x > 40 && sizes[sizes.Count / 2].x < sizes[0].x);
 
@@ -102,6 +112,9 @@ namespace Game.Tests
             Assert.Equal("0.25", GData.Get(GDataType.MusicVolume, ""));
             Assert.DoesNotContain(LogType.Exception, LogTypes);
             Assert.DoesNotContain(LogType.Error, LogTypes);
+            // The game's own error log (GameLogger) writes tagged lines.
+            var errors = Log.FindAll(l => l.Contains("LogError"));
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
     }
 }

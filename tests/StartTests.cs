@@ -58,6 +58,7 @@ namespace Game.Tests
                 at = i;
             }
             Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("LogError", output);
             lock (m_received)
             {
                 Assert.Contains("recv fishcome_login_zone", m_received);

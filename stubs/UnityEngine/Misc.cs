@@ -69,7 +69,13 @@ namespace UnityEngine
     public class Animation : Behaviour, IEnumerable
     {
         private readonly List<AnimationState> m_states = new List<AnimationState>();
-        public AnimationClip clip;
+        private AnimationClip m_clip;
+        /// <summary>The default clip; missing art is a blank one named after the object.</summary>
+        public AnimationClip clip
+        {
+            get { if (m_clip == null) m_clip = this[gameObject != null ? gameObject.name : "clip"].clip; return m_clip; }
+            set { m_clip = value; }
+        }
         public bool playAutomatically = true;
         public WrapMode wrapMode;
         public AnimationCullingType cullingType;
