@@ -64,10 +64,15 @@ namespace Game.Tests
             var food = BFLogicMgr.instance.world.GetEntityList().Find(e => e.type == BFEntityType.FishFood);
             int foodTag = food.tagId;
             var eaten = Frame("status", A(T("refid", foodTag, "status", (int)BFEntityStatus.Dead, "killer_refid", king.tagId)),
-                "attrs", A(T("refid", king.tagId, "attrs", A(T("type", (int)SyncAtrType.Exp, "value", 5), T("type", (int)SyncAtrType.Score, "value", 1)))));
+                "attrs", A(T("refid", king.tagId, "attrs", A(T("type", (int)SyncAtrType.Exp, "value", 5), T("type", (int)SyncAtrType.Score, "value", 1),
+                    T("type", (int)SyncAtrType.Level, "value", 2), T("type", (int)SyncAtrType.HpMax, "value", 100), T("type", (int)SyncAtrType.Hp, "value", 60)))));
             ProtocolProcessor.Dispatch(eaten);
             Assert.True(RunUntil(() => king.exp == 5 && BFLogicMgr.instance.world.GetEntity(foodTag) == null));
             Assert.Equal(1, king.score);
+            // The king's head-up view shows the new level, and its HP bar runs down to what is left.
+            var fishUi = System.Array.Find(Object.FindObjectsOfType<PrefabSlot>(), p => p.GetObj("levelLabel") != null);
+            Assert.True(RunUntil(() => fishUi.GetObj<UILabel>("levelLabel").text == "2"
+                && Mathf.Abs(fishUi.GetObj<UISlider>("hpSlider").value - 0.6f) < 0.05f), fishUi.GetObj<UILabel>("levelLabel").text + " " + fishUi.GetObj<UISlider>("hpSlider").value);
 
             // Killed by the room, the king waits on the revive panel, whose button asks the room to
             // revive it (fishcome_role_revive) and closes the panel.
