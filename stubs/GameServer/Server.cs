@@ -242,7 +242,7 @@ heartbeat 2 {
 }";
         private TcpListener m_updateListener;
         private HttpListener m_http;
-        public string updateFolder = Path.Combine(DataRoot(), "Data/Update");
+        public string updateFolder = Path.Combine(UnityEngine.Application.dataPath, "Update");
 
         /// <summary>Answers get_update_info on updatePort and serves the files of Data/Update over HTTP on httpPort.</summary>
         public void StartUpdate(int updatePort, int httpPort)
@@ -277,19 +277,10 @@ heartbeat 2 {
             }
         }
 
-        // The checkout: the folder holding Game.csproj, or GAME_ROOT.
-        private static string DataRoot()
-        {
-            string root = Environment.GetEnvironmentVariable("GAME_ROOT");
-            for (var d = new DirectoryInfo(AppContext.BaseDirectory); root == null && d != null; d = d.Parent)
-                if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) root = d.FullName;
-            return root ?? ".";
-        }
-
-        // The ids of the shipped food table (Data's unessentialconfig bundle).
+        // The ids of the shipped food table (Data's unessentialconfig bundle, found as the game finds its data).
         private static IEnumerable<int> FoodIds()
         {
-            string file = Path.Combine(DataRoot(), "Data/assets/res/assets/resources/res/config/unessentialconfig.bundle/bfFishFoodCfg.xml");
+            string file = Path.Combine(UnityEngine.Application.dataPath, "assets/res/assets/resources/res/config/unessentialconfig.bundle/bfFishFoodCfg.xml");
             if (!File.Exists(file)) yield break;
             foreach (var item in System.Xml.Linq.XDocument.Load(file).Root.Elements("item"))
                 yield return (int)item.Attribute("id");
