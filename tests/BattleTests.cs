@@ -8,9 +8,7 @@ namespace Game.Tests
     /// as the process, so these run in a test process of their own (README, .ci/run).</summary>
     public class BattleTests : ServerTest
     {
-        private readonly System.Collections.Generic.List<string> m_received = new System.Collections.Generic.List<string>();
-
-        public BattleTests() : base(7788) { m_server.log = s => { lock (m_received) m_received.Add(s); }; }
+        public BattleTests() : base(7788) { }
 
         /// <summary>A room frame, as the room server would push it, with the sections given.</summary>
         private static SpRpcResult Frame(params object[] sections)
@@ -80,7 +78,7 @@ namespace Game.Tests
             Transform revive = null;
             Assert.True(RunUntil(() => king.isDead && (revive = GlobalObjs.s_curMainPanel.transform.Find("BFResurgence(Clone)")) != null));
             UICamera.Click(revive.GetComponent<PrefabSlot>().GetObj("button") as GameObject);
-            Assert.True(RunUntil(() => revive == null && m_received.Contains("recv fishcome_role_revive")));
+            Assert.True(RunUntil(() => revive == null && ServerLog.Contains("recv fishcome_role_revive")));
 
             // A safe area shrinks from the whole map to the size the room gives, over the time it gives.
             var sizes = new System.Collections.Generic.List<Vector2>();

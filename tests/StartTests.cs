@@ -1,6 +1,4 @@
-extern alias server;
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -8,22 +6,16 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The program's start, run as its own process the way the README runs it.</summary>
-    public class StartTests : IDisposable
+    public class StartTests : ServerTest
     {
-        private readonly List<string> m_received = new List<string>();
-        private readonly server::GameServer.Server m_server;
         private readonly string m_persistent = Path.Combine(Path.GetTempPath(), "game-start-" + Guid.NewGuid().ToString("N"));
 
-        public StartTests()
-        {
-            // The game's Lua entry signs in at the server stand-in's port on this machine.
-            m_server = new server::GameServer.Server { log = s => { lock (m_received) m_received.Add(s); } };
-            m_server.Start(7788);
-        }
+        // The game's Lua entry signs in at the server stand-in's port on this machine.
+        public StartTests() : base(7788) { }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            m_server.Stop();
+            base.Dispose();
             if (Directory.Exists(m_persistent)) Directory.Delete(m_persistent, true);
         }
 
@@ -59,10 +51,10 @@ namespace Game.Tests
             }
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("LogError", output);
-            lock (m_received)
+            lock (ServerLog)
             {
-                Assert.Contains("recv fishcome_login_zone", m_received);
-                Assert.Contains("recv fishcome_frame_update", m_received);
+                Assert.Contains("recv fishcome_login_zone", ServerLog);
+                Assert.Contains("recv fishcome_frame_update", ServerLog);
             }
         }
     }

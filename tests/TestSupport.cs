@@ -43,12 +43,18 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>An engine test with the server stand-in listening on the given port (0: any free one).</summary>
+    /// <summary>An engine test with the server stand-in listening on the given port (0: any free one);
+    /// what the server logs (each request received, each file served) is kept in ServerLog.</summary>
     public abstract class ServerTest : EngineTest
     {
-        protected readonly server::GameServer.Server m_server = new server::GameServer.Server { log = s => { } };
+        protected readonly List<string> ServerLog = new List<string>();
+        protected readonly server::GameServer.Server m_server;
 
-        protected ServerTest(int port) { m_server.Start(port); }
+        protected ServerTest(int port)
+        {
+            m_server = new server::GameServer.Server { log = s => { lock (ServerLog) ServerLog.Add(s); } };
+            m_server.Start(port);
+        }
 
         public override void Dispose()
         {

@@ -7,11 +7,8 @@ namespace Game.Tests
     /// <summary>The hot update against the update server stand-in (the ports of serverconfig.xml and Data/Update).</summary>
     public class UpdateTests : ServerTest
     {
-        private readonly System.Collections.Generic.List<string> m_served = new System.Collections.Generic.List<string>();
-
         public UpdateTests() : base(0)
         {
-            m_server.log = s => { lock (m_served) m_served.Add(s); };
             Clean();
             bool read = false;
             VersionMgr.Initialize(() => read = true);
@@ -45,7 +42,7 @@ namespace Game.Tests
             Assert.Equal("1.0.1", VersionMgr.data.resIdentifer);
             Assert.Contains("1.0.1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "version.txt")));
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "res/assets/resources/res/config/essentialconfig.bundle/textConfig.xml")));
-            Assert.Contains("http /1.zip", m_served);
+            Assert.Contains("http /1.zip", ServerLog);
         }
 
         [Fact]
@@ -65,7 +62,7 @@ namespace Game.Tests
                 UICamera.Click(slot.GetObj<UIButtonEx>("game0Btn").gameObject);
                 Assert.True(RunUntil(() => !slider.gameObject.activeSelf, 5f));
 
-                Assert.Contains("http /towerdefense.bundle", m_served);
+                Assert.Contains("http /towerdefense.bundle", ServerLog);
                 Assert.True(ModuleDownloadMgr.instance.CheckIfModuleHasDownload((int)DownloadMoudle.TowerDefense));
                 Assert.Matches(@"^\d+%$", slot.GetObj<UILabel>("game0ProgressLbl").text);
             }
@@ -83,7 +80,7 @@ namespace Game.Tests
             Updater.Create().Startup(r => { });
             Assert.True(RunUntil(() => Log.Contains("dont need update.")));
             RunUntil(() => false, 0.3f);
-            Assert.DoesNotContain("http /1.zip", m_served);
+            Assert.DoesNotContain("http /1.zip", ServerLog);
             Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "1.zip")));
         }
 
