@@ -66,33 +66,12 @@ namespace Game.Tests
 
 namespace Game.Tests
 {
-    /// <summary>What the game's scene holds: the "GlobalObjs" object and the objects its PrefabSlot names.</summary>
+    /// <summary>The game's scene as the Player builds it, with GlobalObjs read from it as the start reads it.</summary>
     public static class Scene
     {
         public static GameObject Build()
         {
-            var root = new GameObject("GlobalObjs");
-            var slot = root.AddComponent<PrefabSlot>();
-            var items = new List<PrefabSlot.Item>();
-            GameObject Child(string name)
-            {
-                var go = new GameObject(name);
-                go.transform.SetParent(root.transform, false);
-                items.Add(new PrefabSlot.Item { name = name, obj = go });
-                return go;
-            }
-            Child("GamePanel").AddComponent<UIPanel>();
-            var camRoot = Child("3DCamRoot");
-            foreach (var cam in new[] { "MainCam", "NguiCam", "AuxCam0", "AuxCam1", "AuxCam2" })
-            {
-                var c = Child(cam).AddComponent<Camera>();
-                if (cam == "MainCam") { c.gameObject.tag = "MainCamera"; c.transform.SetParent(camRoot.transform, false); }
-                if (cam == "NguiCam") c.gameObject.AddComponent<UICamera>();
-            }
-            Child("fishContainer");
-            Child("foodContainer");
-            Child("neutralContainer");
-            slot.items = items.ToArray();
+            var root = GamePlayer.Scene.BuildGlobalObjs();
             GlobalObjs.Init();
             return root;
         }
