@@ -15,7 +15,7 @@ namespace Game.Tests
         {
             var frame = T("frameno", (int)BFDataMgr.instance.serverFrame);
             for (int i = 0; i < sections.Length; i += 2) frame.Insert((string)sections[i], sections[i + 1]);
-            return new SpRpcResult(SpRpcOp.Request, SpTypeManager.Import(s2c.sproto).GetProtocolByName("fishcome_frame_update"), frame, 0);
+            return Pushed("fishcome_frame_update", frame);
         }
 
         private static BFKingFish LocalKing()

@@ -6,11 +6,6 @@ namespace Game.Tests
 {
     public class DispatchTests : EngineTest
     {
-        private static SpRpcResult Response(string proto, SpObject arg)
-        {
-            return new SpRpcResult(SpRpcOp.Response, SpTypeManager.Import(c2s.sproto).GetProtocolByName(proto), arg, 1);
-        }
-
         [Fact]
         public void AFailedMatchReachesTheListenerOfItsEventAndNoOther()
         {
@@ -23,12 +18,12 @@ namespace Game.Tests
             try
             {
                 var mgr = BFDataMgr.instance;
-                ProtocolProcessor.Dispatch(Response("fishcome_match_players", new SpObject(SpObject.ArgType.Table, "error_code", 3)));
+                ProtocolProcessor.Dispatch(Sp.Answer("fishcome_match_players", new SpObject(SpObject.ArgType.Table, "error_code", 3)));
                 Assert.Equal(new object[] { 3 }, got);
                 Assert.Empty(other);
 
                 EventDispatcher.instance.UnRegist("BF_ENTER_ROOM_REQ_SUC", onEnter);
-                ProtocolProcessor.Dispatch(Response("fishcome_match_players", new SpObject(SpObject.ArgType.Table, "error_code", 4)));
+                ProtocolProcessor.Dispatch(Sp.Answer("fishcome_match_players", new SpObject(SpObject.ArgType.Table, "error_code", 4)));
                 Assert.Single(got);
             }
             finally
@@ -62,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void AMessageNobodyWaitsForIsLoggedAndDropped()
         {
-            ProtocolProcessor.Dispatch(Response("fishcome_get_world_rank", new SpObject(SpObject.ArgType.Table)));
+            ProtocolProcessor.Dispatch(Sp.Answer("fishcome_get_world_rank", new SpObject(SpObject.ArgType.Table)));
             Assert.Contains(Log, l => l.Contains("no callback for Response fishcome_get_world_rank"));
             ProtocolProcessor.Dispatch(new SpRpcResult(SpRpcOp.Unknown, null, null, 9));
             Assert.Contains(Log, l => l.Contains("unknown message, session 9"));

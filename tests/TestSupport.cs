@@ -88,9 +88,18 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>Sproto tables and arrays, written the way the server's messages are.</summary>
+    /// <summary>Sproto tables and arrays, and whole server messages, written the way the server's messages are.</summary>
     public static class Sp
     {
+        private static readonly SpTypeManager s_c2s = SpTypeManager.Import(c2s.sproto);
+        private static readonly SpTypeManager s_s2c = SpTypeManager.Import(s2c.sproto);
+
+        /// <summary>The server's answer to a request of the client's schema.</summary>
+        public static SpRpcResult Answer(string proto, SpObject arg) { return new SpRpcResult(SpRpcOp.Response, s_c2s.GetProtocolByName(proto), arg, 1); }
+
+        /// <summary>A message the server pushes unasked (the server-to-client schema).</summary>
+        public static SpRpcResult Pushed(string proto, SpObject arg) { return new SpRpcResult(SpRpcOp.Request, s_s2c.GetProtocolByName(proto), arg, 0); }
+
         public static SpObject T(params object[] kv) { return new SpObject(SpObject.ArgType.Table, kv); }
 
         public static SpObject A(params SpObject[] items)
