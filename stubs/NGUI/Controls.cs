@@ -505,12 +505,6 @@ public static class NGUITools
     public static void SetActive(GameObject go, bool state, bool compatibilityMode) { if (go != null) go.SetActive(state); }
     public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
     public static bool GetActive(Behaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
-    public static void Destroy(UnityEngine.Object obj) { if (obj != null) UnityEngine.Object.Destroy(obj); }
-    public static void SetLayer(GameObject go, int layer)
-    {
-        go.layer = layer;
-        foreach (Transform t in go.transform) SetLayer(t.gameObject, layer);
-    }
 }
 
 public static class NGUIText
