@@ -73,12 +73,13 @@ namespace Game.Tests
                 && Mathf.Abs(fishUi.GetObj<UISlider>("hpSlider").value - 0.6f) < 0.05f), fishUi.GetObj<UILabel>("levelLabel").text + " " + fishUi.GetObj<UISlider>("hpSlider").value);
 
             // Killed by the room, the king waits on the revive panel, whose button asks the room to
-            // revive it (fishcome_role_revive) and closes the panel.
+            // revive it (fishcome_role_revive) and closes the panel; the room's next frame brings it back.
             ProtocolProcessor.Dispatch(Frame("status", A(T("refid", king.tagId, "status", (int)BFEntityStatus.Dead, "killer_refid", 0))));
             Transform revive = null;
             Assert.True(RunUntil(() => king.isDead && (revive = GlobalObjs.s_curMainPanel.transform.Find("BFResurgence(Clone)")) != null));
             UICamera.Click(revive.GetComponent<PrefabSlot>().GetObj("button") as GameObject);
             Assert.True(RunUntil(() => revive == null && ServerLog.Contains("recv fishcome_role_revive")));
+            Assert.True(RunUntil(() => !king.isDead));
 
             // A safe area shrinks from the whole map to the size the room gives, over the time it gives.
             var sizes = new System.Collections.Generic.List<Vector2>();

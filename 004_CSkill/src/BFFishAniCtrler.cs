@@ -229,7 +229,7 @@ public class BFFishAniCtrler
 
     public void ReStart()
     {
-        // Throws if no Animation component was found.
+        if (m_ani == null) return;
         m_ani.Stop() ;
         m_stateMh.Play(StateName.Idle);
     }

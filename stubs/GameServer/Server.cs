@@ -130,9 +130,16 @@ namespace GameServer
                     return;
                 }
                 case "fishcome_sync_time":
-                case "fishcome_role_revive":
                     c.Reply(req, T("error_code", 0));
                     return;
+                case "fishcome_role_revive":
+                {
+                    // The king comes back in the room's next frame (status Reborn).
+                    Room room = FindRoom(c);
+                    if (room != null) lock (room) room.reborn.Add(c.refid);
+                    c.Reply(req, T("error_code", room == null ? 1 : 0));
+                    return;
+                }
                 case "fishcome_leave_zone":
                 {
                     Room room = FindRoom(c);
@@ -210,6 +217,13 @@ namespace GameServer
                         if (input["auto_combat"] != null) frame.Insert("auto_combat", input["auto_combat"].AsBoolean());
                     }
                     room.inputs.Clear();
+                    if (room.reborn.Count > 0)
+                    {
+                        var status = new SpObject(SpObject.ArgType.Array);
+                        foreach (int refid in room.reborn) status.Append(T("refid", refid, "status", 3, "killer_refid", 0));
+                        room.reborn.Clear();
+                        frame.Insert("status", status);
+                    }
                     if (moves.Count > 0) frame.Insert("moves", moves);
                     if (attacks.Count > 0) frame.Insert("attacks", attacks);
                     members = new List<Client>(room.members);
@@ -294,6 +308,7 @@ heartbeat 2 {
             public readonly List<Client> members = new List<Client>();
             public readonly List<Client> joined = new List<Client>();
             public readonly List<SpObject> inputs = new List<SpObject>();
+            public readonly List<int> reborn = new List<int>();
         }
     }
 
