@@ -56,6 +56,25 @@ namespace Game.Tests
             Assert.True(Mathf.Abs(cam.position.z - king.trans.position.z) < 1.5f && cam.position.z > camFrom.z + 1f, cam.position + " " + king.trans.position);
             Assert.Equal(camFrom.x, cam.position.x);
             Input.SetTouches();
+            Assert.IsType<BFMoveSelfKing>(king.moveCtrler.curMove);
+
+            // Another player's king comes in a room frame, and the room's moves drive it (ServerDrive). It
+            // starts eating where its path crosses the food row (x = 10), as the food's collider meets it.
+            ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 900, "baseid", 1, "team_id", 900, "is_dead", false, "unit_type", 1, "type", 2,
+                "posx", 14000, "posy", 0, "vecx", -1000, "vecy", 0, "speed", 5000, "playerinfo", T("openid", "other", "nickname", "other", "color_id", 1)))));
+            BFKingFish other = null;
+            Assert.True(RunUntil(() => (other = BFLogicMgr.instance.world.GetEntity(900) as BFKingFish) != null));
+            Assert.IsType<BFMoveServerDrive>(other.moveCtrler.curMove);
+            var states = new System.Collections.Generic.List<string>();
+            for (int x = 14000; x >= 10400; x -= 400)
+            {
+                ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", 900, "type", 2, "posx", x, "posy", 0, "vecx", -1000, "vecy", 0, "speed", 5000))));
+                RunUntil(() => false, 0.1f);
+                states.Add(other.aniCtrler.curStateName);
+            }
+            Assert.True(Mathf.Abs(other.planePos.x - 10.4f) < 0.5f, "other at " + other.planePos);
+            Assert.Equal("Idle", states[0]);
+            Assert.Contains("EatStart", states);
 
             // The room's verdicts come in its frames: the first food is eaten by the king, which gains
             // experience and score; then a kill notice shows the kill tip with both names.

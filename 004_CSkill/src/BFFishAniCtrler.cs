@@ -229,8 +229,7 @@ public class BFFishAniCtrler
 
     public void ReStart()
     {
-        if (m_ani == null) return;
-        m_ani.Stop() ;
+        if (m_ani != null) m_ani.Stop() ;
         m_stateMh.Play(StateName.Idle);
     }
 
