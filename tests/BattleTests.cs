@@ -10,10 +10,11 @@ namespace Game.Tests
     {
         public BattleTests() : base(7788) { }
 
-        /// <summary>A room frame, as the room server would push it, with the sections given.</summary>
+        /// <summary>A room frame, as the room server would push it, with the sections given. It is numbered after
+        /// the last frame received, so that it is read after that frame's moves.</summary>
         private static SpRpcResult Frame(params object[] sections)
         {
-            var frame = T("frameno", (int)BFDataMgr.instance.serverFrame);
+            var frame = T("frameno", (int)BFDataMgr.instance.serverFrame + 1);
             for (int i = 0; i < sections.Length; i += 2) frame.Insert((string)sections[i], sections[i + 1]);
             return Pushed("fishcome_frame_update", frame);
         }
@@ -32,10 +33,58 @@ namespace Game.Tests
             var king = LocalKing();
             // The room's first frame brings the food of the food table, in a row to the king's right.
             Assert.True(RunUntil(() => BFLogicMgr.instance.world.GetEntityList().Exists(e => e.type == BFEntityType.FishFood), 3f));
+
+            // Another player's king comes in a room frame, and the room's moves drive it (ServerDrive).
+            ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 900, "baseid", 1, "team_id", 900, "is_dead", false, "unit_type", 1, "type", 2,
+                "posx", 6000, "posy", 3000, "vecx", -1000, "vecy", 0, "speed", 5000, "playerinfo", T("openid", "other", "nickname", "other", "color_id", 1)))));
+            BFKingFish other = null;
+            Assert.True(RunUntil(() => (other = BFLogicMgr.instance.world.GetEntity(900) as BFKingFish) != null));
+            Assert.IsType<BFMoveServerDrive>(other.moveCtrler.curMove);
+
+            // The king's three skills from its config are on the main panel's buttons. The shot fires at the
+            // fish that its search circle found: the bullet flies, hits the other king and is reported; the
+            // room confirms the hit (AttHit), ends the skill (AttBack) and takes the other king's HP down.
+            var skills = GlobalObjs.s_curMainPanel.transform.Find("skill");
+            Assert.IsType<BFSkillViewItemAtt>(skills.Find("skill_1").GetComponent<BFSkillViewItem>());
+            Assert.Equal("blink", skills.Find("skill_2/name").GetComponent<UILabel>().text);
+            var shot = king.skillOwner.GetSkillData(1);
+            Assert.True(RunUntil(() => king.ai.GetVar(BFAIVar.SEARCH_TARGET) == other));
+            UICamera.Click(skills.Find("skill_1/btn").gameObject);
+            Assert.True(RunUntil(() => other.fightCtrler.tagAttackMe == king.tagId, 3f));
+            Assert.Equal(2, shot.timesLeft);
+            Assert.True(RunUntil(() => king.state == BFFishState.Idle));
+            ProtocolProcessor.Dispatch(Frame("attrs", A(T("refid", 900, "attrs", A(T("type", (int)SyncAtrType.HpMax, "value", 100), T("type", (int)SyncAtrType.Hp, "value", 40))))));
+            Assert.True(RunUntil(() => other.hp == 40));
+
+            // The blink: the room moves the king (a jump), and an effect shows where it left.
+            var blink = king.skillOwner.GetSkillData(2);
+            var leftFrom = king.trans.position;
+            UICamera.Click(skills.Find("skill_2/btn").gameObject);
+            Assert.True(RunUntil(() => blink.state == CSkill.CSkillState.Playing));
+            var to = king.planePos + new Vector2(0, 5);
+            // Right after a frame of the room's, so that the jump is read on its own.
+            long frameNo = BFDataMgr.instance.serverFrame;
+            RunUntil(() => BFDataMgr.instance.serverFrame != frameNo);
+            ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", king.tagId, "type", (int)BFSyncMoveType.Jump, "posx", (int)(to.x * 1000), "posy", (int)(to.y * 1000), "vecx", 1000, "vecy", 0, "speed", 5000))));
+            Assert.True(RunUntil(() => king.planePos.y > to.y - 0.5f), king.planePos + " " + to);
+            Assert.True(RunUntil(() => System.Array.Exists(Object.FindObjectsOfType<ParticleSystem>(), p => (p.transform.position - leftFrom).magnitude < 0.1f)));
+
+            // The haste hangs its effect on the king; the buff that the room then starts on it shows its own
+            // effect and sound until the room ends it.
+            int hung = king.hips.childCount;
+            UICamera.Click(skills.Find("skill_3/btn").gameObject);
+            Assert.True(RunUntil(() => king.hips.childCount == hung + 1));
+            ProtocolProcessor.Dispatch(Frame("buffs", A(T("refid", king.tagId, "buff_id", 1, "status", (int)BFBuffStatus.Start, "buff_refid", 77))));
+            Assert.True(RunUntil(() => king.hips.childCount == hung + 2));
+            Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.clip != null && a.clip.name == "fish_add_spd");
+            ProtocolProcessor.Dispatch(Frame("buffs", A(T("refid", king.tagId, "buff_id", 1, "status", (int)BFBuffStatus.End, "buff_refid", 77))));
+            Assert.True(RunUntil(() => king.hips.childCount == hung + 1));
+
             var from = king.planePos;
             // The round's countdown starts from the room's left_time (720 s) and goes down a second at a time.
             var clock = NGUIUtil.FindUIObject<UILabel>(GlobalObjs.s_curMainPanel, "timesLabel");
-            Assert.Equal("12:00", clock.text);
+            var start = System.TimeSpan.ParseExact(clock.text, @"mm\:ss", null).TotalSeconds;
+            Assert.InRange(start, 710, 720);
             var cam = GlobalObjs.s_camRoot.transform;
             var camFrom = cam.position;
 
@@ -51,20 +100,15 @@ namespace Game.Tests
             Assert.True(king.planePos.x > from.x + 1f, "king at " + king.planePos);
             Assert.True(Mathf.Abs(king.planePos.y - from.y) < 0.5f);
             var left = System.TimeSpan.ParseExact(clock.text, @"mm\:ss", null).TotalSeconds;
-            Assert.InRange(left, 700, 719);
+            Assert.InRange(left, start - 10, start - 1);
             // The camera root follows the king across the plane and keeps its own depth.
             Assert.True(Mathf.Abs(cam.position.z - king.trans.position.z) < 1.5f && cam.position.z > camFrom.z + 1f, cam.position + " " + king.trans.position);
             Assert.Equal(camFrom.x, cam.position.x);
             Input.SetTouches();
             Assert.IsType<BFMoveSelfKing>(king.moveCtrler.curMove);
 
-            // Another player's king comes in a room frame, and the room's moves drive it (ServerDrive). It
-            // starts eating where its path crosses the food row (x = 10), as the food's collider meets it.
-            ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 900, "baseid", 1, "team_id", 900, "is_dead", false, "unit_type", 1, "type", 2,
-                "posx", 14000, "posy", 0, "vecx", -1000, "vecy", 0, "speed", 5000, "playerinfo", T("openid", "other", "nickname", "other", "color_id", 1)))));
-            BFKingFish other = null;
-            Assert.True(RunUntil(() => (other = BFLogicMgr.instance.world.GetEntity(900) as BFKingFish) != null));
-            Assert.IsType<BFMoveServerDrive>(other.moveCtrler.curMove);
+            // The other king starts eating where its path crosses the food row (x = 10), as the food's
+            // collider meets it.
             var states = new System.Collections.Generic.List<string>();
             for (int x = 14000; x >= 10400; x -= 400)
             {

@@ -203,7 +203,11 @@ namespace GameServer
                                     "posx", 2000 * k, "posy", 3000 * (baseid - 1), "vecx", 0, "vecy", 0, "speed", 0));
                     if (units.Count > 0) frame.Insert("units", units);
                     var moves = new SpObject(SpObject.ArgType.Array);
+                    // A requested skill starts (status AttTo) under a new tag of the room's, a hit that the client
+                    // reports lands (AttHit), and each ends (AttBack) in the next frame.
                     var attacks = new SpObject(SpObject.ArgType.Array);
+                    foreach (var end in room.ending) attacks.Append(end);
+                    room.ending.Clear();
                     foreach (var input in room.inputs)
                     {
                         var m = input["moves"];
@@ -211,9 +215,24 @@ namespace GameServer
                         var at = input["attacks"];
                         if (at != null && at.AsArray() != null)
                             foreach (var x in at.AsArray())
-                                attacks.Append(T("refid", x.AsInt("refid", 0, false), "skill_id", x.AsInt("skill_id", 0, false), "action_id", 0,
-                                    "attacker_refid", x.AsInt("refid", 0, false), "attacked_refid", x.AsInt("target_refid", 0, false), "status", 0,
-                                    "client_bullet_refid", x.AsInt("bullet_refid", 0, false), "trigger_type", 0));
+                            {
+                                int cast = ++m_nextRefid, skill = x.AsInt("skill_id", 0, false), attacker = x.AsInt("refid", 0, false);
+                                room.casts[cast] = skill;
+                                attacks.Append(Attack(cast, skill, attacker, x.AsInt("target_refid", 0, false), 1, x.AsInt("bullet_refid", 0, false)));
+                                room.ending.Add(Attack(cast, skill, attacker, 0, 3, 0));
+                            }
+                        var hits = input["hits"];
+                        if (hits != null && hits.AsArray() != null)
+                            foreach (var h in hits.AsArray())
+                            {
+                                int cast = h.AsInt("cast_refid", 0, false), skill;
+                                if (room.casts.TryGetValue(cast, out skill))
+                                    foreach (var tag in h["hits"].AsArray())
+                                    {
+                                        attacks.Append(Attack(cast, skill, h.AsInt("unit_refid", 0, false), tag.AsInt(), 2, 0));
+                                        room.ending.Add(Attack(cast, skill, h.AsInt("unit_refid", 0, false), 0, 3, 0));
+                                    }
+                            }
                         if (input["auto_combat"] != null) frame.Insert("auto_combat", input["auto_combat"].AsBoolean());
                     }
                     room.inputs.Clear();
@@ -309,6 +328,14 @@ heartbeat 2 {
             public readonly List<Client> joined = new List<Client>();
             public readonly List<SpObject> inputs = new List<SpObject>();
             public readonly List<int> reborn = new List<int>();
+            public readonly List<SpObject> ending = new List<SpObject>();
+            public readonly Dictionary<int, int> casts = new Dictionary<int, int>();
+        }
+
+        private static SpObject Attack(int cast, int skill, int attacker, int attacked, int status, int bullet)
+        {
+            return T("refid", cast, "skill_id", skill, "action_id", 1, "attacker_refid", attacker, "attacked_refid", attacked,
+                "status", status, "client_bullet_refid", bullet, "trigger_type", 1);
         }
     }
 
