@@ -34,12 +34,32 @@ namespace Game.Tests
             // The room's first frame brings the food of the food table, in a row to the king's right.
             Assert.True(RunUntil(() => BFLogicMgr.instance.world.GetEntityList().Exists(e => e.type == BFEntityType.FishFood), 3f));
 
+            // With the king comes its school: a follow group holding one follow fish, which the group's AI
+            // (ai.bundle/group) now and then sets wandering inside the group.
+            Assert.True(RunUntil(() => king.groups.Count == 1 && king.groups[0].followFishes.Count == 1));
+            var school = king.groups[0];
+            Assert.True(RunUntil(() => school.followFishes[0].moveCtrler.curMove is BFMoveFishWander, 3f));
+
             // Another player's king comes in a room frame, and the room's moves drive it (ServerDrive).
             ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 900, "baseid", 1, "team_id", 900, "is_dead", false, "unit_type", 1, "type", 2,
-                "posx", 6000, "posy", 3000, "vecx", -1000, "vecy", 0, "speed", 5000, "playerinfo", T("openid", "other", "nickname", "other", "color_id", 1)))));
+                "posx", 14000, "posy", 0, "vecx", -1000, "vecy", 0, "speed", 5000, "playerinfo", T("openid", "other", "nickname", "other", "color_id", 1)))));
             BFKingFish other = null;
             Assert.True(RunUntil(() => (other = BFLogicMgr.instance.world.GetEntity(900) as BFKingFish) != null));
             Assert.IsType<BFMoveServerDrive>(other.moveCtrler.curMove);
+            // It starts eating where its path crosses the food row (x = 10), as the food's collider meets it.
+            var states = new System.Collections.Generic.List<string>();
+            for (int x = 14000; x >= 10400; x -= 400)
+            {
+                ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", 900, "type", 2, "posx", x, "posy", 0, "vecx", -1000, "vecy", 0, "speed", 5000))));
+                RunUntil(() => false, 0.1f);
+                states.Add(other.aniCtrler.curStateName);
+            }
+            Assert.True(Mathf.Abs(other.planePos.x - 10.4f) < 0.5f, "other at " + other.planePos);
+            Assert.Equal("Idle", states[0]);
+            Assert.Contains("EatStart", states);
+            // Then the room puts it within the king's reach.
+            ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", 900, "type", 2, "posx", 6000, "posy", 3000, "vecx", -1000, "vecy", 0, "speed", 5000))));
+            Assert.True(RunUntil(() => (other.planePos - new Vector2(6, 3)).magnitude < 0.1f));
 
             // The king's three skills from its config are on the main panel's buttons. The shot fires at the
             // fish that its search circle found: the bullet flies, hits the other king and is reported; the
@@ -84,7 +104,7 @@ namespace Game.Tests
             // The round's countdown starts from the room's left_time (720 s) and goes down a second at a time.
             var clock = NGUIUtil.FindUIObject<UILabel>(GlobalObjs.s_curMainPanel, "timesLabel");
             var start = System.TimeSpan.ParseExact(clock.text, @"mm\:ss", null).TotalSeconds;
-            Assert.InRange(start, 710, 720);
+            Assert.InRange(start, 690, 720);
             var cam = GlobalObjs.s_camRoot.transform;
             var camFrom = cam.position;
 
@@ -107,18 +127,11 @@ namespace Game.Tests
             Input.SetTouches();
             Assert.IsType<BFMoveSelfKing>(king.moveCtrler.curMove);
 
-            // The other king starts eating where its path crosses the food row (x = 10), as the food's
-            // collider meets it.
-            var states = new System.Collections.Generic.List<string>();
-            for (int x = 14000; x >= 10400; x -= 400)
-            {
-                ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", 900, "type", 2, "posx", x, "posy", 0, "vecx", -1000, "vecy", 0, "speed", 5000))));
-                RunUntil(() => false, 0.1f);
-                states.Add(other.aniCtrler.curStateName);
-            }
-            Assert.True(Mathf.Abs(other.planePos.x - 10.4f) < 0.5f, "other at " + other.planePos);
-            Assert.Equal("Idle", states[0]);
-            Assert.Contains("EatStart", states);
+            // Hit by the other king (the room's AttHit), the king's school chases it and shoots, and hits it.
+            ProtocolProcessor.Dispatch(Frame("attacks", A(T("refid", 5000, "skill_id", 1, "action_id", 1, "attacker_refid", 900,
+                "attacked_refid", king.tagId, "status", (int)BFFishState.AttHit, "trigger_type", 1))));
+            Assert.True(RunUntil(() => school.moveCtrler.curMove is BFMoveChase));
+            Assert.True(RunUntil(() => other.fightCtrler.tagAttackMe == school.tagId, 3f));
 
             // The room's verdicts come in its frames: the first food is eaten by the king, which gains
             // experience and score; then a kill notice shows the kill tip with both names.

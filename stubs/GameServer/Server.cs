@@ -189,11 +189,20 @@ namespace GameServer
                 {
                     if (room.members.Count == 0) continue;
                     frame = T("frameno", ++room.frameno);
+                    // Each player who has just joined comes with its king and the king's school: a follow group
+                    // (the group of the king's follow fish) holding one follow fish.
                     var units = new SpObject(SpObject.ArgType.Array);
+                    var children = new SpObject(SpObject.ArgType.Array);
                     foreach (var j in room.joined)
+                    {
                         units.Append(T("refid", j.refid, "baseid", 1, "team_id", j.refid, "is_dead", false, "unit_type", 1, "type", 2,
                             "posx", 0, "posy", 0, "vecx", 1000, "vecy", 0, "speed", 5000,
                             "playerinfo", T("openid", j.uid ?? "", "nickname", j.uid ?? "", "color_id", 1)));
+                        int group = ++m_nextRefid;
+                        units.Append(T("refid", group, "baseid", 1, "team_id", j.refid, "is_dead", false, "unit_type", 2, "type", 2,
+                            "posx", -2000, "posy", 0, "vecx", 1000, "vecy", 0, "speed", 5000, "fishgroupinfo", T("king_refid", j.refid, "color_id", 1)));
+                        children.Append(T("refid", ++m_nextRefid, "type", 0, "baseid", 1, "group_refid", group, "level", 1, "offsetx", 0, "offsety", 0));
+                    }
                     room.joined.Clear();
                     // The first frame also brings the room's first food, a row of each kind in the food table.
                     if (room.frameno == 1)
@@ -202,6 +211,7 @@ namespace GameServer
                                 units.Append(T("refid", ++m_nextRefid, "baseid", baseid, "team_id", 0, "is_dead", false, "unit_type", 3, "type", 1,
                                     "posx", 2000 * k, "posy", 3000 * (baseid - 1), "vecx", 0, "vecy", 0, "speed", 0));
                     if (units.Count > 0) frame.Insert("units", units);
+                    if (children.Count > 0) frame.Insert("unitchildren", children);
                     var moves = new SpObject(SpObject.ArgType.Array);
                     // A requested skill starts (status AttTo) under a new tag of the room's, a hit that the client
                     // reports lands (AttHit), and each ends (AttBack) in the next frame.
