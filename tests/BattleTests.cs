@@ -72,6 +72,9 @@ namespace Game.Tests
             UICamera.Click(skills.Find("skill_1/btn").gameObject);
             Assert.True(RunUntil(() => other.fightCtrler.tagAttackMe == king.tagId, 3f));
             Assert.Equal(2, shot.timesLeft);
+            // Its button shows the spent charge: a third of the ring is gone, and fills again over fill_cd.
+            var ring = skills.Find("skill_1/fill_num").GetComponent<UISprite>();
+            Assert.True(ring.fillAmount < 0.9f, ring.fillAmount.ToString());
             Assert.True(RunUntil(() => king.state == BFFishState.Idle));
             ProtocolProcessor.Dispatch(Frame("attrs", A(T("refid", 900, "attrs", A(T("type", (int)SyncAtrType.HpMax, "value", 100), T("type", (int)SyncAtrType.Hp, "value", 40))))));
             Assert.True(RunUntil(() => other.hp == 40));
