@@ -103,6 +103,20 @@ namespace Game.Tests
             ProtocolProcessor.Dispatch(Frame("buffs", A(T("refid", king.tagId, "buff_id", 1, "status", (int)BFBuffStatus.End, "buff_refid", 77))));
             Assert.True(RunUntil(() => king.hips.childCount == hung + 1));
 
+            // The dodge, a passive skill, steps the king aside from a bullet of the room's that comes at it.
+            var at = king.planePos;
+            ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 950, "baseid", 1, "team_id", 900, "is_dead", false, "unit_type", (int)BFEntityType.Bullet,
+                "type", 2, "posx", (int)(at.x * 1000) + 4000, "posy", (int)(at.y * 1000), "vecx", -1000, "vecy", 0, "speed", 10000))));
+            bool dodged = false;
+            for (int x = 4000; x >= -2000 && !dodged; x -= 500)
+            {
+                ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", 950, "type", 2, "posx", (int)(at.x * 1000) + x, "posy", (int)(at.y * 1000), "vecx", -1000, "vecy", 0, "speed", 10000))));
+                dodged = RunUntil(() => king.moveCtrler.curMove is BFMoveDodge, 0.1f);
+            }
+            Assert.True(dodged);
+            Assert.True(RunUntil(() => Mathf.Abs(king.planePos.y - at.y) > 1f), king.planePos + " from " + at);
+            Assert.True(RunUntil(() => king.moveCtrler.curMove is BFMoveSelfKing));
+
             var from = king.planePos;
             // The round's countdown starts from the room's left_time (720 s) and goes down a second at a time.
             var clock = NGUIUtil.FindUIObject<UILabel>(GlobalObjs.s_curMainPanel, "timesLabel");
@@ -121,7 +135,7 @@ namespace Game.Tests
                 System.Threading.Thread.Sleep(28);
             }
             Assert.True(king.planePos.x > from.x + 1f, "king at " + king.planePos);
-            Assert.True(Mathf.Abs(king.planePos.y - from.y) < 0.5f);
+            Assert.True(king.planeRot.normalized.x > 0.9f, "heading " + king.planeRot);
             var left = System.TimeSpan.ParseExact(clock.text, @"mm\:ss", null).TotalSeconds;
             Assert.InRange(left, start - 10, start - 1);
             // The camera root follows the king across the plane and keeps its own depth.
