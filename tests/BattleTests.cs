@@ -61,7 +61,7 @@ namespace Game.Tests
             ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", 900, "type", 2, "posx", 6000, "posy", 3000, "vecx", -1000, "vecy", 0, "speed", 5000))));
             Assert.True(RunUntil(() => (other.planePos - new Vector2(6, 3)).magnitude < 0.1f));
 
-            // The king's three skills from its config are on the main panel's buttons. The shot fires at the
+            // The king's skills from its config are on the main panel's buttons. The shot fires at the
             // fish that its search circle found: the bullet flies, hits the other king and is reported; the
             // room confirms the hit (AttHit), ends the skill (AttBack) and takes the other king's HP down.
             var skills = GlobalObjs.s_curMainPanel.transform.Find("skill");
@@ -78,6 +78,13 @@ namespace Game.Tests
             Assert.True(RunUntil(() => king.state == BFFishState.Idle));
             ProtocolProcessor.Dispatch(Frame("attrs", A(T("refid", 900, "attrs", A(T("type", (int)SyncAtrType.HpMax, "value", 100), T("type", (int)SyncAtrType.Hp, "value", 40))))));
             Assert.True(RunUntil(() => other.hp == 40));
+
+            // The homing shot follows the other king and hits it.
+            Assert.IsType<BFSkillViewItemFarAttTrace>(skills.Find("skill_4").GetComponent<BFSkillViewItem>());
+            other.fightCtrler.AttackEnd();
+            UICamera.Click(skills.Find("skill_4/btn").gameObject);
+            Assert.True(RunUntil(() => Object.FindObjectsOfType<BFLocalBulletTrace>().Length == 1));
+            Assert.True(RunUntil(() => other.fightCtrler.tagAttackMe == king.tagId, 3f));
 
             // The blink: the room moves the king (a jump), and an effect shows where it left.
             var blink = king.skillOwner.GetSkillData(2);
