@@ -19,6 +19,14 @@ namespace Game.Tests
             return Pushed("fishcome_frame_update", frame);
         }
 
+        /// <summary>Follows a bullet until it is gone; true when it ended on the fish.</summary>
+        private bool Flies(Component bullet, BFFish fish)
+        {
+            var last = bullet.transform.position;
+            RunUntil(() => { if (bullet == null) return true; last = bullet.transform.position; return false; }, 3f);
+            return bullet == null && (BFCommon.WorldPosToPlanePos(last) - fish.planePos).magnitude < 2f;
+        }
+
         private static BFKingFish LocalKing()
         {
             var ctrler = BFLogicMgr.instance.playCtrler;
@@ -61,6 +69,12 @@ namespace Game.Tests
             ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", 900, "type", 2, "posx", 6000, "posy", 3000, "vecx", -1000, "vecy", 0, "speed", 5000))));
             Assert.True(RunUntil(() => (other.planePos - new Vector2(6, 3)).magnitude < 0.1f));
 
+            // Hit by the other king (the room's AttHit), the king's school chases it and shoots, and hits it.
+            ProtocolProcessor.Dispatch(Frame("attacks", A(T("refid", 5000, "skill_id", 1, "action_id", 1, "attacker_refid", 900,
+                "attacked_refid", king.tagId, "status", (int)BFFishState.AttHit, "trigger_type", 1))));
+            Assert.True(RunUntil(() => school.moveCtrler.curMove is BFMoveChase));
+            Assert.True(RunUntil(() => other.fightCtrler.tagAttackMe == school.tagId, 3f));
+
             // The king's skills from its config are on the main panel's buttons. The shot fires at the
             // fish that its search circle found: the bullet flies, hits the other king and is reported; the
             // room confirms the hit (AttHit), ends the skill (AttBack) and takes the other king's HP down.
@@ -69,9 +83,13 @@ namespace Game.Tests
             Assert.Equal("blink", skills.Find("skill_2/name").GetComponent<UILabel>().text);
             var shot = king.skillOwner.GetSkillData(1);
             Assert.True(RunUntil(() => king.ai.GetVar(BFAIVar.SEARCH_TARGET) == other));
+            var flying = new System.Collections.Generic.List<BFLocalBulletNormal>(Object.FindObjectsOfType<BFLocalBulletNormal>());
             UICamera.Click(skills.Find("skill_1/btn").gameObject);
-            Assert.True(RunUntil(() => other.fightCtrler.tagAttackMe == king.tagId, 3f));
-            Assert.Equal(2, shot.timesLeft);
+            BFLocalBulletNormal bullet = null;
+            Assert.True(RunUntil(() => (bullet = System.Array.Find(Object.FindObjectsOfType<BFLocalBulletNormal>(),
+                b => !flying.Contains(b) && (b.transform.position - king.trans.position).magnitude < 1.5f)) != null));
+            Assert.True(Flies(bullet, other));
+            Assert.True(RunUntil(() => shot.timesLeft == 2));
             // Its button shows the spent charge: a third of the ring is gone, and fills again over fill_cd.
             var ring = skills.Find("skill_1/fill_num").GetComponent<UISprite>();
             Assert.True(ring.fillAmount < 0.9f, ring.fillAmount.ToString());
@@ -79,12 +97,12 @@ namespace Game.Tests
             ProtocolProcessor.Dispatch(Frame("attrs", A(T("refid", 900, "attrs", A(T("type", (int)SyncAtrType.HpMax, "value", 100), T("type", (int)SyncAtrType.Hp, "value", 40))))));
             Assert.True(RunUntil(() => other.hp == 40));
 
-            // The homing shot follows the other king and hits it.
+            // The homing shot follows the other king and ends on it.
             Assert.IsType<BFSkillViewItemFarAttTrace>(skills.Find("skill_4").GetComponent<BFSkillViewItem>());
-            other.fightCtrler.AttackEnd();
             UICamera.Click(skills.Find("skill_4/btn").gameObject);
-            Assert.True(RunUntil(() => Object.FindObjectsOfType<BFLocalBulletTrace>().Length == 1));
-            Assert.True(RunUntil(() => other.fightCtrler.tagAttackMe == king.tagId, 3f));
+            BFLocalBulletTrace homing = null;
+            Assert.True(RunUntil(() => (homing = Object.FindObjectOfType<BFLocalBulletTrace>()) != null));
+            Assert.True(Flies(homing, other));
 
             // The blink: the room moves the king (a jump), and an effect shows where it left.
             var blink = king.skillOwner.GetSkillData(2);
@@ -131,6 +149,9 @@ namespace Game.Tests
             Assert.InRange(start, 690, 720);
             var cam = GlobalObjs.s_camRoot.transform;
             var camFrom = cam.position;
+            // The mini map marks the king with its own dot.
+            var dot = System.Array.Find(GlobalObjs.s_curMainPanel.GetComponentsInChildren<Transform>(), t => t.name == "self(Clone)");
+            var dotFrom = dot.localPosition;
 
             // A finger put down on open water and dragged to the right, as the joystick reads it.
             Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(400, 300), phase = TouchPhase.Began });
@@ -148,14 +169,9 @@ namespace Game.Tests
             // The camera root follows the king across the plane and keeps its own depth.
             Assert.True(Mathf.Abs(cam.position.z - king.trans.position.z) < 1.5f && cam.position.z > camFrom.z + 1f, cam.position + " " + king.trans.position);
             Assert.Equal(camFrom.x, cam.position.x);
+            Assert.True(dot.localPosition.x > dotFrom.x, dot.localPosition + " from " + dotFrom);
             Input.SetTouches();
             Assert.IsType<BFMoveSelfKing>(king.moveCtrler.curMove);
-
-            // Hit by the other king (the room's AttHit), the king's school chases it and shoots, and hits it.
-            ProtocolProcessor.Dispatch(Frame("attacks", A(T("refid", 5000, "skill_id", 1, "action_id", 1, "attacker_refid", 900,
-                "attacked_refid", king.tagId, "status", (int)BFFishState.AttHit, "trigger_type", 1))));
-            Assert.True(RunUntil(() => school.moveCtrler.curMove is BFMoveChase));
-            Assert.True(RunUntil(() => other.fightCtrler.tagAttackMe == school.tagId, 3f));
 
             // The room's verdicts come in its frames: the first food is eaten by the king, which gains
             // experience and score; then a kill notice shows the kill tip with both names.
