@@ -142,6 +142,18 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Mathf.Abs(king.planePos.y - at.y) > 1f), king.planePos + " from " + at);
             Assert.True(RunUntil(() => king.moveCtrler.curMove is BFMoveSelfKing));
 
+            // A power-up that the king picks up shows on the main panel's buff button; using it asks the
+            // room, which starts the buff on the king, and the button is empty again.
+            var buffSlot = GlobalObjs.s_curMainPanel.transform.Find("buffItem");
+            var buffIcon = buffSlot.Find("icon").GetComponent<UISprite>();
+            ProtocolProcessor.Dispatch(Frame("buffs", A(T("refid", king.tagId, "buff_id", 1, "status", (int)BFBuffStatus.Pickup))));
+            Assert.True(RunUntil(() => buffIcon.gameObject.activeSelf));
+            Assert.Equal("buff_speed", buffIcon.spriteName);
+            Assert.Equal("speed up", buffSlot.Find("name").GetComponent<UILabel>().text);
+            int worn = king.hips.childCount;
+            UICamera.Click(buffSlot.Find("btn").gameObject);
+            Assert.True(RunUntil(() => !buffIcon.gameObject.activeSelf && king.hips.childCount == worn + 1));
+
             var from = king.planePos;
             // The round's countdown starts from the room's left_time (720 s) and goes down a second at a time.
             var clock = NGUIUtil.FindUIObject<UILabel>(GlobalObjs.s_curMainPanel, "timesLabel");

@@ -150,7 +150,14 @@ namespace GameServer
                 case "fishcome_frame_update":
                 {
                     Room room = FindRoom(c);
-                    if (room != null) lock (room) room.inputs.Add(a);
+                    if (room == null) return;
+                    lock (room)
+                    {
+                        room.inputs.Add(a);
+                        // A buff that the player uses starts on its king in the next frame.
+                        if (a["buff_id"] != null)
+                            room.buffs.Add(T("refid", c.refid, "buff_id", a["buff_id"].AsInt(), "status", 2, "buff_refid", Interlocked.Increment(ref m_nextRefid)));
+                    }
                     return;
                 }
                 case "get_update_info":
@@ -246,6 +253,13 @@ namespace GameServer
                         if (input["auto_combat"] != null) frame.Insert("auto_combat", input["auto_combat"].AsBoolean());
                     }
                     room.inputs.Clear();
+                    if (room.buffs.Count > 0)
+                    {
+                        var buffs = new SpObject(SpObject.ArgType.Array);
+                        foreach (var b in room.buffs) buffs.Append(b);
+                        room.buffs.Clear();
+                        frame.Insert("buffs", buffs);
+                    }
                     if (room.reborn.Count > 0)
                     {
                         var status = new SpObject(SpObject.ArgType.Array);
@@ -339,6 +353,7 @@ heartbeat 2 {
             public readonly List<SpObject> inputs = new List<SpObject>();
             public readonly List<int> reborn = new List<int>();
             public readonly List<SpObject> ending = new List<SpObject>();
+            public readonly List<SpObject> buffs = new List<SpObject>();
             public readonly Dictionary<int, int> casts = new Dictionary<int, int>();
         }
 
