@@ -36,9 +36,18 @@ namespace Game.Tests
         [Fact]
         public void TheJoystickSteersTheKingFishTheCameraFollowsThePausePanelSetsTheMusicAndLeavesTheRoom()
         {
+            // A device on which the game has not run before.
+            PlayerPrefs.DeleteAll();
             GamePlayer.Scene.Load();
             Assert.True(RunUntil(() => LocalKing() != null && GlobalObjs.s_curMainPanel != null, 20f), string.Join("\n", Log));
             var king = LocalKing();
+            // Auto fight stays locked for a new player's first 30 minutes: the lock shows the time left,
+            // and its button asks the room for nothing.
+            var autoFight = GlobalObjs.s_curMainPanel.transform.Find("autoFigh");
+            Assert.True(autoFight.Find("lock_obj").gameObject.activeSelf);
+            Assert.StartsWith("29:5", autoFight.Find("lock_obj/timer").GetComponent<UILabel>().text);
+            UICamera.Click(autoFight.Find("btn_on").gameObject);
+            Assert.False(RunUntil(() => king.isAutoFight, 0.5f));
             // The room's first frame brings the food of the food table, in a row to the king's right.
             Assert.True(RunUntil(() => BFLogicMgr.instance.world.GetEntityList().Exists(e => e.type == BFEntityType.FishFood), 3f));
 
