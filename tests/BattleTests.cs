@@ -163,6 +163,17 @@ namespace Game.Tests
             UICamera.Click(buffSlot.Find("btn").gameObject);
             Assert.True(RunUntil(() => !buffIcon.gameObject.activeSelf && king.hips.childCount == worn + 1));
 
+            // The room offers passive skills over the king's head; the pick is equipped by the room, and
+            // the skill joins the king's skills and the main panel's passive slots.
+            ProtocolProcessor.Dispatch(Frame("unlock_skills", T("refid", 60, "status", (int)PassiveSkillState.Unlocked, "skill_ids", new SpObject(SpObject.ArgType.Array, 7, 8))));
+            PrefabSlot offer = null;
+            Assert.True(RunUntil(() => (offer = System.Array.Find(Object.FindObjectsOfType<PrefabSlot>(), p => p.name == "choice2")) != null
+                && offer.GetObj<UILabel>("name").text == "tough"));
+            UICamera.Click(offer.GetObj<UIButtonEx>("btn").gameObject);
+            Assert.True(RunUntil(() => king.skillOwner.GetSkillData(8) != null));
+            var passive = GlobalObjs.s_curMainPanel.transform.Find("passiveSkill/slot1/name").GetComponent<UILabel>();
+            Assert.True(RunUntil(() => passive.text == "tough"));
+
             var from = king.planePos;
             // The round's countdown starts from the room's left_time (720 s) and goes down a second at a time.
             var clock = NGUIUtil.FindUIObject<UILabel>(GlobalObjs.s_curMainPanel, "timesLabel");

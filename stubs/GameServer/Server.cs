@@ -157,6 +157,10 @@ namespace GameServer
                         // A buff that the player uses starts on its king in the next frame.
                         if (a["buff_id"] != null)
                             room.buffs.Add(T("refid", c.refid, "buff_id", a["buff_id"].AsInt(), "status", 2, "buff_refid", Interlocked.Increment(ref m_nextRefid)));
+                        // A passive skill that the player picks from an offer is equipped (status EquipSuccess).
+                        var pick = a["unlock_skill"];
+                        if (pick != null)
+                            room.equipped = T("refid", pick.AsInt("refid", 0, false), "status", 1, "skill_ids", new SpObject(SpObject.ArgType.Array, pick.AsInt("skill_id", 0, false)));
                     }
                     return;
                 }
@@ -253,6 +257,11 @@ namespace GameServer
                         if (input["auto_combat"] != null) frame.Insert("auto_combat", input["auto_combat"].AsBoolean());
                     }
                     room.inputs.Clear();
+                    if (room.equipped != null)
+                    {
+                        frame.Insert("unlock_skills", room.equipped);
+                        room.equipped = null;
+                    }
                     if (room.buffs.Count > 0)
                     {
                         var buffs = new SpObject(SpObject.ArgType.Array);
@@ -354,6 +363,7 @@ heartbeat 2 {
             public readonly List<int> reborn = new List<int>();
             public readonly List<SpObject> ending = new List<SpObject>();
             public readonly List<SpObject> buffs = new List<SpObject>();
+            public SpObject equipped;
             public readonly Dictionary<int, int> casts = new Dictionary<int, int>();
         }
 
