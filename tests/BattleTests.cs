@@ -211,10 +211,15 @@ namespace Game.Tests
             int foodTag = food.tagId;
             var eaten = Frame("status", A(T("refid", foodTag, "status", (int)BFEntityStatus.Dead, "killer_refid", king.tagId)),
                 "attrs", A(T("refid", king.tagId, "attrs", A(T("type", (int)SyncAtrType.Exp, "value", 5), T("type", (int)SyncAtrType.Score, "value", 1),
-                    T("type", (int)SyncAtrType.Level, "value", 2), T("type", (int)SyncAtrType.HpMax, "value", 100), T("type", (int)SyncAtrType.Hp, "value", 60)))));
+                    T("type", (int)SyncAtrType.Level, "value", 2), T("type", (int)SyncAtrType.HpMax, "value", 100), T("type", (int)SyncAtrType.Hp, "value", 60),
+                    T("type", (int)SyncAtrType.Gene, "value", 5)))));
             ProtocolProcessor.Dispatch(eaten);
             Assert.True(RunUntil(() => king.exp == 5 && BFLogicMgr.instance.world.GetEntity(foodTag) == null));
             Assert.Equal(1, king.score);
+            // The genes it gains fill the main panel's bar toward the next follow fish (5 of the 10 that
+            // the level table asks for).
+            var geneBar = GlobalObjs.s_curMainPanel.transform.Find("followFish/new_fish_progress").GetComponent<UISlider>();
+            Assert.True(RunUntil(() => Mathf.Abs(geneBar.value - 0.5f) < 0.05f), geneBar.value.ToString());
             // The king's head-up view shows the new level, and its HP bar runs down to what is left.
             var fishUi = System.Array.Find(Object.FindObjectsOfType<PrefabSlot>(), p => p.GetObj("levelLabel") != null);
             Assert.True(RunUntil(() => fishUi.GetObj<UILabel>("levelLabel").text == "2"
