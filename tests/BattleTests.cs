@@ -27,6 +27,13 @@ namespace Game.Tests
             return bullet == null && (BFCommon.WorldPosToPlanePos(last) - fish.planePos).magnitude < 2f;
         }
 
+        /// <summary>The room moves an entity to a place on the plane at once (a move of type Jump).</summary>
+        private static void Jump(int refid, Vector2 to)
+        {
+            ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", refid, "type", (int)BFSyncMoveType.Jump,
+                "posx", Mathf.RoundToInt(to.x * 1000), "posy", Mathf.RoundToInt(to.y * 1000), "vecx", -1000, "vecy", 0, "speed", 5000))));
+        }
+
         private static BFKingFish LocalKing()
         {
             var ctrler = BFLogicMgr.instance.playCtrler;
@@ -65,9 +72,9 @@ namespace Game.Tests
             Assert.IsType<BFMoveServerDrive>(other.moveCtrler.curMove);
             // It starts eating where its path crosses the food row (x = 10), as the food's collider meets it.
             var states = new System.Collections.Generic.List<string>();
-            for (int x = 14000; x >= 10400; x -= 400)
+            for (float x = 14; x >= 10.35f; x -= 0.4f)
             {
-                ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", 900, "type", 2, "posx", x, "posy", 0, "vecx", -1000, "vecy", 0, "speed", 5000))));
+                Jump(900, new Vector2(x, 0));
                 RunUntil(() => false, 0.1f);
                 states.Add(other.aniCtrler.curStateName);
             }
@@ -75,7 +82,7 @@ namespace Game.Tests
             Assert.Equal("Idle", states[0]);
             Assert.Contains("EatStart", states);
             // Then the room puts it within the king's reach.
-            ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", 900, "type", 2, "posx", 6000, "posy", 3000, "vecx", -1000, "vecy", 0, "speed", 5000))));
+            Jump(900, new Vector2(6, 3));
             Assert.True(RunUntil(() => (other.planePos - new Vector2(6, 3)).magnitude < 0.1f));
 
             // Hit by the other king (the room's AttHit), the king's school chases it and shoots, and hits it.
@@ -122,7 +129,7 @@ namespace Game.Tests
             // Right after a frame of the room's, so that the jump is read on its own.
             long frameNo = BFDataMgr.instance.serverFrame;
             RunUntil(() => BFDataMgr.instance.serverFrame != frameNo);
-            ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", king.tagId, "type", (int)BFSyncMoveType.Jump, "posx", (int)(to.x * 1000), "posy", (int)(to.y * 1000), "vecx", 1000, "vecy", 0, "speed", 5000))));
+            Jump(king.tagId, to);
             Assert.True(RunUntil(() => king.planePos.y > to.y - 0.5f), king.planePos + " " + to);
             Assert.True(RunUntil(() => System.Array.Exists(Object.FindObjectsOfType<ParticleSystem>(), p => (p.transform.position - leftFrom).magnitude < 0.1f)));
 
@@ -142,9 +149,9 @@ namespace Game.Tests
             ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 950, "baseid", 1, "team_id", 900, "is_dead", false, "unit_type", (int)BFEntityType.Bullet,
                 "type", 2, "posx", (int)(at.x * 1000) + 4000, "posy", (int)(at.y * 1000), "vecx", -1000, "vecy", 0, "speed", 10000))));
             bool dodged = false;
-            for (int x = 4000; x >= -2000 && !dodged; x -= 500)
+            for (float x = 4; x >= -2 && !dodged; x -= 0.5f)
             {
-                ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", 950, "type", 2, "posx", (int)(at.x * 1000) + x, "posy", (int)(at.y * 1000), "vecx", -1000, "vecy", 0, "speed", 10000))));
+                Jump(950, at + new Vector2(x, 0));
                 dodged = RunUntil(() => king.moveCtrler.curMove is BFMoveDodge, 0.1f);
             }
             Assert.True(dodged);
