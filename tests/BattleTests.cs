@@ -85,10 +85,12 @@ namespace Game.Tests
             Jump(900, new Vector2(6, 3));
             Assert.True(RunUntil(() => (other.planePos - new Vector2(6, 3)).magnitude < 0.1f));
 
-            // Hit by the other king (the room's AttHit), the king's school chases it and shoots, and hits it.
+            // Hit by the other king (the room's AttHit), the king's school chases it and throws its boomerang
+            // (FarAttCycle), which flies out, comes back to the school, and hits the other king.
             ProtocolProcessor.Dispatch(Frame("attacks", A(T("refid", 5000, "skill_id", 1, "action_id", 1, "attacker_refid", 900,
                 "attacked_refid", king.tagId, "status", (int)BFFishState.AttHit, "trigger_type", 1))));
             Assert.True(RunUntil(() => school.moveCtrler.curMove is BFMoveChase));
+            Assert.True(RunUntil(() => Object.FindObjectOfType<BFLocalBulletCycle>() != null));
             Assert.True(RunUntil(() => other.fightCtrler.tagAttackMe == school.tagId, 3f));
 
             // The king's skills from its config are on the main panel's buttons. The shot fires at the
