@@ -175,6 +175,16 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Mathf.Abs(king.planePos.y - at.y) > 1f), king.planePos + " from " + at);
             Assert.True(RunUntil(() => king.moveCtrler.curMove is BFMoveSelfKing));
 
+            // A power-up that the room drops near the king blinks as its time runs out (from 70% of the 1 s
+            // that the drop table gives it).
+            ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 970, "baseid", 1, "team_id", 0, "is_dead", false, "unit_type", (int)BFEntityType.BuffDrop,
+                "type", 2, "posx", Mathf.RoundToInt(king.planePos.x * 1000) + 3000, "posy", Mathf.RoundToInt(king.planePos.y * 1000), "vecx", 0, "vecy", 0, "speed", 0))));
+            BFEntity drop = null;
+            Assert.True(RunUntil(() => (drop = BFLogicMgr.instance.world.GetEntity(970)) != null));
+            Assert.True(drop.trans.gameObject.activeSelf);
+            Assert.True(RunUntil(() => !drop.trans.gameObject.activeSelf, 2f));
+            Assert.True(RunUntil(() => drop.trans.gameObject.activeSelf, 2f));
+
             // A power-up that the king picks up shows on the main panel's buff button; using it asks the
             // room, which starts the buff on the king, and the button is empty again.
             var buffSlot = GlobalObjs.s_curMainPanel.transform.Find("buffItem");
