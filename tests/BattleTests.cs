@@ -185,6 +185,16 @@ namespace Game.Tests
             Assert.True(RunUntil(() => !drop.trans.gameObject.activeSelf, 2f));
             Assert.True(RunUntil(() => drop.trans.gameObject.activeSelf, 2f));
 
+            // A neutral monster of the room's has the HP of its table (300); killed by the room, it dies and
+            // leaves the world shortly after.
+            ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 980, "baseid", 1, "team_id", 0, "is_dead", false, "unit_type", (int)BFEntityType.NeutralMonster,
+                "type", 2, "posx", Mathf.RoundToInt(king.planePos.x * 1000), "posy", Mathf.RoundToInt(king.planePos.y * 1000) - 4000, "vecx", 1000, "vecy", 0, "speed", 3000))));
+            BFNeutralMonster monster = null;
+            Assert.True(RunUntil(() => (monster = BFLogicMgr.instance.world.GetEntity(980) as BFNeutralMonster) != null));
+            Assert.Equal(300, monster.hpMax);
+            ProtocolProcessor.Dispatch(Frame("status", A(T("refid", 980, "status", (int)BFEntityStatus.Dead, "killer_refid", king.tagId))));
+            Assert.True(RunUntil(() => monster.isDead && BFLogicMgr.instance.world.GetEntity(980) == null));
+
             // A power-up that the king picks up shows on the main panel's buff button; using it asks the
             // room, which starts the buff on the king, and the button is empty again.
             var buffSlot = GlobalObjs.s_curMainPanel.transform.Find("buffItem");
