@@ -147,18 +147,21 @@ namespace Game.Tests
             Assert.True(RunUntil(() => king.hips.childCount == hung + 1));
 
             // Buffs of the other kinds, started and ended by the room: hiding, longer skill cooldowns, more
-            // charges and a longer range for the shot.
-            ProtocolProcessor.Dispatch(Frame("buffs", A(T("refid", king.tagId, "buff_id", 2, "status", (int)BFBuffStatus.Start, "buff_refid", 82),
+            // charges and a longer range for the shot, and a shield that shows on the king.
+            int bare = king.hips.childCount;
+            ProtocolProcessor.Dispatch(Frame("buffs", A(T("refid", king.tagId, "buff_id", 6, "status", (int)BFBuffStatus.Start, "buff_refid", 86),
+                T("refid", king.tagId, "buff_id", 2, "status", (int)BFBuffStatus.Start, "buff_refid", 82),
                 T("refid", king.tagId, "buff_id", 3, "status", (int)BFBuffStatus.Start, "buff_refid", 83),
                 T("refid", king.tagId, "buff_id", 4, "status", (int)BFBuffStatus.Start, "buff_refid", 84),
                 T("refid", king.tagId, "buff_id", 5, "status", (int)BFBuffStatus.Start, "buff_refid", 85))));
-            Assert.True(RunUntil(() => king.isHidden));
+            Assert.True(RunUntil(() => king.isHidden && king.hips.childCount == bare + 1));
             Assert.Equal(new[] { 1.5f, 5f, 18f }, new[] { shot.totalCd, shot.totalTimes, shot.GetFarAttAction().attackRange });
-            ProtocolProcessor.Dispatch(Frame("buffs", A(T("refid", king.tagId, "buff_id", 2, "status", (int)BFBuffStatus.End, "buff_refid", 82),
+            ProtocolProcessor.Dispatch(Frame("buffs", A(T("refid", king.tagId, "buff_id", 6, "status", (int)BFBuffStatus.End, "buff_refid", 86),
+                T("refid", king.tagId, "buff_id", 2, "status", (int)BFBuffStatus.End, "buff_refid", 82),
                 T("refid", king.tagId, "buff_id", 3, "status", (int)BFBuffStatus.End, "buff_refid", 83),
                 T("refid", king.tagId, "buff_id", 4, "status", (int)BFBuffStatus.End, "buff_refid", 84),
                 T("refid", king.tagId, "buff_id", 5, "status", (int)BFBuffStatus.End, "buff_refid", 85))));
-            Assert.True(RunUntil(() => !king.isHidden));
+            Assert.True(RunUntil(() => !king.isHidden && king.hips.childCount == bare));
             Assert.Equal(new[] { 0.5f, 3f, 12f }, new[] { shot.totalCd, shot.totalTimes, shot.GetFarAttAction().attackRange });
 
             // The dodge, a passive skill, steps the king aside from a bullet of the room's that comes at it.
