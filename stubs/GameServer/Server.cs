@@ -209,17 +209,17 @@ namespace GameServer
                         units.Append(T("refid", j.refid, "baseid", 1, "team_id", j.refid, "is_dead", false, "unit_type", 1, "type", 2,
                             "posx", 0, "posy", 0, "vecx", 1000, "vecy", 0, "speed", 5000,
                             "playerinfo", T("openid", j.uid ?? "", "nickname", j.uid ?? "", "color_id", 1)));
-                        int group = ++m_nextRefid;
+                        int group = Interlocked.Increment(ref m_nextRefid);
                         units.Append(T("refid", group, "baseid", 1, "team_id", j.refid, "is_dead", false, "unit_type", 2, "type", 2,
                             "posx", -2000, "posy", 0, "vecx", 1000, "vecy", 0, "speed", 5000, "fishgroupinfo", T("king_refid", j.refid, "color_id", 1)));
-                        children.Append(T("refid", ++m_nextRefid, "type", 0, "baseid", 1, "group_refid", group, "level", 1, "offsetx", 0, "offsety", 0));
+                        children.Append(T("refid", Interlocked.Increment(ref m_nextRefid), "type", 0, "baseid", 1, "group_refid", group, "level", 1, "offsetx", 0, "offsety", 0));
                     }
                     room.joined.Clear();
                     // The first frame also brings the room's first food, a row of each kind in the food table.
                     if (room.frameno == 1)
                         foreach (int baseid in FoodIds())
                             for (int k = 1; k <= 5; k++)
-                                units.Append(T("refid", ++m_nextRefid, "baseid", baseid, "team_id", 0, "is_dead", false, "unit_type", 3, "type", 1,
+                                units.Append(T("refid", Interlocked.Increment(ref m_nextRefid), "baseid", baseid, "team_id", 0, "is_dead", false, "unit_type", 3, "type", 1,
                                     "posx", 2000 * k, "posy", 3000 * (baseid - 1), "vecx", 0, "vecy", 0, "speed", 0));
                     if (units.Count > 0) frame.Insert("units", units);
                     if (children.Count > 0) frame.Insert("unitchildren", children);
@@ -237,7 +237,7 @@ namespace GameServer
                         if (at != null && at.AsArray() != null)
                             foreach (var x in at.AsArray())
                             {
-                                int cast = ++m_nextRefid, skill = x.AsInt("skill_id", 0, false), attacker = x.AsInt("refid", 0, false);
+                                int cast = Interlocked.Increment(ref m_nextRefid), skill = x.AsInt("skill_id", 0, false), attacker = x.AsInt("refid", 0, false);
                                 room.casts[cast] = skill;
                                 attacks.Append(Attack(cast, skill, attacker, x.AsInt("target_refid", 0, false), 1, x.AsInt("bullet_refid", 0, false)));
                                 room.ending.Add(Attack(cast, skill, attacker, 0, 3, 0));
