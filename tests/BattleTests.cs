@@ -41,7 +41,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheJoystickSteersTheKingFishTheCameraFollowsThePausePanelSetsTheMusicAndLeavesTheRoom()
+        public void ABattleEnteredFromTheStartPlaysThroughItsEntitiesSkillsAiAndViewsAndLeavesTheRoom()
         {
             // A device on which the game has not run before.
             PlayerPrefs.DeleteAll();
@@ -94,8 +94,9 @@ namespace Game.Tests
             Assert.True(RunUntil(() => other.fightCtrler.tagAttackMe == school.tagId, 3f));
 
             // The king's skills from its config are on the main panel's buttons. The shot fires at the
-            // fish that its search circle found: the bullet flies, hits the other king and is reported; the
-            // room confirms the hit (AttHit), ends the skill (AttBack) and takes the other king's HP down.
+            // fish that its search circle found, and the bullet ends on the other king; the room's start of
+            // the skill spends a charge, its end (AttBack) brings the king back to Idle, and the room takes
+            // the other king's HP down.
             var skills = GlobalObjs.s_curMainPanel.transform.Find("skill");
             Assert.IsType<BFSkillViewItemAtt>(skills.Find("skill_1").GetComponent<BFSkillViewItem>());
             Assert.Equal("blink", skills.Find("skill_2/name").GetComponent<UILabel>().text);
@@ -149,18 +150,12 @@ namespace Game.Tests
             // Buffs of the other kinds, started and ended by the room: hiding, longer skill cooldowns, more
             // charges and a longer range for the shot, and a shield that shows on the king.
             int bare = king.hips.childCount;
-            ProtocolProcessor.Dispatch(Frame("buffs", A(T("refid", king.tagId, "buff_id", 6, "status", (int)BFBuffStatus.Start, "buff_refid", 86),
-                T("refid", king.tagId, "buff_id", 2, "status", (int)BFBuffStatus.Start, "buff_refid", 82),
-                T("refid", king.tagId, "buff_id", 3, "status", (int)BFBuffStatus.Start, "buff_refid", 83),
-                T("refid", king.tagId, "buff_id", 4, "status", (int)BFBuffStatus.Start, "buff_refid", 84),
-                T("refid", king.tagId, "buff_id", 5, "status", (int)BFBuffStatus.Start, "buff_refid", 85))));
+            SpRpcResult Buffs(BFBuffStatus status) => Frame("buffs", A(System.Array.ConvertAll(new[] { 2, 3, 4, 5, 6 },
+                id => T("refid", king.tagId, "buff_id", id, "status", (int)status, "buff_refid", 80 + id))));
+            ProtocolProcessor.Dispatch(Buffs(BFBuffStatus.Start));
             Assert.True(RunUntil(() => king.isHidden && king.hips.childCount == bare + 1));
             Assert.Equal(new[] { 1.5f, 5f, 18f }, new[] { shot.totalCd, shot.totalTimes, shot.GetFarAttAction().attackRange });
-            ProtocolProcessor.Dispatch(Frame("buffs", A(T("refid", king.tagId, "buff_id", 6, "status", (int)BFBuffStatus.End, "buff_refid", 86),
-                T("refid", king.tagId, "buff_id", 2, "status", (int)BFBuffStatus.End, "buff_refid", 82),
-                T("refid", king.tagId, "buff_id", 3, "status", (int)BFBuffStatus.End, "buff_refid", 83),
-                T("refid", king.tagId, "buff_id", 4, "status", (int)BFBuffStatus.End, "buff_refid", 84),
-                T("refid", king.tagId, "buff_id", 5, "status", (int)BFBuffStatus.End, "buff_refid", 85))));
+            ProtocolProcessor.Dispatch(Buffs(BFBuffStatus.End));
             Assert.True(RunUntil(() => !king.isHidden && king.hips.childCount == bare));
             Assert.Equal(new[] { 0.5f, 3f, 12f }, new[] { shot.totalCd, shot.totalTimes, shot.GetFarAttAction().attackRange });
 
