@@ -123,6 +123,16 @@ namespace Game.Tests
             Assert.True(RunUntil(() => (homing = Object.FindObjectOfType<BFLocalBulletTrace>()) != null));
             Assert.True(Flies(homing, other));
 
+            // The bite (NorAtt) shows its effect on the king; the room's verdict that it hit shows the hit on
+            // the other king.
+            Assert.IsType<BFSkillViewItemNorAtt>(skills.Find("skill_5").GetComponent<BFSkillViewItem>());
+            int kingFx = king.hips.childCount, otherFx = other.hips.childCount;
+            UICamera.Click(skills.Find("skill_5/btn").gameObject);
+            Assert.True(RunUntil(() => king.hips.childCount == kingFx + 1));
+            ProtocolProcessor.Dispatch(Frame("attacks", A(T("refid", 5100, "skill_id", 11, "action_id", 1, "attacker_refid", king.tagId,
+                "attacked_refid", 900, "status", (int)BFFishState.AttHit, "trigger_type", 1))));
+            Assert.True(RunUntil(() => other.hips.childCount == otherFx + 1));
+
             // The blink: the room moves the king (a jump), and an effect shows where it left.
             var blink = king.skillOwner.GetSkillData(2);
             var leftFrom = king.trans.position;
