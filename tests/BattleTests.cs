@@ -27,11 +27,30 @@ namespace Game.Tests
             return bullet == null && (BFCommon.WorldPosToPlanePos(last) - fish.planePos).magnitude < 2f;
         }
 
-        /// <summary>The room moves an entity to a place on the plane at once (a move of type Jump).</summary>
+        /// <summary>A move of type Jump to a place on the plane, in the room's thousandths.</summary>
+        private static SpObject JumpTo(int refid, Vector2 to)
+        {
+            return T("refid", refid, "type", (int)BFSyncMoveType.Jump,
+                "posx", Mathf.RoundToInt(to.x * 1000), "posy", Mathf.RoundToInt(to.y * 1000), "vecx", -1000, "vecy", 0, "speed", 5000);
+        }
+
+        /// <summary>The room moves an entity to a place on the plane at once.</summary>
         private static void Jump(int refid, Vector2 to)
         {
-            ProtocolProcessor.Dispatch(Frame("moves", A(T("refid", refid, "type", (int)BFSyncMoveType.Jump,
-                "posx", Mathf.RoundToInt(to.x * 1000), "posy", Mathf.RoundToInt(to.y * 1000), "vecx", -1000, "vecy", 0, "speed", 5000))));
+            ProtocolProcessor.Dispatch(Frame("moves", A(JumpTo(refid, to))));
+        }
+
+        /// <summary>A unit of the room's (base id 1 of its table) comes into the world at a place, with any
+        /// further fields given.</summary>
+        private static void Arrives(int refid, BFEntityType type, int team, Vector2 at, params object[] more)
+        {
+            var unit = JumpTo(refid, at);
+            unit.Insert("baseid", 1);
+            unit.Insert("team_id", team);
+            unit.Insert("is_dead", false);
+            unit.Insert("unit_type", (int)type);
+            for (int i = 0; i < more.Length; i += 2) unit.Insert((string)more[i], more[i + 1]);
+            ProtocolProcessor.Dispatch(Frame("units", A(unit)));
         }
 
         private static BFKingFish LocalKing()
@@ -65,8 +84,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => school.followFishes[0].moveCtrler.curMove is BFMoveFishWander, 3f));
 
             // Another player's king comes in a room frame, and the room's moves drive it (ServerDrive).
-            ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 900, "baseid", 1, "team_id", 900, "is_dead", false, "unit_type", 1, "type", 2,
-                "posx", 14000, "posy", 0, "vecx", -1000, "vecy", 0, "speed", 5000, "playerinfo", T("openid", "other", "nickname", "other", "color_id", 1)))));
+            Arrives(900, BFEntityType.KingFish, 900, new Vector2(14, 0), "playerinfo", T("openid", "other", "nickname", "other", "color_id", 1));
             BFKingFish other = null;
             Assert.True(RunUntil(() => (other = BFLogicMgr.instance.world.GetEntity(900) as BFKingFish) != null));
             Assert.IsType<BFMoveServerDrive>(other.moveCtrler.curMove);
@@ -171,8 +189,7 @@ namespace Game.Tests
 
             // The dodge, a passive skill, steps the king aside from a bullet of the room's that comes at it.
             var at = king.planePos;
-            ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 950, "baseid", 1, "team_id", 900, "is_dead", false, "unit_type", (int)BFEntityType.Bullet,
-                "type", 2, "posx", (int)(at.x * 1000) + 4000, "posy", (int)(at.y * 1000), "vecx", -1000, "vecy", 0, "speed", 10000))));
+            Arrives(950, BFEntityType.Bullet, 900, at + new Vector2(4, 0));
             bool dodged = false;
             for (float x = 4; x >= -2 && !dodged; x -= 0.5f)
             {
@@ -185,8 +202,7 @@ namespace Game.Tests
 
             // A power-up that the room drops near the king blinks as its time runs out (from 70% of the 1 s
             // that the drop table gives it).
-            ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 970, "baseid", 1, "team_id", 0, "is_dead", false, "unit_type", (int)BFEntityType.BuffDrop,
-                "type", 2, "posx", Mathf.RoundToInt(king.planePos.x * 1000) + 3000, "posy", Mathf.RoundToInt(king.planePos.y * 1000), "vecx", 0, "vecy", 0, "speed", 0))));
+            Arrives(970, BFEntityType.BuffDrop, 0, king.planePos + new Vector2(3, 0));
             BFEntity drop = null;
             Assert.True(RunUntil(() => (drop = BFLogicMgr.instance.world.GetEntity(970)) != null));
             Assert.True(drop.trans.gameObject.activeSelf);
@@ -195,8 +211,7 @@ namespace Game.Tests
 
             // A neutral monster of the room's has the HP of its table (300); killed by the room, it dies and
             // leaves the world shortly after.
-            ProtocolProcessor.Dispatch(Frame("units", A(T("refid", 980, "baseid", 1, "team_id", 0, "is_dead", false, "unit_type", (int)BFEntityType.NeutralMonster,
-                "type", 2, "posx", Mathf.RoundToInt(king.planePos.x * 1000), "posy", Mathf.RoundToInt(king.planePos.y * 1000) - 4000, "vecx", 1000, "vecy", 0, "speed", 3000))));
+            Arrives(980, BFEntityType.NeutralMonster, 0, king.planePos - new Vector2(0, 4));
             BFNeutralMonster monster = null;
             Assert.True(RunUntil(() => (monster = BFLogicMgr.instance.world.GetEntity(980) as BFNeutralMonster) != null));
             Assert.Equal(300, monster.hpMax);
