@@ -136,7 +136,7 @@ namespace GameServer
                 {
                     // The king comes back in the room's next frame (status Reborn).
                     Room room = FindRoom(c);
-                    if (room != null) lock (room) room.reborn.Add(c.refid);
+                    if (room != null) lock (room) room.reborn.Add(T("refid", c.refid, "status", 3, "killer_refid", 0));
                     c.Reply(req, T("error_code", room == null ? 1 : 0));
                     return;
                 }
@@ -226,9 +226,7 @@ namespace GameServer
                     var moves = new SpObject(SpObject.ArgType.Array);
                     // A requested skill starts (status AttTo) under a new tag of the room's, a hit that the client
                     // reports lands (AttHit), and each ends (AttBack) in the next frame.
-                    var attacks = new SpObject(SpObject.ArgType.Array);
-                    foreach (var end in room.ending) attacks.Append(end);
-                    room.ending.Clear();
+                    var attacks = Take(room.ending);
                     foreach (var input in room.inputs)
                     {
                         var m = input["moves"];
@@ -246,12 +244,12 @@ namespace GameServer
                         if (hits != null && hits.AsArray() != null)
                             foreach (var h in hits.AsArray())
                             {
-                                int cast = h.AsInt("cast_refid", 0, false), skill;
+                                int cast = h.AsInt("cast_refid", 0, false), attacker = h.AsInt("unit_refid", 0, false), skill;
                                 if (room.casts.TryGetValue(cast, out skill))
                                     foreach (var tag in h["hits"].AsArray())
                                     {
-                                        attacks.Append(Attack(cast, skill, h.AsInt("unit_refid", 0, false), tag.AsInt(), 2, 0));
-                                        room.ending.Add(Attack(cast, skill, h.AsInt("unit_refid", 0, false), 0, 3, 0));
+                                        attacks.Append(Attack(cast, skill, attacker, tag.AsInt(), 2, 0));
+                                        room.ending.Add(Attack(cast, skill, attacker, 0, 3, 0));
                                     }
                             }
                         if (input["auto_combat"] != null) frame.Insert("auto_combat", input["auto_combat"].AsBoolean());
@@ -262,20 +260,8 @@ namespace GameServer
                         frame.Insert("unlock_skills", room.equipped);
                         room.equipped = null;
                     }
-                    if (room.buffs.Count > 0)
-                    {
-                        var buffs = new SpObject(SpObject.ArgType.Array);
-                        foreach (var b in room.buffs) buffs.Append(b);
-                        room.buffs.Clear();
-                        frame.Insert("buffs", buffs);
-                    }
-                    if (room.reborn.Count > 0)
-                    {
-                        var status = new SpObject(SpObject.ArgType.Array);
-                        foreach (int refid in room.reborn) status.Append(T("refid", refid, "status", 3, "killer_refid", 0));
-                        room.reborn.Clear();
-                        frame.Insert("status", status);
-                    }
+                    if (room.buffs.Count > 0) frame.Insert("buffs", Take(room.buffs));
+                    if (room.reborn.Count > 0) frame.Insert("status", Take(room.reborn));
                     if (moves.Count > 0) frame.Insert("moves", moves);
                     if (attacks.Count > 0) frame.Insert("attacks", attacks);
                     members = new List<Client>(room.members);
@@ -360,11 +346,20 @@ heartbeat 2 {
             public readonly List<Client> members = new List<Client>();
             public readonly List<Client> joined = new List<Client>();
             public readonly List<SpObject> inputs = new List<SpObject>();
-            public readonly List<int> reborn = new List<int>();
+            public readonly List<SpObject> reborn = new List<SpObject>();
             public readonly List<SpObject> ending = new List<SpObject>();
             public readonly List<SpObject> buffs = new List<SpObject>();
             public SpObject equipped;
             public readonly Dictionary<int, int> casts = new Dictionary<int, int>();
+        }
+
+        /// <summary>What waits for the next frame, as an array; the list is emptied.</summary>
+        private static SpObject Take(List<SpObject> pending)
+        {
+            var array = new SpObject(SpObject.ArgType.Array);
+            foreach (var item in pending) array.Append(item);
+            pending.Clear();
+            return array;
         }
 
         private static SpObject Attack(int cast, int skill, int attacker, int attacked, int status, int bullet)
