@@ -241,6 +241,16 @@ namespace Game.Tests
             var passive = GlobalObjs.s_curMainPanel.transform.Find("passiveSkill/slot1/name").GetComponent<UILabel>();
             Assert.True(RunUntil(() => passive.text == "tough"));
 
+            // With the other king killed there is no target, and the lob (FarAttPoint) lands at its full range
+            // straight ahead, where its blast shows.
+            ProtocolProcessor.Dispatch(Frame("status", A(T("refid", 900, "status", (int)BFEntityStatus.Dead, "killer_refid", king.tagId))));
+            Assert.True(RunUntil(() => king.ai.GetVar(BFAIVar.SEARCH_TARGET) == null));
+            Assert.IsType<BFSkillViewItemFarAttPoint>(skills.Find("skill_6").GetComponent<BFSkillViewItem>());
+            var aim = king.moveNow.pos + king.moveNow.forward * 12;
+            UICamera.Click(skills.Find("skill_6/btn").gameObject);
+            Assert.True(RunUntil(() => Object.FindObjectOfType<BFLocalBulletPoint>() != null));
+            Assert.True(RunUntil(() => System.Array.Exists(Object.FindObjectsOfType<ParticleSystem>(), p => (p.transform.position - aim).magnitude < 0.5f)));
+
             var from = king.planePos;
             // The round's countdown starts from the room's left_time (720 s) and goes down a second at a time.
             var clock = NGUIUtil.FindUIObject<UILabel>(GlobalObjs.s_curMainPanel, "timesLabel");
