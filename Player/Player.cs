@@ -32,6 +32,9 @@ namespace GamePlayer
             nguiCam.AddComponent<UICamera>();
             child("GamePanel", ui.transform).AddComponent<UIPanel>();
             var camRoot = child("3DCamRoot", root.transform);
+            // The cameras look down -x at the fish plane (x is depth, z runs to the screen's right and y up),
+            // and the camera root stands on the near side, at the map's camera_pos_x.
+            camRoot.transform.eulerAngles = new Vector3(0, -90, 0);
             var main = child("MainCam", camRoot.transform);
             main.tag = "MainCamera";
             main.AddComponent<Camera>();

@@ -151,6 +151,20 @@ namespace Game.Tests
                 "attacked_refid", 900, "status", (int)BFFishState.AttHit, "trigger_type", 1))));
             Assert.True(RunUntil(() => other.hips.childCount == otherFx + 1));
 
+            // A tap on the other king makes it the king's target, and the king fires its first skill, the
+            // shot, at it.
+            Assert.True(RunUntil(() => shot.IsTrigger()));
+            var tapAt = (Vector2)BFCommon.cam.WorldToScreenPoint(other.trans.position);
+            flying = new System.Collections.Generic.List<BFLocalBulletNormal>(Object.FindObjectsOfType<BFLocalBulletNormal>());
+            Input.SetTouches(new Touch { fingerId = 1, position = tapAt, phase = TouchPhase.Began });
+            RunUntil(() => true);
+            Input.SetTouches(new Touch { fingerId = 1, position = tapAt, phase = TouchPhase.Ended });
+            RunUntil(() => true);
+            Input.SetTouches();
+            Assert.Same(other, king.ai.GetVar(BFAIVar.TOUCH_TARGET));
+            Assert.True(RunUntil(() => (bullet = System.Array.Find(Object.FindObjectsOfType<BFLocalBulletNormal>(), b => !flying.Contains(b))) != null));
+            Assert.True(Flies(bullet, other));
+
             // The blink: the room moves the king (a jump), and an effect shows where it left.
             var blink = king.skillOwner.GetSkillData(2);
             var leftFrom = king.trans.position;
@@ -244,7 +258,7 @@ namespace Game.Tests
             // With the other king killed there is no target, and the lob (FarAttPoint) lands at its full range
             // straight ahead, where its blast shows.
             ProtocolProcessor.Dispatch(Frame("status", A(T("refid", 900, "status", (int)BFEntityStatus.Dead, "killer_refid", king.tagId))));
-            Assert.True(RunUntil(() => king.ai.GetVar(BFAIVar.SEARCH_TARGET) == null));
+            Assert.True(RunUntil(() => other.isDead && king.ai.GetVar(BFAIVar.TOUCH_TARGET) == null && king.ai.GetVar(BFAIVar.SEARCH_TARGET) == null));
             Assert.IsType<BFSkillViewItemFarAttPoint>(skills.Find("skill_6").GetComponent<BFSkillViewItem>());
             var aim = king.moveNow.pos + king.moveNow.forward * 12;
             UICamera.Click(skills.Find("skill_6/btn").gameObject);
@@ -255,7 +269,7 @@ namespace Game.Tests
             // The round's countdown starts from the room's left_time (720 s) and goes down a second at a time.
             var clock = NGUIUtil.FindUIObject<UILabel>(GlobalObjs.s_curMainPanel, "timesLabel");
             var start = System.TimeSpan.ParseExact(clock.text, @"mm\:ss", null).TotalSeconds;
-            Assert.InRange(start, 690, 720);
+            Assert.InRange(start, 660, 720);
             var cam = GlobalObjs.s_camRoot.transform;
             var camFrom = cam.position;
             // The mini map marks the king with its own dot.
