@@ -265,6 +265,23 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Object.FindObjectOfType<BFLocalBulletPoint>() != null));
             Assert.True(RunUntil(() => System.Array.Exists(Object.FindObjectsOfType<ParticleSystem>(), p => (p.transform.position - aim).magnitude < 0.5f)));
 
+            // A tap on open water to the king's left fires the shot that way, and a marker shows where the
+            // finger went down for a moment.
+            Assert.True(RunUntil(() => shot.IsTrigger()));
+            var water = (Vector2)BFCommon.cam.WorldToScreenPoint(BFCommon.PlanePosToWorldPos(king.planePos + new Vector2(-6, 0)));
+            flying = new System.Collections.Generic.List<BFLocalBulletNormal>(Object.FindObjectsOfType<BFLocalBulletNormal>());
+            Input.SetTouches(new Touch { fingerId = 2, position = water, phase = TouchPhase.Began });
+            RunUntil(() => true);
+            Input.SetTouches(new Touch { fingerId = 2, position = water, phase = TouchPhase.Ended });
+            RunUntil(() => true);
+            Input.SetTouches();
+            var marker = GlobalObjs.s_curMainPanel.transform.Find("TouchPoint(Clone)");
+            Assert.NotNull(marker);
+            Assert.True(RunUntil(() => (bullet = System.Array.Find(Object.FindObjectsOfType<BFLocalBulletNormal>(), b => !flying.Contains(b))) != null));
+            var shotFrom = BFCommon.WorldPosToPlanePos(bullet.transform.position);
+            Assert.True(RunUntil(() => bullet != null && BFCommon.WorldPosToPlanePos(bullet.transform.position).x < shotFrom.x - 3));
+            Assert.True(RunUntil(() => marker == null));
+
             var from = king.planePos;
             // The round's countdown starts from the room's left_time (720 s) and goes down a second at a time.
             var clock = NGUIUtil.FindUIObject<UILabel>(GlobalObjs.s_curMainPanel, "timesLabel");
