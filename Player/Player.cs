@@ -33,7 +33,7 @@ namespace GamePlayer
             child("GamePanel", ui.transform).AddComponent<UIPanel>();
             var camRoot = child("3DCamRoot", root.transform);
             // The cameras look down -x at the fish plane (x is depth, z runs to the screen's right and y up),
-            // and the camera root stands on the near side, at the map's camera_pos_x.
+            // from the map's camera_pos_x, on the +x side of the plane.
             camRoot.transform.eulerAngles = new Vector3(0, -90, 0);
             var main = child("MainCam", camRoot.transform);
             main.tag = "MainCamera";
