@@ -53,6 +53,16 @@ namespace Game.Tests
             ProtocolProcessor.Dispatch(Frame("units", A(unit)));
         }
 
+        /// <summary>A finger put down at a place on the screen and lifted in the next frame.</summary>
+        private static void Tap(Vector2 at)
+        {
+            Input.SetTouches(new Touch { fingerId = 1, position = at, phase = TouchPhase.Began });
+            RunUntil(() => true);
+            Input.SetTouches(new Touch { fingerId = 1, position = at, phase = TouchPhase.Ended });
+            RunUntil(() => true);
+            Input.SetTouches();
+        }
+
         private static BFKingFish LocalKing()
         {
             var ctrler = BFLogicMgr.instance.playCtrler;
@@ -156,11 +166,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => shot.IsTrigger()));
             var tapAt = (Vector2)BFCommon.cam.WorldToScreenPoint(other.trans.position);
             flying = new System.Collections.Generic.List<BFLocalBulletNormal>(Object.FindObjectsOfType<BFLocalBulletNormal>());
-            Input.SetTouches(new Touch { fingerId = 1, position = tapAt, phase = TouchPhase.Began });
-            RunUntil(() => true);
-            Input.SetTouches(new Touch { fingerId = 1, position = tapAt, phase = TouchPhase.Ended });
-            RunUntil(() => true);
-            Input.SetTouches();
+            Tap(tapAt);
             Assert.Same(other, king.ai.GetVar(BFAIVar.TOUCH_TARGET));
             Assert.True(RunUntil(() => (bullet = System.Array.Find(Object.FindObjectsOfType<BFLocalBulletNormal>(), b => !flying.Contains(b))) != null));
             Assert.True(Flies(bullet, other));
@@ -270,11 +276,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => shot.IsTrigger()));
             var water = (Vector2)BFCommon.cam.WorldToScreenPoint(BFCommon.PlanePosToWorldPos(king.planePos + new Vector2(-6, 0)));
             flying = new System.Collections.Generic.List<BFLocalBulletNormal>(Object.FindObjectsOfType<BFLocalBulletNormal>());
-            Input.SetTouches(new Touch { fingerId = 2, position = water, phase = TouchPhase.Began });
-            RunUntil(() => true);
-            Input.SetTouches(new Touch { fingerId = 2, position = water, phase = TouchPhase.Ended });
-            RunUntil(() => true);
-            Input.SetTouches();
+            Tap(water);
             var marker = GlobalObjs.s_curMainPanel.transform.Find("TouchPoint(Clone)");
             Assert.NotNull(marker);
             Assert.True(RunUntil(() => (bullet = System.Array.Find(Object.FindObjectsOfType<BFLocalBulletNormal>(), b => !flying.Contains(b))) != null));
