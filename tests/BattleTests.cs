@@ -8,7 +8,7 @@ namespace Game.Tests
     /// as the process, so these run in a test process of their own (README, .ci/run).</summary>
     public class BattleTests : ServerTest
     {
-        public BattleTests() : base(7788) { }
+        public BattleTests() : base(7788) { m_server.StartUpdate(7789, 7790); }
 
         /// <summary>A room frame, as the room server would push it, with the sections given. It is numbered after
         /// the last frame received, so that it is read after that frame's moves.</summary>

@@ -39,10 +39,16 @@ namespace Game.Tests
             Updater.Create().Startup(r => done = r);
             Assert.True(RunUntil(() => done != null, 10f), string.Join("\n", Log));
 
-            Assert.Equal("1.0.1", VersionMgr.data.resIdentifer);
-            Assert.Contains("1.0.1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "version.txt")));
-            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "res/assets/resources/res/config/essentialconfig.bundle/textConfig.xml")));
+            Assert.Equal("1.0.1.0", VersionMgr.data.resIdentifer);
+            Assert.Contains("1.0.1.0", File.ReadAllText(Path.Combine(Application.persistentDataPath, "version.txt")));
             Assert.Contains("http /1.zip", ServerLog);
+
+            // Read back as the next start reads it: the installed version is newer, so its bundle is the one to load.
+            VersionMgr.Initialize(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "version.txt")));
+            Assert.True(VersionMgr.isInExternal);
+            Assert.Equal("1.0.1.0", VersionMgr.data.resIdentifer);
+            var bundle = AssetBundle.LoadFromFile(AssetBundleLoader.GetExternalUrl("assets/resources/res/config/essentialconfig.bundle"));
+            Assert.NotNull(bundle.LoadAsset<TextAsset>("textConfig"));
         }
 
         [Fact]
@@ -76,16 +82,19 @@ namespace Game.Tests
         public void AnUpToDateVersionDownloadsNothing()
         {
             m_server.StartUpdate(7789, 7790);
-            VersionMgr.data.resIdentifer = "1.0.1";
-            Updater.Create().Startup(r => { });
-            Assert.True(RunUntil(() => Log.Contains("dont need update.")));
+            VersionMgr.data.resIdentifer = "1.0.1.0";
+            object done = null;
+            Updater.Create().Startup(r => done = r);
+            // The caller is told to go on.
+            Assert.True(RunUntil(() => done != null));
+            Assert.Contains("dont need update.", Log);
             RunUntil(() => false, 0.3f);
             Assert.DoesNotContain("http /1.zip", ServerLog);
             Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "1.zip")));
         }
 
         [Fact]
-        public void ABadPackageAndAnUnreachableUpdateServerLeaveTheVersion()
+        public void ABadPackageAWrongMd5AndAnUnreachableUpdateServerLeaveTheVersion()
         {
             // No update server listening: the check fails to connect.
             Updater.Create().Startup(r => { });
@@ -100,14 +109,22 @@ namespace Game.Tests
                 byte[] bad = System.Text.Encoding.ASCII.GetBytes("not a zip");
                 File.WriteAllBytes(Path.Combine(folder, "1.zip"), bad);
                 string md5 = System.BitConverter.ToString(System.Security.Cryptography.MD5.HashData(bad)).Replace("-", "").ToLowerInvariant();
-                File.WriteAllText(Path.Combine(folder, "update.json"), "{\"update_type\":1,\"package_type\":1,\"newest_version\":\"1.0.1\"," +
+                File.WriteAllText(Path.Combine(folder, "update.json"), "{\"update_type\":1,\"package_type\":1,\"newest_version\":\"1.0.1.0\"," +
                     "\"package_infos\":[{\"url\":\"http://127.0.0.1:7790/1.zip\",\"md5\":\"" + md5 + "\",\"size\":" + bad.Length + "}]}");
                 m_server.updateFolder = folder;
                 m_server.StartUpdate(7789, 7790);
                 Updater.Create().Startup(r => { });
                 Assert.True(RunUntil(() => Log.Exists(l => l.Contains("extract failed.")), 10f));
-                Assert.Equal("1.0.0", VersionMgr.data.resIdentifer);
+                Assert.Equal("1.0.0.0", VersionMgr.data.resIdentifer);
                 Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "version.txt")));
+                Updater.Dispose();
+
+                // A package that never matches its md5: tried three times, then the download ends.
+                File.WriteAllText(Path.Combine(folder, "update.json"), File.ReadAllText(Path.Combine(folder, "update.json")).Replace(md5, new string('0', 32)));
+                Updater.Create().Startup(r => { });
+                Assert.True(RunUntil(() => Log.Contains("download thread stop"), 10f));
+                RunUntil(() => false, 0.5f);
+                lock (Log) Assert.Equal(3, Log.FindAll(l => l.StartsWith("server md5: ")).Count);
             }
             finally
             {

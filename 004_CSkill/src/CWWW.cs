@@ -101,9 +101,8 @@ public class CWWW
 
         if (null != m_thread)
         {
-            Thread tmp = m_thread;
+            // The download loop ends once the field is cleared.
             m_thread = null;
-            tmp.Abort();
         }
     }
     private void download(PackageInfo info)
@@ -218,14 +217,15 @@ public class CWWW
     }
     
     /// <summary>
-    /// Runs until isDone. A zero-byte read ends the file and triggers the MD5 check and the next
-    /// file. Exceptions go to downloadError, which retries.
+    /// Runs until isDone, or until m_thread is cleared (tries used up, or Destroy). A zero-byte
+    /// read ends the file and triggers the MD5 check and the next file. Exceptions go to
+    /// downloadError, which retries.
     /// </summary>
     private void downloadFunc()
     {
         Debug.Log("download thread start");
 
-        while (true)
+        while (this.m_thread != null)
         {
             try
             {               
@@ -243,7 +243,11 @@ public class CWWW
             }
             catch (Exception ex)
             {
-                this.downloadError(ex);
+                // After Destroy the closed streams throw here: the thread ends without a retry.
+                if (this.m_thread != null)
+                {
+                    this.downloadError(ex);
+                }
             }
         }
 
@@ -333,7 +337,7 @@ public class CWWW
         try
         {
             // With MAX_TRY_TIME 2, a file gets its first attempt plus two retries. After that the
-            // thread is aborted, and isDone reports true.
+            // thread's loop ends, and isDone reports true.
             if (m_tryCount < MAX_TRY_TIME)
             {
                 Debug.Log("rerequest.");
@@ -343,9 +347,7 @@ public class CWWW
             else if (null != m_thread)
             {
                 Debug.Log("thread abort.");
-                Thread tmp = m_thread;
                 m_thread = null;
-                tmp.Abort();
             }
         }
         catch(Exception ex)

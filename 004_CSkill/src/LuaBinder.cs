@@ -14,6 +14,7 @@ public static class LuaBinder
         BFLuaUtilWrap.Register(L);
         DepthLevelWrap.Register(L);
         EventDispatcherWrap.Register(L);
+        GameServerManagerWrap.Register(L);
         GDataTypeWrap.Register(L);
         GDataWrap.Register(L);
         LoginMgrWrap.Register(L);
@@ -21,10 +22,12 @@ public static class LuaBinder
         ParticleManagerWrap.Register(L);
         PlatformSdkMgrWrap.Register(L);
         ScreenAnchorWrap.Register(L);
+        ServerConfItemWrap.Register(L);
         SpriteAtlasManagerWrap.Register(L);
         TweenScoreRollWrap.Register(L);
         UIButtonExWrap.Register(L);
         UIDepthMgrWrap.Register(L);
+        UpdaterWrap.Register(L);
         L.BeginModule("Holoville");
         L.BeginModule("HOTween");
         Holoville_HOTween_EaseTypeWrap.Register(L);

@@ -89,6 +89,7 @@ public class Updater : MonoBehaviour
                 case UpdateChecker.Result_E.CanInstall://可安装，有需要
                     break;
                 case UpdateChecker.Result_E.TryEnterGame://隐藏更新器界面，尝试进入游戏
+                    invokeCallback(true);
                     break;
             }
         }

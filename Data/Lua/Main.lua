@@ -1,9 +1,6 @@
 -- The game's Lua entry. The start calls Game.Init and Game.Start; LoginMgr tells
 -- LoginConnect.OnConnectState how its connection to the game server goes.
 
--- The game server this client signs in on: the server stand-in on this machine (see README).
-local GAME_SERVER_IP = '127.0.0.1'
-local GAME_SERVER_PORT = 7788
 local TENCENT_WX = 2      -- GamePlatform.Tencent_WX
 local CONNECT_SUCCESS = 1 -- NetState.ConnectSuccess
 local SCENE_TYPE = 1
@@ -13,7 +10,8 @@ Game = {}
 function Game.Init()
 end
 
--- Signs in, then asks for a battle and enters its room once the server has let the player in.
+-- Checks for an update, then signs in at the game server that serverconfig.xml gives for the
+-- platform, asks for a battle and enters its room once the server has let the player in.
 function Game.Start()
     local dispatcher = EventDispatcher.instance
     dispatcher:Regist('ON_SDK_LOGIN_SUCCESS', function()
@@ -26,7 +24,10 @@ function Game.Start()
             BFLuaUtil.EntryRoom()
         end
     end)
-    LoginMgr.instance:Connect(GAME_SERVER_IP, GAME_SERVER_PORT)
+    Updater.Create():Startup(function()
+        local server = GameServerManager.GetGameServerCfg(TENCENT_WX)
+        LoginMgr.instance:Connect(server.ip, tonumber(server.port))
+    end)
 end
 
 LoginConnect = {}

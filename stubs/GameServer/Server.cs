@@ -332,9 +332,10 @@ heartbeat 2 {
         // The ids of the shipped food table (Data's unessentialconfig bundle, found as the game finds its data).
         private static IEnumerable<int> FoodIds()
         {
-            string file = Path.Combine(UnityEngine.Application.dataPath, "assets/res/assets/resources/res/config/unessentialconfig.bundle/bfFishFoodCfg.xml");
-            if (!File.Exists(file)) yield break;
-            foreach (var item in System.Xml.Linq.XDocument.Load(file).Root.Elements("item"))
+            var bundle = UnityEngine.AssetBundle.LoadFromFile(UnityEngine.Application.dataPath + "!assets/res/assets/resources/res/config/unessentialconfig.bundle");
+            var table = bundle == null ? null : bundle.LoadAsset<UnityEngine.TextAsset>("bfFishFoodCfg");
+            if (table == null) yield break;
+            foreach (var item in System.Xml.Linq.XDocument.Parse(table.text).Root.Elements("item"))
                 yield return (int)item.Attribute("id");
         }
 

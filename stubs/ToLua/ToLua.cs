@@ -112,6 +112,7 @@ namespace LuaInterface
             else r.PushRef();
         }
         public static void Push(IntPtr L, Delegate d) { PushObject(L, d); }
+        public static void Push(IntPtr L, UnityEngine.Object obj) { PushObject(L, obj); }
 
         /// <summary>Numbers, strings and booleans as Lua values, vectors as tables, anything else as an object.</summary>
         public static void Push(IntPtr L, object o)
