@@ -73,7 +73,7 @@ namespace Game.Tests
         public void ABattleEnteredFromTheStartPlaysThroughItsEntitiesSkillsAiAndViewsAndLeavesTheRoom()
         {
             // A device on which the game has not run before.
-            PlayerPrefs.DeleteAll();
+            Scene.NewDevice();
             GamePlayer.Scene.Load();
             Assert.True(RunUntil(() => LocalKing() != null && GlobalObjs.s_curMainPanel != null, 20f), string.Join("\n", Log));
             var king = LocalKing();

@@ -1,6 +1,7 @@
 extern alias server;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -30,7 +31,7 @@ namespace Game.Tests
         }
 
         /// <summary>Runs frames of dt seconds until the condition holds or the real-time limit passes.</summary>
-        protected static bool RunUntil(Func<bool> done, float seconds = 3f, float dt = 1f / 30f)
+        internal static bool RunUntil(Func<bool> done, float seconds = 3f, float dt = 1f / 30f)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (DateTime.UtcNow < end)
@@ -74,6 +75,16 @@ namespace Game.Tests
             var root = GamePlayer.Scene.BuildGlobalObjs();
             GlobalObjs.Init();
             return root;
+        }
+
+        /// <summary>A device on which the game has not run before: no saved values, no installed update.</summary>
+        public static void NewDevice()
+        {
+            PlayerPrefs.DeleteAll();
+            string dir = Application.persistentDataPath;
+            foreach (var f in new[] { "version.txt", "1.zip", "updateInfo.txt" })
+                if (File.Exists(Path.Combine(dir, f))) File.Delete(Path.Combine(dir, f));
+            if (Directory.Exists(Path.Combine(dir, "res"))) Directory.Delete(Path.Combine(dir, "res"), true);
         }
 
         /// <summary>Opens the shipped config bundles the way the start does, and reads the resource and text tables.</summary>

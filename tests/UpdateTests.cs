@@ -9,7 +9,7 @@ namespace Game.Tests
     {
         public UpdateTests() : base(0)
         {
-            Clean();
+            Scene.NewDevice();
             bool read = false;
             VersionMgr.Initialize(() => read = true);
             Assert.True(RunUntil(() => read));
@@ -20,15 +20,7 @@ namespace Game.Tests
             Updater.Dispose();
             Downloader.Dispose();
             base.Dispose();
-            Clean();
-        }
-
-        private static void Clean()
-        {
-            string dir = Application.persistentDataPath;
-            foreach (var f in new[] { "version.txt", "1.zip", "updateInfo.txt" })
-                if (File.Exists(Path.Combine(dir, f))) File.Delete(Path.Combine(dir, f));
-            if (Directory.Exists(Path.Combine(dir, "res"))) Directory.Delete(Path.Combine(dir, "res"), true);
+            Scene.NewDevice();
         }
 
         [Fact]

@@ -1,8 +1,8 @@
 using LuaInterface;
 
 /// <summary>
-/// Registers every Wrap with a Lua state: classes in the global table, the HOTween ones under
-/// Holoville.HOTween, base classes before the classes that name them.
+/// Registers every Wrap with a Lua state: classes in the global table, the System, UnityEngine and
+/// HOTween ones under their namespaces, base classes before the classes that name them.
 /// </summary>
 public static class LuaBinder
 {
@@ -12,6 +12,8 @@ public static class LuaBinder
         AnimationEventReceiveWrap.Register(L);
         AudioManagerWrap.Register(L);
         BFLuaUtilWrap.Register(L);
+        CommonUiWrap.Register(L);
+        DelayCallMgrWrap.Register(L);
         DepthLevelWrap.Register(L);
         EventDispatcherWrap.Register(L);
         GameServerManagerWrap.Register(L);
@@ -28,6 +30,13 @@ public static class LuaBinder
         UIButtonExWrap.Register(L);
         UIDepthMgrWrap.Register(L);
         UpdaterWrap.Register(L);
+        L.BeginModule("System");
+        System_DelegateWrap.Register(L);
+        L.EndModule();
+        L.BeginModule("UnityEngine");
+        UnityEngine_ApplicationWrap.Register(L);
+        UnityEngine_GameObjectWrap.Register(L);
+        L.EndModule();
         L.BeginModule("Holoville");
         L.BeginModule("HOTween");
         Holoville_HOTween_EaseTypeWrap.Register(L);

@@ -127,6 +127,27 @@ end
             m_lua.Pop(1);
             PushCSFunction(GcObject);
             m_lua.SetGlobal("__tolua_gc");
+            PushCSFunction(TypeOf);
+            m_lua.SetGlobal("typeof");
+        }
+
+        // typeof(Class): the System.Type of a registered class's table, as tolua.typeof gives it.
+        private static int TypeOf(IntPtr L)
+        {
+            var s = Get(L);
+            foreach (var kv in s.m_classRefs)
+            {
+                s.m_lua.RawGetInteger(LuaRegistry.Index, kv.Value);
+                bool same = s.m_lua.RawEqual(-1, 1);
+                s.m_lua.Pop(1);
+                if (same)
+                {
+                    ToLua.PushObject(L, kv.Key);
+                    return 1;
+                }
+            }
+            s.m_lua.PushNil();
+            return 1;
         }
 
         internal static readonly IntPtr Marker = new IntPtr(0x70a1e7);
@@ -205,7 +226,7 @@ end
             m_lua.SetField(-2, "__gc");
             m_lua.PushCopy(-1);
             int r = m_lua.Ref(LuaRegistry.Index);
-            m_classRefs[t] = r;
+            if (t != null) m_classRefs[t] = r;
             m_lua.PushCopy(-1);
             m_lua.SetField(-3, name);
             return r;
@@ -213,7 +234,7 @@ end
         public void EndClass() { m_lua.Pop(1); }
         public int BeginEnum(Type t) { return BeginClass(t, null); }
         public void EndEnum() { EndClass(); }
-        public int BeginStaticLibs(string name) { return BeginClass(typeof(object), null, name); }
+        public int BeginStaticLibs(string name) { return BeginClass(null, null, name); }
         public void EndStaticLibs() { EndClass(); }
 
         public void RegFunction(string name, LuaCSFunction func)

@@ -191,6 +191,7 @@ namespace LuaInterface
             return o;
         }
         public static object CheckUnityObject(IntPtr L, int stackPos, Type type) { return CheckObject(L, stackPos, type); }
+        public static Type CheckMonoType(IntPtr L, int stackPos) { return (Type)CheckObject(L, stackPos, typeof(Type)); }
 
         public static string ToString(IntPtr L, int stackPos)
         {
