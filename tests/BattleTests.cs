@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static Game.Tests.Sp;
+using static Game.Tests.Room;
 
 namespace Game.Tests
 {
@@ -10,47 +11,12 @@ namespace Game.Tests
     {
         public BattleTests() : base(7788) { m_server.StartUpdate(7789, 7790); }
 
-        /// <summary>A room frame, as the room server would push it, with the sections given. It is numbered after
-        /// the last frame received, so that it is read after that frame's moves.</summary>
-        private static SpRpcResult Frame(params object[] sections)
-        {
-            var frame = T("frameno", (int)BFDataMgr.instance.serverFrame + 1);
-            for (int i = 0; i < sections.Length; i += 2) frame.Insert((string)sections[i], sections[i + 1]);
-            return Pushed("fishcome_frame_update", frame);
-        }
-
         /// <summary>Follows a bullet until it is gone; true when it ended on the fish.</summary>
         private bool Flies(Component bullet, BFFish fish)
         {
             var last = bullet.transform.position;
             RunUntil(() => { if (bullet == null) return true; last = bullet.transform.position; return false; }, 3f);
             return bullet == null && (BFCommon.WorldPosToPlanePos(last) - fish.planePos).magnitude < 2f;
-        }
-
-        /// <summary>A move of type Jump to a place on the plane, in the room's thousandths.</summary>
-        private static SpObject JumpTo(int refid, Vector2 to)
-        {
-            return T("refid", refid, "type", (int)BFSyncMoveType.Jump,
-                "posx", Mathf.RoundToInt(to.x * 1000), "posy", Mathf.RoundToInt(to.y * 1000), "vecx", -1000, "vecy", 0, "speed", 5000);
-        }
-
-        /// <summary>The room moves an entity to a place on the plane at once.</summary>
-        private static void Jump(int refid, Vector2 to)
-        {
-            ProtocolProcessor.Dispatch(Frame("moves", A(JumpTo(refid, to))));
-        }
-
-        /// <summary>A unit of the room's (base id 1 of its table) comes into the world at a place, with any
-        /// further fields given.</summary>
-        private static void Arrives(int refid, BFEntityType type, int team, Vector2 at, params object[] more)
-        {
-            var unit = JumpTo(refid, at);
-            unit.Insert("baseid", 1);
-            unit.Insert("team_id", team);
-            unit.Insert("is_dead", false);
-            unit.Insert("unit_type", (int)type);
-            for (int i = 0; i < more.Length; i += 2) unit.Insert((string)more[i], more[i + 1]);
-            ProtocolProcessor.Dispatch(Frame("units", A(unit)));
         }
 
         /// <summary>A finger put down at a place on the screen and lifted in the next frame.</summary>

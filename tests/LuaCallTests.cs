@@ -1,44 +1,13 @@
-extern alias server;
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.Sp;
 
-namespace Game.Tests
+namespace Game.Tests.Started
 {
-    /// <summary>The game started once from the Player's scene, with the server stand-in. The game's singletons
-    /// live as long as the process, so the tests on it run in a test process of their own (README, .ci/run).</summary>
-    public sealed class StartedGame : IDisposable
-    {
-        public readonly List<string> Log = new List<string>();
-        public readonly server::GameServer.Server Server = new server::GameServer.Server();
-
-        public StartedGame()
-        {
-            EngineLoop.Reset();
-            Debug.logWritten += (text, type) => { lock (Log) Log.Add(text); };
-            Server.Start(7788);
-            Server.StartUpdate(7789, 7790);
-            Scene.NewDevice();
-            GamePlayer.Scene.Load();
-        }
-
-        public void Dispose() { Server.Stop(); }
-
-        /// <summary>A battle is on, with its main panel up.</summary>
-        public static bool InBattle()
-        {
-            var ctrler = BFLogicMgr.instance.playCtrler;
-            return BFDataMgr.instance.inRoom && ctrler != null && ctrler.localPlayer != null && ctrler.localPlayer.kingFish != null
-                && GlobalObjs.s_curMainPanel != null && GlobalObjs.s_curMainPanel.activeInHierarchy;
-        }
-
-        public int Count(string line) { lock (Log) return Log.FindAll(l => l.Contains(line)).Count; }
-    }
-
     /// <summary>The Lua functions that the C# code calls, each reached the way a player reaches it.</summary>
-    public class LuaCallTests : IClassFixture<StartedGame>
+    [Collection("StartedGame")]
+    public class LuaCallTests
     {
         private readonly StartedGame m_game;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Sp;
 
 // The engine loop and the game's singletons are static: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -118,6 +119,45 @@ namespace Game.Tests
             var a = new SpObject(SpObject.ArgType.Array);
             foreach (var i in items) a.Append(i);
             return a;
+        }
+    }
+
+    /// <summary>What the room server pushes, as the battle tests hand it to the client's ProtocolProcessor.</summary>
+    public static class Room
+    {
+        /// <summary>A room frame, as the room server would push it, with the sections given. It is numbered after
+        /// the last frame received, so that it is read after that frame's moves.</summary>
+        public static SpRpcResult Frame(params object[] sections)
+        {
+            var frame = T("frameno", (int)BFDataMgr.instance.serverFrame + 1);
+            for (int i = 0; i < sections.Length; i += 2) frame.Insert((string)sections[i], sections[i + 1]);
+            return Pushed("fishcome_frame_update", frame);
+        }
+
+        /// <summary>A move of type Jump to a place on the plane, in the room's thousandths.</summary>
+        public static SpObject JumpTo(int refid, Vector2 to)
+        {
+            return T("refid", refid, "type", (int)BFSyncMoveType.Jump,
+                "posx", Mathf.RoundToInt(to.x * 1000), "posy", Mathf.RoundToInt(to.y * 1000), "vecx", -1000, "vecy", 0, "speed", 5000);
+        }
+
+        /// <summary>The room moves an entity to a place on the plane at once.</summary>
+        public static void Jump(int refid, Vector2 to)
+        {
+            ProtocolProcessor.Dispatch(Frame("moves", A(JumpTo(refid, to))));
+        }
+
+        /// <summary>A unit of the room's (base id 1 of its table) comes into the world at a place, with any
+        /// further fields given.</summary>
+        public static void Arrives(int refid, BFEntityType type, int team, Vector2 at, params object[] more)
+        {
+            var unit = JumpTo(refid, at);
+            unit.Insert("baseid", 1);
+            unit.Insert("team_id", team);
+            unit.Insert("is_dead", false);
+            unit.Insert("unit_type", (int)type);
+            for (int i = 0; i < more.Length; i += 2) unit.Insert((string)more[i], more[i + 1]);
+            ProtocolProcessor.Dispatch(Frame("units", A(unit)));
         }
     }
 }

@@ -230,6 +230,13 @@ public class ParticleManager
         {
             UnityEngine.Object.Destroy(p, duration);
         }
+        else if(null != particle)
+        {
+            // A parked copy played untimed shows again, and its timer goes, so it stays until its
+            // owner removes it.
+            UnityEngine.Object.Destroy(particle);
+            p.SetActive(true);
+        }
 		return p;
     }
     /// <summary>

@@ -100,11 +100,17 @@ namespace GameServer
                     return;
                 case "fishcome_match_players":
                 {
-                    Room room;
+                    Room room = null;
+                    int sceneType = a.AsInt("scene_type", 1, false);
                     lock (m_rooms)
                     {
-                        room = new Room { id = m_nextRoom++, sceneType = a.AsInt("scene_type", 1, false) };
-                        m_rooms[room.id] = room;
+                        // A match joins the open room (one with players in it) of its scene type, or opens one.
+                        foreach (var r in m_rooms.Values) lock (r) if (room == null && r.sceneType == sceneType && r.members.Count > 0) room = r;
+                        if (room == null)
+                        {
+                            room = new Room { id = m_nextRoom++, sceneType = sceneType };
+                            m_rooms[room.id] = room;
+                        }
                     }
                     c.Reply(req, T("error_code", 0, "time", 0));
                     c.Push("fcome_match_result", T("error_code", 0, "zone_refid", room.id, "node_ip", "127.0.0.1", "port", port));
@@ -194,8 +200,8 @@ namespace GameServer
             lock (m_rooms) rooms = new List<Room>(m_rooms.Values);
             foreach (var room in rooms)
             {
-                SpObject frame;
-                List<Client> members;
+                SpObject frame, first = null;
+                List<Client> members, newcomers;
                 lock (room)
                 {
                     if (room.members.Count == 0) continue;
@@ -206,14 +212,23 @@ namespace GameServer
                     var children = new SpObject(SpObject.ArgType.Array);
                     foreach (var j in room.joined)
                     {
-                        units.Append(T("refid", j.refid, "baseid", 1, "team_id", j.refid, "is_dead", false, "unit_type", 1, "type", 2,
-                            "posx", 0, "posy", 0, "vecx", 1000, "vecy", 0, "speed", 5000,
-                            "playerinfo", T("openid", j.uid ?? "", "nickname", j.uid ?? "", "color_id", 1)));
-                        int group = Interlocked.Increment(ref m_nextRefid);
-                        units.Append(T("refid", group, "baseid", 1, "team_id", j.refid, "is_dead", false, "unit_type", 2, "type", 2,
-                            "posx", -2000, "posy", 0, "vecx", 1000, "vecy", 0, "speed", 5000, "fishgroupinfo", T("king_refid", j.refid, "color_id", 1)));
-                        children.Append(T("refid", Interlocked.Increment(ref m_nextRefid), "type", 0, "baseid", 1, "group_refid", group, "level", 1, "offsetx", 0, "offsety", 0));
+                        j.group = Interlocked.Increment(ref m_nextRefid);
+                        j.follow = Interlocked.Increment(ref m_nextRefid);
+                        School(j, null, units, children);
                     }
+                    // The players who have just joined also get the kings that were in the room before them, where
+                    // their last moves put them.
+                    newcomers = new List<Client>(room.joined);
+                    var known = new SpObject(SpObject.ArgType.Array);
+                    var knownChildren = new SpObject(SpObject.ArgType.Array);
+                    if (newcomers.Count > 0)
+                        foreach (var m in room.members)
+                            if (!newcomers.Contains(m))
+                            {
+                                SpObject last;
+                                room.lastMoves.TryGetValue(m.refid, out last);
+                                School(m, last, known, knownChildren);
+                            }
                     room.joined.Clear();
                     // The first frame also brings the room's first food, a row of each kind in the food table.
                     if (room.frameno == 1)
@@ -230,7 +245,14 @@ namespace GameServer
                     foreach (var input in room.inputs)
                     {
                         var m = input["moves"];
-                        if (m != null && m.AsArray() != null) foreach (var mv in m.AsArray()) moves.Append(mv);
+                        // The room relays a player's moves as frame moves (BFSyncMoveType.FrameMove, 0).
+                        if (m != null && m.AsArray() != null)
+                            foreach (var mv in m.AsArray())
+                            {
+                                mv.Insert("type", 0);
+                                moves.Append(mv);
+                                room.lastMoves[mv.AsInt("refid", 0, false)] = mv;
+                            }
                         var at = input["attacks"];
                         if (at != null && at.AsArray() != null)
                             foreach (var x in at.AsArray())
@@ -265,8 +287,17 @@ namespace GameServer
                     if (moves.Count > 0) frame.Insert("moves", moves);
                     if (attacks.Count > 0) frame.Insert("attacks", attacks);
                     members = new List<Client>(room.members);
+                    if (known.Count > 0)
+                    {
+                        first = T();
+                        foreach (var kv in frame.AsTable()) first.Insert(kv.Key, kv.Value);
+                        foreach (var u in units.AsArray()) known.Append(u);
+                        foreach (var ch in children.AsArray()) knownChildren.Append(ch);
+                        first.Insert("units", known);
+                        first.Insert("unitchildren", knownChildren);
+                    }
                 }
-                foreach (var c in members) c.Push("fishcome_frame_update", frame);
+                foreach (var c in members) c.Push("fishcome_frame_update", first != null && newcomers.Contains(c) ? first : frame);
             }
         }
 
@@ -352,6 +383,23 @@ heartbeat 2 {
             public readonly List<SpObject> buffs = new List<SpObject>();
             public SpObject equipped;
             public readonly Dictionary<int, int> casts = new Dictionary<int, int>();
+            /// <summary>The last move relayed for each unit, by its tag.</summary>
+            public readonly Dictionary<int, SpObject> lastMoves = new Dictionary<int, SpObject>();
+        }
+
+        /// <summary>A player's king, its follow group and the group's follow fish, at the king's last move (or where a
+        /// joining king starts).</summary>
+        private static void School(Client j, SpObject at, SpObject units, SpObject children)
+        {
+            int x = at == null ? 0 : at.AsInt("posx", 0, false), y = at == null ? 0 : at.AsInt("posy", 0, false);
+            int vx = at == null ? 1000 : at.AsInt("vecx", 0, false), vy = at == null ? 0 : at.AsInt("vecy", 0, false);
+            int speed = at == null ? 5000 : at.AsInt("speed", 0, false);
+            units.Append(T("refid", j.refid, "baseid", 1, "team_id", j.refid, "is_dead", false, "unit_type", 1, "type", 2,
+                "posx", x, "posy", y, "vecx", vx, "vecy", vy, "speed", speed,
+                "playerinfo", T("openid", j.uid ?? "", "nickname", j.uid ?? "", "color_id", 1)));
+            units.Append(T("refid", j.group, "baseid", 1, "team_id", j.refid, "is_dead", false, "unit_type", 2, "type", 2,
+                "posx", x - 2000, "posy", y, "vecx", vx, "vecy", vy, "speed", speed, "fishgroupinfo", T("king_refid", j.refid, "color_id", 1)));
+            children.Append(T("refid", j.follow, "type", 0, "baseid", 1, "group_refid", j.group, "level", 1, "offsetx", 0, "offsety", 0));
         }
 
         /// <summary>What waits for the next frame, as an array; the list is emptied.</summary>
@@ -380,6 +428,8 @@ heartbeat 2 {
         public string uid;
         public string state;
         public int refid;
+        /// <summary>The tags of the player's follow group and its follow fish in the room.</summary>
+        public int group, follow;
 
         public Client(Server server, TcpClient tcp, SpRpc rpc)
         {

@@ -313,8 +313,9 @@ public class UICamera : MonoBehaviour
     public static int touchCountRaycast;
 
     /// <summary>
-    /// Whether a screen position falls on a UI widget with a collider; the widget hit becomes
-    /// hoveredObject. Widgets are taken in the plane of their panels, nearest depth first.
+    /// Whether a screen position falls on a visible UI widget with a collider; the widget hit becomes
+    /// hoveredObject. Widgets are taken in the plane of their panels, nearest depth first; as in
+    /// NGUI, one that is not drawn (alpha 0 with its parents, disabled or inactive) is passed over.
     /// </summary>
     public static bool Raycast(Vector3 inPos)
     {
@@ -322,7 +323,7 @@ public class UICamera : MonoBehaviour
         int best = int.MinValue;
         foreach (var w in FindObjectsOfType<UIWidget>())
         {
-            if (w.GetComponent<BoxCollider>() == null) continue;
+            if (w.GetComponent<BoxCollider>() == null || !w.isVisible) continue;
             var cam = UiCamera(w);
             if (cam == null) continue;
             var corners = w.worldCorners;

@@ -6,7 +6,15 @@ using UnityEngine;
 public abstract class UIRect : MonoBehaviour
 {
     public virtual float alpha { get; set; } = 1f;
-    public virtual float finalAlpha { get { return alpha; } }
+    /// <summary>The alpha times that of the nearest rect above (a widget or a panel), as NGUI draws it.</summary>
+    public virtual float finalAlpha
+    {
+        get
+        {
+            var parent = transform.parent == null ? null : transform.parent.GetComponentInParent<UIRect>();
+            return parent == null ? alpha : alpha * parent.finalAlpha;
+        }
+    }
     public UIPanel panel { get { return GetComponentInParent<UIPanel>(); } }
     public GameObject cachedGameObject { get { return gameObject; } }
     public Transform cachedTransform { get { return transform; } }
@@ -31,7 +39,7 @@ public class UIWidget : UIRect
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
     public bool autoResizeBoxCollider;
-    public bool isVisible { get { return enabled && gameObject.activeInHierarchy && mColor.a > 0.001f; } }
+    public bool isVisible { get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; } }
     public virtual Material material { get; set; }
     public virtual Texture mainTexture { get; set; }
 
