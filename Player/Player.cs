@@ -9,8 +9,8 @@ namespace GamePlayer
 {
     public static class Scene
     {
-        /// <summary>What the scene holds: "GlobalObjs" with a PrefabSlot naming the game panel, the camera root,
-        /// the cameras and the three containers.</summary>
+        /// <summary>What the scene holds: "GlobalObjs" with a PrefabSlot naming the game panel (with its screen
+        /// anchors), the camera root, the cameras and the three containers.</summary>
         public static GameObject BuildGlobalObjs()
         {
             var root = new GameObject("GlobalObjs");
@@ -30,7 +30,25 @@ namespace GamePlayer
             // NGUI's pixel-perfect root: a widget unit is a screen pixel.
             uiCam.orthographicSize = Screen.height / 2f;
             nguiCam.AddComponent<UICamera>();
-            child("GamePanel", ui.transform).AddComponent<UIPanel>();
+            var gamePanel = child("GamePanel", ui.transform);
+            gamePanel.AddComponent<UIPanel>();
+            // The game panel's screen anchors, at the corners and edge centres of the screen.
+            var anchor = new GameObject("ScreenAnchor").AddComponent<ScreenAnchor>();
+            anchor.transform.SetParent(gamePanel.transform, false);
+            float w = Screen.width / 2f, h = Screen.height / 2f;
+            Func<string, float, float, GameObject> point = (name, x, y) =>
+            {
+                var go = new GameObject(name);
+                go.transform.SetParent(anchor.transform, false);
+                go.transform.localPosition = new Vector3(x, y, 0);
+                return go;
+            };
+            anchor.m_bottomLeftObj = point("bottomLeft", -w, -h);
+            anchor.m_bottomCenterObj = point("bottomCenter", 0, -h);
+            anchor.m_bottomRightObj = point("bottomRight", w, -h);
+            anchor.m_topLeftObj = point("topLeft", -w, h);
+            anchor.m_topCenterObj = point("topCenter", 0, h);
+            anchor.m_topRightObj = point("topRight", w, h);
             var camRoot = child("3DCamRoot", root.transform);
             // The cameras look down -x at the fish plane (x is depth, z runs to the screen's right and y up),
             // from the map's camera_pos_x, on the +x side of the plane.

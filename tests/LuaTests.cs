@@ -57,6 +57,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWrappedCallThatReturnsAnEngineObjectGivesLuaTheObject()
+        {
+            Scene.LoadConfig();
+            LuaManager.instance.lua.DoString("effect = ParticleManager.instance:PlayParticle(35015)");
+            Assert.IsType<GameObject>(Global("effect"));
+        }
+
+        [Fact]
         public void WrongArgumentsRaiseALuaErrorAndALuaErrorComesBackLogged()
         {
             LuaManager.instance.lua.DoString(@"

@@ -20,7 +20,10 @@ namespace Game.Tests.Started
             Debug.logWritten += (text, type) => { lock (Log) Log.Add(text); };
             Server.Start(7788);
             Server.StartUpdate(7789, 7790);
+            // A device on which the game ran before: no installed update, and the volumes its pause panel saved.
             Scene.NewDevice();
+            GData.Set(GDataType.MusicVolume, "0.5");
+            GData.Set(GDataType.SoundVolume, "0.6");
             GamePlayer.Scene.Load();
         }
 

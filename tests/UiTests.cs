@@ -51,6 +51,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeadIconShowsFromAnHttpAddressAndOneWithNothingThereKeepsTheDefault()
+        {
+            var srv = new server::GameServer.Server { log = s => { } };
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "heads-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, "head.png"), new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 });
+            srv.updateFolder = folder;
+            srv.StartUpdate(7789, 7790);
+            try
+            {
+                Scene.Build();
+                Scene.LoadConfig();
+                string tag = System.Guid.NewGuid().ToString("N");
+                foreach (var name in new[] { "head.png", "none.png" })
+                {
+                    var head = CommonUi.CreatePlayerHead(GlobalObjs.s_gamePanel, "http://127.0.0.1:7790/" + name + "?" + tag);
+                    int ended = 0;
+                    head.GetComponent<PlayerHeadCreater>().onLoadHeadCompleted = () => ended++;
+                    Assert.True(RunUntil(() => ended > 0));
+                    RunUntil(() => false, 0.2f);
+                    Assert.Equal(1, ended);
+                    var slot = head.GetComponentInChildren<PrefabSlot>();
+                    bool shown = name == "head.png";
+                    Assert.Equal(shown, slot.GetObj<UITexture>("iconTex").mainTexture != null);
+                    Assert.Equal(!shown, ((GameObject)slot.GetObj("defaultIconObj")).activeSelf);
+                }
+                Assert.Contains(Log, l => l.Contains("load headIcon error") && l.Contains("none.png"));
+            }
+            finally
+            {
+                srv.Stop();
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void AWrapGridRebindsItsItemsToTheRowsAScrollBringsIn()
         {
             var view = new GameObject("view");

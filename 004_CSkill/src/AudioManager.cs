@@ -452,9 +452,9 @@ public class AudioManager
                 {
                     continue;
                 }
-                // Scales the current volume rather than recomputing it from the config, so
-                // successive calls compound.
-                tmpCtrler.audioSource.volume *= soundFator;
+                // Recomputed from the config volume, the factor and the per-play volumeFactor, as
+                // Play sets it, so successive calls do not compound.
+                tmpCtrler.audioSource.volume = tmpCtrler.cfg.volume * soundFator * affected.volumeFactor;
             }
         }
         public void ChangeBgmVolume(float soundFator)
@@ -683,7 +683,8 @@ public class AudioManager
 
         private void UpdateFadeIn()
         {
-            float percent = (Time.realtimeSinceStartup - mFadeStartTime) / mFadeDuringTime;
+            // Capped at 1, so the fade ends at its target rather than past it.
+            float percent = Mathf.Min(1f, (Time.realtimeSinceStartup - mFadeStartTime) / mFadeDuringTime);
             audioSource.volume = (mFadeTo - mFadeFrom) * percent + mFadeFrom;
             if (percent >= 1.0f)
             {

@@ -673,7 +673,7 @@ public  class CommonUi
             {
                 // The full-screen mask blocks input beneath the dialog. shadowClick, if given,
                 // fires when the mask is tapped.
-                GameObject bg = NGUIComponentFactory.createSprite(panel, "zhezhao", "zhezhao", new Vector2(10000, 10000));
+                GameObject bg = NGUIComponentFactory.createSprite(panel, "zhezhao", "zhezhao", new Vector2(10000, 10000), Vector3.zero);
                 bg.GetComponent<UISprite>().type = UIBasicSprite.Type.Sliced;
                 bg.AddWidgetCollider();
 				if (null != shadowClick)
@@ -681,7 +681,7 @@ public  class CommonUi
 					bg.AddComponent<UIButtonEx>().onBtnClick = shadowClick;
 				}
             }
-            GameObject dlg = NGUIComponentFactory.createSprite(panel, "Bg", "di_2", size);
+            GameObject dlg = NGUIComponentFactory.createSprite(panel, "Bg", "di_2", size, Vector3.zero);
             dlg.GetComponent<UISprite>().type = UIBasicSprite.Type.Sliced;
             // The dialog body has its own collider, so taps on it are never counted as mask taps.
             dlg.AddWidgetCollider();
@@ -730,7 +730,7 @@ public  class CommonUi
             UIDepthMgr.AdjustPanelDepth(dlgParent, DepthLevel.WindowUI);
             if (withZhezhao)
             {
-                GameObject bg = NGUIComponentFactory.createSprite(dlgParent, "zhezhao", "zhezhao", new Vector2(10000, 10000));
+                GameObject bg = NGUIComponentFactory.createSprite(dlgParent, "zhezhao", "zhezhao", new Vector2(10000, 10000), Vector3.zero);
                 bg.GetComponent<UISprite>().type = UIBasicSprite.Type.Sliced;
                 bg.AddWidgetCollider();
                 if (null != shadowClick)
@@ -738,7 +738,7 @@ public  class CommonUi
                     bg.AddComponent<UIButtonEx>().onBtnClick = shadowClick;
                 }
             }
-            GameObject dlg = NGUIComponentFactory.createSprite(dlgParent, "Bg", "di_2", size);
+            GameObject dlg = NGUIComponentFactory.createSprite(dlgParent, "Bg", "di_2", size, Vector3.zero);
             dlg.GetComponent<UISprite>().type = UIBasicSprite.Type.Sliced;
             dlg.AddWidgetCollider();
             if (ifCanCreateWhiteBg)

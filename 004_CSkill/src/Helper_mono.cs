@@ -77,11 +77,12 @@ public class Helper_mono : MonoBehaviour
         this.m_stype.fontSize = 30;
     }
     /// <summary>
-    /// Keeps the NGUI panel in step with m_helpPanelShow. The panel is built only when the flag is
-    /// set and none exists, and destroyed once the flag is cleared.
+    /// Reads the hotkeys, then keeps the NGUI panel in step with m_helpPanelShow. The panel is built
+    /// only when the flag is set and none exists, and destroyed once the flag is cleared.
     /// </summary>
     private void Update()
     {
+        onInput();
         if (this.m_helpPanelShow)
         {
             if (this.m_parent == null)

@@ -50,6 +50,7 @@ public class MyGame : BaseGameCarrier
         Helper_mono.Show();
 
         BFCfgMgr.instance.Init();
+        OptionSettingManager.instance.InitOptionState();
     }
 
     public override void OnApplicationPause(bool pauseState)

@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Started
+{
+    /// <summary>Settings, hotkeys and dialogs, as a user uses them on the started game.</summary>
+    [Collection("StartedGame")]
+    public class SettingsTests
+    {
+        private readonly StartedGame m_game;
+
+        public SettingsTests(StartedGame game)
+        {
+            m_game = game;
+            Assert.True(EngineTest.RunUntil(StartedGame.InBattle, 20f), string.Join("\n", m_game.Log));
+        }
+
+        [Fact]
+        public void SavedVolumesComeBackAndTheMusicFadesInToThemAndTheSoundSliderSetsThem()
+        {
+            // Saved before this start (StartedGame): the battle music fades in to the table's 0.8 times 0.5.
+            Assert.Equal(0.5f, AudioManager.instance.musicFactor);
+            Assert.Equal(0.6f, AudioManager.instance.soundFactor);
+            var bgm = AudioManager.instance.GetBgmAudioCtrlerByIndex(0).audioSource;
+            Assert.True(StartedGame.Play(3f, () => bgm.isPlaying && Mathf.Abs(bgm.volume - 0.4f) < 0.001f), bgm.volume.ToString());
+
+            // The pause panel's sound slider, moved twice, sets a playing sound to its table volume times the last value.
+            AudioManager.instance.Play("fish_add_spd.ogg", true);
+            AudioSource playing = null;
+            Assert.True(StartedGame.Play(1f, () => (playing = System.Array.Find(Object.FindObjectsOfType<AudioSource>(),
+                a => a.isPlaying && a.clip != null && a.clip.name == "fish_add_spd")) != null));
+            Assert.True(UICamera.Click(new Vector3(50, 670)));
+            StartedGame.Play(0.2f);
+            var pause = GlobalObjs.s_curMainPanel.transform.Find("pause_Panel/BFPausePanel(Clone)").GetComponent<PrefabSlot>();
+            var sound = pause.GetObj<OptionSettingSilder>("sound").GetComponent<UISlider>();
+            sound.value = 0.5f;
+            sound.value = 0.8f;
+            Assert.Equal(0.8f, playing.volume, 3);
+            UICamera.Click(pause.GetObj<Component>("continue").gameObject);
+            AudioManager.instance.StopAudio("fish_add_spd.ogg", false);
+        }
+
+        [Fact]
+        public void F4OpensTheGmPanelWhoseDialogHasTheSizeAskedForAndItsPictures()
+        {
+            Input.SetKey(KeyCode.F4, true);
+            StartedGame.Play(1 / 30f);
+            Input.SetKey(KeyCode.F4, false);
+            var gm = Object.FindObjectOfType<GMPanel>();
+            Assert.NotNull(gm);
+            var frame = gm.transform.Find("parentPanel/standerDlgparent/Bg").GetComponent<UISprite>();
+            Assert.Equal(new Vector2(800, 600), new Vector2(frame.width, frame.height));
+            Assert.Equal(Vector3.zero, frame.transform.localPosition);
+            Assert.Equal(0, m_game.Count("can not find pic atlas"));
+            gm.Hide();
+        }
+
+        [Fact]
+        public void AScreenAnchorPlacesAtACornerOfTheScreen()
+        {
+            var at = ScreenAnchor.GetAnchorPos(ScreenAnchor.ScreenAnchorType.TopRight, new Vector3(-10, -20, 0), GlobalObjs.s_gamePanel);
+            Assert.Equal(new Vector3(Screen.width / 2f - 10, Screen.height / 2f - 20, 0), at);
+        }
+    }
+}
