@@ -7,15 +7,9 @@ namespace Game.Tests.Started
 {
     /// <summary>The Lua functions that the C# code calls, each reached the way a player reaches it.</summary>
     [Collection("StartedGame")]
-    public class LuaCallTests
+    public class LuaCallTests : StartedGameTest
     {
-        private readonly StartedGame m_game;
-
-        public LuaCallTests(StartedGame game)
-        {
-            m_game = game;
-            Assert.True(EngineTest.RunUntil(StartedGame.InBattle, 20f), string.Join("\n", m_game.Log));
-        }
+        public LuaCallTests(StartedGame game) : base(game) { }
 
         private static StandarDlgMaker Dialog()
         {

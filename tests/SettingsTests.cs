@@ -5,15 +5,9 @@ namespace Game.Tests.Started
 {
     /// <summary>Settings, hotkeys and dialogs, as a user uses them on the started game.</summary>
     [Collection("StartedGame")]
-    public class SettingsTests
+    public class SettingsTests : StartedGameTest
     {
-        private readonly StartedGame m_game;
-
-        public SettingsTests(StartedGame game)
-        {
-            m_game = game;
-            Assert.True(EngineTest.RunUntil(StartedGame.InBattle, 20f), string.Join("\n", m_game.Log));
-        }
+        public SettingsTests(StartedGame game) : base(game) { }
 
         [Fact]
         public void SavedVolumesComeBackAndTheMusicFadesInToThemAndTheSoundSliderSetsThem()

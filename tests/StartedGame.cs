@@ -55,6 +55,18 @@ namespace Game.Tests.Started
         public int Count(string line) { lock (Log) return Log.FindAll(l => l.Contains(line)).Count; }
     }
 
+    /// <summary>A test on the started game: each begins in a battle.</summary>
+    public abstract class StartedGameTest
+    {
+        protected readonly StartedGame m_game;
+
+        protected StartedGameTest(StartedGame game)
+        {
+            m_game = game;
+            Assert.True(EngineTest.RunUntil(StartedGame.InBattle, 20f), string.Join("\n", m_game.Log));
+        }
+    }
+
     [CollectionDefinition("StartedGame")]
     public class StartedGameCollection : ICollectionFixture<StartedGame> { }
 }

@@ -9,15 +9,9 @@ namespace Game.Tests.Started
 {
     /// <summary>The battle as a player plays it: steering, touches, the room's neutral units, two players, effects.</summary>
     [Collection("StartedGame")]
-    public class WorldTests
+    public class WorldTests : StartedGameTest
     {
-        private readonly StartedGame m_game;
-
-        public WorldTests(StartedGame game)
-        {
-            m_game = game;
-            Assert.True(EngineTest.RunUntil(StartedGame.InBattle, 20f), string.Join("\n", m_game.Log));
-        }
+        public WorldTests(StartedGame game) : base(game) { }
 
         private static BFKingFish LocalKing() { return BFLogicMgr.instance.playCtrler.localPlayer.kingFish; }
 
