@@ -41,7 +41,7 @@ namespace Game.Tests.Started
         [Fact]
         public void AKickShowsTheServersMessageAndSignsInAgain()
         {
-            // After a sign-in the start asks for a battle.
+            // After the sign-in that follows, the start asks to go back into the room.
             int asked = m_game.Count("EnterRoomRequest");
             ProtocolProcessor.Dispatch(Pushed("kick_user", T("reason", 1, "msg", "Signed in on another device")));
             var dlg = Dialog();
@@ -51,6 +51,37 @@ namespace Game.Tests.Started
             Press(dlg, "yellowBtn");
             Assert.Null(Dialog());
             Assert.True(EngineTest.RunUntil(StartedGame.InBattle, 20f));
+        }
+
+        [Fact]
+        public void AfterADropTheNoticeTakesThePlayerBackIntoTheRoomOrWithNoneToANewBattle()
+        {
+            int zone = BFLogicMgr.instance.zoneId;
+            // The room stands while another player is in it.
+            using (new OtherPlayer(m_game, "player-5"))
+            {
+                DropRoom();
+                Press(Dialog(), "yellowBtn");
+                Assert.True(EngineTest.RunUntil(StartedGame.InBattle, 20f), string.Join("\n", m_game.Log));
+                Assert.True(BFDataMgr.instance.isReconnect);
+                Assert.Equal(zone, BFLogicMgr.instance.zoneId);
+            }
+
+            // Alone in it, the player's drop ends the room: the same button ends in a new battle.
+            EngineTest.RunUntil(() => false, 0.5f);
+            DropRoom();
+            Press(Dialog(), "yellowBtn");
+            Assert.True(EngineTest.RunUntil(StartedGame.InBattle, 20f), string.Join("\n", m_game.Log));
+            Assert.False(BFDataMgr.instance.isReconnect);
+            Assert.NotEqual(zone, BFLogicMgr.instance.zoneId);
+        }
+
+        /// <summary>The room connection drops under the client, and the notice of it comes up.</summary>
+        private static void DropRoom()
+        {
+            var room = (RemoteConnection)typeof(ClientNet).GetField("m_room", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ClientNet.instance);
+            room.Disconnect();
+            Assert.EndsWith(I18NS.GetStr(20064), Text(Dialog(), "content"));
         }
 
         [Fact]

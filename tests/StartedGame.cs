@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Sp;
 
 namespace Game.Tests.Started
 {
@@ -65,6 +66,41 @@ namespace Game.Tests.Started
             m_game = game;
             Assert.True(EngineTest.RunUntil(StartedGame.InBattle, 20f), string.Join("\n", m_game.Log));
         }
+    }
+
+    /// <summary>A second player, on the game's own connection: it asks for a battle of the started game's type, which
+    /// puts it in that room, and signs in there. Disposing it drops its connection.</summary>
+    public sealed class OtherPlayer : IDisposable
+    {
+        public readonly RemoteConnection Connection = new RemoteConnection();
+        public readonly List<SpObject> Frames = new List<SpObject>();
+        public readonly SpObject Match, Login;
+
+        public OtherPlayer(StartedGame game, string uid)
+        {
+            SpObject match = null, login = null;
+            Connection.Initialize(s2c.sproto, c2s.sproto, "package", r =>
+            {
+                if (r.Protocol.Name == "fcome_match_result") match = r.Arg;
+                else if (r.Protocol.Name == "fishcome_login_zone") login = r.Arg;
+                else if (r.Protocol.Name == "fishcome_frame_update") Frames.Add(r.Arg);
+            }, false);
+            Connection.Connect("127.0.0.1", game.Server.port, false);
+            Assert.True(Wait(() => Connection.isConnect));
+            Connection.Send("fishcome_match_players", T("scene_type", (int)BFLogicMgr.instance.sceneType));
+            Assert.True(Wait(() => match != null));
+            Match = match;
+            Connection.Send("fishcome_login_zone", T("uid", uid, "zone_refid", Match["zone_refid"].AsInt()));
+            Assert.True(Wait(() => login != null));
+            Login = login;
+        }
+
+        public int King { get { return Login["unit_refid"].AsInt(); } }
+
+        /// <summary>Plays the game for up to 3 seconds, until the condition holds, reading what comes to this player.</summary>
+        public bool Wait(Func<bool> done) { return StartedGame.Play(3f, () => { Connection.Update(); return done(); }); }
+
+        public void Dispose() { Connection.Close(); }
     }
 
     [CollectionDefinition("StartedGame")]

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.Room;
@@ -107,33 +106,16 @@ namespace Game.Tests.Started
         [Fact]
         public void TwoPlayersInOneRoomSeeEachOthersKingMove()
         {
-            // A second player, on the game's own connection: it asks for a battle of the same type, which puts it in
-            // this room, and steers its king up; this player steers to the right.
-            SpObject match = null, login = null;
-            var frames = new List<SpObject>();
-            var other = new RemoteConnection();
-            other.Initialize(s2c.sproto, c2s.sproto, "package", r =>
+            // A second player joins this room and steers its king up; this player steers to the right.
+            using (var other = new OtherPlayer(m_game, "player-2"))
             {
-                if (r.Protocol.Name == "fcome_match_result") match = r.Arg;
-                else if (r.Protocol.Name == "fishcome_login_zone") login = r.Arg;
-                else if (r.Protocol.Name == "fishcome_frame_update") frames.Add(r.Arg);
-            }, false);
-            Func<Func<bool>, bool> wait = done => StartedGame.Play(3f, () => { other.Update(); return done(); });
-            try
-            {
-                other.Connect("127.0.0.1", m_game.Server.port, false);
-                Assert.True(wait(() => other.isConnect));
-                other.Send("fishcome_match_players", T("scene_type", (int)BFLogicMgr.instance.sceneType));
-                Assert.True(wait(() => match != null));
-                Assert.Equal(BFLogicMgr.instance.zoneId, match["zone_refid"].AsInt());
-                other.Send("fishcome_login_zone", T("uid", "player-2", "zone_refid", match["zone_refid"].AsInt()));
-                Assert.True(wait(() => login != null));
-                int otherKing = login["unit_refid"].AsInt();
+                Assert.Equal(BFLogicMgr.instance.zoneId, other.Match["zone_refid"].AsInt());
+                int otherKing = other.King;
 
                 // Each sees the other's king.
                 var king = LocalKing();
-                Assert.True(wait(() => BFLogicMgr.instance.world.GetEntity(otherKing) is BFKingFish));
-                Assert.True(wait(() => frames.Exists(f => f["units"] != null && f["units"].AsArray().Exists(u => u["refid"].AsInt() == king.tagId))));
+                Assert.True(other.Wait(() => BFLogicMgr.instance.world.GetEntity(otherKing) is BFKingFish));
+                Assert.True(other.Wait(() => other.Frames.Exists(f => f["units"] != null && f["units"].AsArray().Exists(u => u["refid"].AsInt() == king.tagId))));
 
                 // Each sees the other's king move as the other steers it (up, from away to this king's left).
                 var seen = (BFKingFish)BFLogicMgr.instance.world.GetEntity(otherKing);
@@ -142,20 +124,35 @@ namespace Game.Tests.Started
                 {
                     var move = T("refid", otherKing, "posx", Mathf.RoundToInt(from.x * 1000), "posy", Mathf.RoundToInt(from.y * 1000) + 500 * k,
                         "vecx", 0, "vecy", 1000, "speed", 5000, "ctime", 0L);
-                    other.Send("fishcome_frame_update", T("zone_refid", match["zone_refid"].AsInt(), "frameno", k, "moves", A(move)));
-                    StartedGame.Play(0.1f, () => { other.Update(); return false; });
+                    other.Connection.Send("fishcome_frame_update", T("zone_refid", other.Match["zone_refid"].AsInt(), "frameno", k, "moves", A(move)));
+                    StartedGame.Play(0.1f, () => { other.Connection.Update(); return false; });
                 }
-                Assert.True(wait(() => seen.planePos.y > from.y + 3), from + " to " + seen.planePos);
+                Assert.True(other.Wait(() => seen.planePos.y > from.y + 3), from + " to " + seen.planePos);
                 var mine = king.planePos;
-                frames.Clear();
+                other.Frames.Clear();
                 Drag(new Vector2(640, 300), new Vector2(760, 300), 0.5f);
-                Assert.True(wait(() => frames.Exists(f => f["moves"] != null && f["moves"].AsArray().Exists(m =>
+                Assert.True(other.Wait(() => other.Frames.Exists(f => f["moves"] != null && f["moves"].AsArray().Exists(m =>
                     m["refid"].AsInt() == king.tagId && m["type"].AsInt() == (int)BFSyncMoveType.FrameMove && m["posx"].AsInt() > mine.x * 1000 + 1000))));
                 Assert.Equal(0, m_game.Count("LogError"));
             }
-            finally
+        }
+
+        [Fact]
+        public void APlayerWhoLeavesOrDropsIsGoneFromTheOthersWorlds()
+        {
+            // Two more players join, with their kings and schools; one leaves the room, the other's connection drops.
+            var world = BFLogicMgr.instance.world;
+            Func<OtherPlayer, int> school = p => world.GetEntityList().FindAll(e => e.teamId == p.King).Count;
+            using (var leaving = new OtherPlayer(m_game, "player-3"))
+            using (var dropping = new OtherPlayer(m_game, "player-4"))
             {
-                other.Close();
+                Assert.True(dropping.Wait(() => school(leaving) == 3 && school(dropping) == 3));
+                leaving.Connection.Send("fishcome_leave_zone", T("zone_refid", BFLogicMgr.instance.zoneId));
+                Assert.True(dropping.Wait(() => school(leaving) == 0));
+                Assert.Equal(3, school(dropping));
+                dropping.Dispose();
+                Assert.True(StartedGame.Play(3f, () => school(dropping) == 0));
+                Assert.NotNull(LocalKing());
             }
         }
 

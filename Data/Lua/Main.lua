@@ -7,6 +7,10 @@ local CONNECT_SUCCESS = 1 -- NetState.ConnectSuccess
 local FREEDOM = 1         -- BFSceneType.Freedom
 local HIGH_LADDER = 2     -- BFSceneType.HighLadder
 local MATCH_PROTO = 'fishcome_match_players'
+local RECONNECT_PROTO = 'fishcome_reconnect'
+
+local relogin = false      -- the next sign-in follows a relogin
+local reconnecting = false -- the way back into the room is asked for
 
 Game = {}
 
@@ -20,16 +24,29 @@ function Game.Init()
 end
 
 -- Checks for an update, then signs in at the game server that serverconfig.xml gives for the
--- platform, asks for a battle and enters its room once the server has let the player in.
+-- platform, asks for a battle and enters its room once the server has let the player in. After a
+-- relogin the sign-in asks first to go back into the room; with none to go back to, for a battle.
 function Game.Start()
     local dispatcher = EventDispatcher.instance
     dispatcher:Regist('ON_SDK_LOGIN_SUCCESS', function()
-        print('Game: signed in, asking for a battle')
-        BFLuaUtil.RequestEntryGame(FREEDOM, MATCH_PROTO)
+        reconnecting = relogin
+        relogin = false
+        if reconnecting then
+            print('Game: signed in again, asking to go back into the room')
+            BFLuaUtil.RequestEntryGame(FREEDOM, RECONNECT_PROTO)
+        else
+            print('Game: signed in, asking for a battle')
+            BFLuaUtil.RequestEntryGame(FREEDOM, MATCH_PROTO)
+        end
     end)
     dispatcher:Regist('BF_ENTER_ROOM_REQ_SUC', function(code)
         print('Game: room entered, code ' .. tostring(code))
-        if code == 0 then
+        local wasReconnecting = reconnecting
+        reconnecting = false
+        if code ~= 0 and wasReconnecting then
+            print('Game: no room to go back to, asking for a battle')
+            BFLuaUtil.RequestEntryGame(FREEDOM, MATCH_PROTO)
+        elseif code == 0 then
             BFLuaUtil.EntryRoom()
         end
     end)
@@ -48,6 +65,7 @@ end
 LoginEventCall = {}
 
 function LoginEventCall.Relogin()
+    relogin = true
     ConnectGameServer()
 end
 

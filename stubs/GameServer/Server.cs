@@ -14,6 +14,10 @@ namespace GameServer
         private readonly SpTypeManager m_s2c = SpTypeManager.Import(s2c.sproto);
         private readonly List<Client> m_clients = new List<Client>();
         private readonly Dictionary<int, Room> m_rooms = new Dictionary<int, Room>();
+        /// <summary>The room that each signed-in account's last match gave, by its uid. A game connection without one is
+        /// the local test account's, which a sign-in with the SDK's stored token goes on using without asking this server.</summary>
+        private readonly Dictionary<string, int> m_accountRooms = new Dictionary<string, int>();
+        private const string LocalAccount = "local-test-account";
         private TcpListener m_listener;
         private Timer m_frameTimer;
         private int m_nextRoom = 1;
@@ -61,7 +65,17 @@ namespace GameServer
         internal void Dropped(Client c)
         {
             lock (m_clients) m_clients.Remove(c);
-            lock (m_rooms) foreach (var r in m_rooms.Values) r.members.Remove(c);
+            lock (m_rooms) foreach (var r in m_rooms.Values) Leave(r, c);
+        }
+
+        // A player who leaves a room or drops: in the room's next frame the others get status Leave for its king and school.
+        private static void Leave(Room room, Client c)
+        {
+            lock (room)
+            {
+                if (!room.members.Remove(c) || room.joined.Remove(c)) return;
+                foreach (int refid in new[] { c.refid, c.group, c.follow }) room.statuses.Add(T("refid", refid, "status", 2));
+            }
         }
 
         private static SpObject T(params object[] kv) { return new SpObject(SpObject.ArgType.Table, kv); }
@@ -92,7 +106,7 @@ namespace GameServer
                         c.Reply(req, T("error_code", 3));
                         return;
                     }
-                    c.Reply(req, T("error_code", 0, "openid", "local-test-account", "access_token", "token-" + Guid.NewGuid().ToString("N"),
+                    c.Reply(req, T("error_code", 0, "openid", LocalAccount, "access_token", "token-" + Guid.NewGuid().ToString("N"),
                         "refresh_token", "refresh-" + Guid.NewGuid().ToString("N")));
                     return;
                 case "gm":
@@ -112,13 +126,18 @@ namespace GameServer
                             m_rooms[room.id] = room;
                         }
                     }
+                    lock (m_accountRooms) m_accountRooms[c.uid ?? LocalAccount] = room.id;
                     c.Reply(req, T("error_code", 0, "time", 0));
                     c.Push("fcome_match_result", T("error_code", 0, "zone_refid", room.id, "node_ip", "127.0.0.1", "port", port));
                     return;
                 }
                 case "fishcome_reconnect":
                 {
-                    Room room = FindRoom(c);
+                    // The room of the account's match, while it stands (while players are in it).
+                    int id;
+                    Room room = null;
+                    lock (m_accountRooms) if (!m_accountRooms.TryGetValue(c.uid ?? LocalAccount, out id)) id = 0;
+                    lock (m_rooms) if (m_rooms.TryGetValue(id, out room)) lock (room) if (room.members.Count == 0) room = null;
                     c.Reply(req, room == null ? T("error_code", 1) : T("error_code", 0, "zone_refid", room.id, "node_ip", "127.0.0.1", "port", port));
                     return;
                 }
@@ -142,14 +161,14 @@ namespace GameServer
                 {
                     // The king comes back in the room's next frame (status Reborn).
                     Room room = FindRoom(c);
-                    if (room != null) lock (room) room.reborn.Add(T("refid", c.refid, "status", 3, "killer_refid", 0));
+                    if (room != null) lock (room) room.statuses.Add(T("refid", c.refid, "status", 3, "killer_refid", 0));
                     c.Reply(req, T("error_code", room == null ? 1 : 0));
                     return;
                 }
                 case "fishcome_leave_zone":
                 {
                     Room room = FindRoom(c);
-                    if (room != null) lock (room) room.members.Remove(c);
+                    if (room != null) Leave(room, c);
                     c.Reply(req, T("error_code", 0));
                     return;
                 }
@@ -283,7 +302,7 @@ namespace GameServer
                         room.equipped = null;
                     }
                     if (room.buffs.Count > 0) frame.Insert("buffs", Take(room.buffs));
-                    if (room.reborn.Count > 0) frame.Insert("status", Take(room.reborn));
+                    if (room.statuses.Count > 0) frame.Insert("status", Take(room.statuses));
                     if (moves.Count > 0) frame.Insert("moves", moves);
                     if (attacks.Count > 0) frame.Insert("attacks", attacks);
                     members = new List<Client>(room.members);
@@ -378,7 +397,8 @@ heartbeat 2 {
             public readonly List<Client> members = new List<Client>();
             public readonly List<Client> joined = new List<Client>();
             public readonly List<SpObject> inputs = new List<SpObject>();
-            public readonly List<SpObject> reborn = new List<SpObject>();
+            /// <summary>The units' statuses for the next frame (reborn, leave).</summary>
+            public readonly List<SpObject> statuses = new List<SpObject>();
             public readonly List<SpObject> ending = new List<SpObject>();
             public readonly List<SpObject> buffs = new List<SpObject>();
             public SpObject equipped;
