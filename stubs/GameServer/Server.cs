@@ -16,7 +16,7 @@ namespace GameServer
         private readonly Dictionary<int, Room> m_rooms = new Dictionary<int, Room>();
         /// <summary>The room that each signed-in account's last match gave, by its uid. A game connection without one is
         /// the local test account's, which a sign-in with the SDK's stored token goes on using without asking this server.</summary>
-        private readonly Dictionary<string, int> m_accountRooms = new Dictionary<string, int>();
+        private readonly Dictionary<string, Room> m_accountRooms = new Dictionary<string, Room>();
         private const string LocalAccount = "local-test-account";
         private TcpListener m_listener;
         private Timer m_frameTimer;
@@ -68,7 +68,8 @@ namespace GameServer
             lock (m_rooms) foreach (var r in m_rooms.Values) Leave(r, c);
         }
 
-        // A player who leaves a room or drops: in the room's next frame the others get status Leave for its king and school.
+        // A player who leaves a room or drops: in the room's next frame the others get status Leave for its king and school,
+        // unless it leaves before a frame has brought them.
         private static void Leave(Room room, Client c)
         {
             lock (room)
@@ -126,7 +127,7 @@ namespace GameServer
                             m_rooms[room.id] = room;
                         }
                     }
-                    lock (m_accountRooms) m_accountRooms[c.uid ?? LocalAccount] = room.id;
+                    lock (m_accountRooms) m_accountRooms[c.uid ?? LocalAccount] = room;
                     c.Reply(req, T("error_code", 0, "time", 0));
                     c.Push("fcome_match_result", T("error_code", 0, "zone_refid", room.id, "node_ip", "127.0.0.1", "port", port));
                     return;
@@ -134,10 +135,9 @@ namespace GameServer
                 case "fishcome_reconnect":
                 {
                     // The room of the account's match, while it stands (while players are in it).
-                    int id;
-                    Room room = null;
-                    lock (m_accountRooms) if (!m_accountRooms.TryGetValue(c.uid ?? LocalAccount, out id)) id = 0;
-                    lock (m_rooms) if (m_rooms.TryGetValue(id, out room)) lock (room) if (room.members.Count == 0) room = null;
+                    Room room;
+                    lock (m_accountRooms) m_accountRooms.TryGetValue(c.uid ?? LocalAccount, out room);
+                    if (room != null) lock (room) if (room.members.Count == 0) room = null;
                     c.Reply(req, room == null ? T("error_code", 1) : T("error_code", 0, "zone_refid", room.id, "node_ip", "127.0.0.1", "port", port));
                     return;
                 }
