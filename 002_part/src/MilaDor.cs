@@ -60,10 +60,10 @@ public class MilaDor : MonoBehaviour
     {
         if (waterswitch)
         {
-            // Maps screen pixels onto grid cells; this path has no clamping, so positions near the
-            // screen border can reach the edge of the grid.
-            modx = (int)(cols * (a / Screen.width));
-            mody = (int)(rows * (b / Screen.height));
+            // Maps screen pixels onto grid cells, clamped so the 3x3 block stays inside the
+            // buffer.
+            modx = Mathf.Clamp((int)(cols * (a / Screen.width)), 1, cols - 1);
+            mody = Mathf.Clamp((int)(rows * (b / Screen.height)), 1, rows - 1);
             splashAtPoint(modx, mody);
         }
     }
@@ -95,8 +95,8 @@ public class MilaDor : MonoBehaviour
                 // Red and green hold neighbour differences scaled by splashForce and feed the
                 // normal texture; values outside 0..1 are clamped when stored in the texture.
                 colors.r = (b[newIndex] - b[i / rows * rows + Mathf.Abs(i % rows - 1)]) * 1f / splashForce;
-                newIndex = (i / cols + 1) * cols + i % cols;
-                colors.g = (b[newIndex] - b[Mathf.Abs(i / cols - 1) * cols + i % cols]) * 1f / splashForce;
+                newIndex = (i / (cols + 1) + 1) * (cols + 1) + i % (cols + 1);
+                colors.g = (b[newIndex] - b[Mathf.Abs(i / (cols + 1) - 1) * (cols + 1) + i % (cols + 1)]) * 1f / splashForce;
                 pix[i] = colors;
             }
         }
