@@ -76,9 +76,10 @@ public class AssetBundleLoader : BaseResLoader
 
     public override void Load()
     {
-        // An already-loaded bundle is reused, and its reference count is not raised on this path.
+        // An already-loaded bundle is reused, and its reference count is raised on this path.
         if (s_assetMap.ContainsKey(m_assetName))
         {
+            s_assetMap[m_assetName].reference++;
             getAssetFromBundle(m_assetName, s_assetMap[m_assetName].ab);
             m_state = State.Finish;
             return;
@@ -189,10 +190,11 @@ public class AssetBundleLoader : BaseResLoader
             return true;
         }
 
-        // While other references exist nothing is released, and false tells the caller the bundle
-        // is still loaded.
+        // While other references exist only this loader's reference is dropped, and false tells the
+        // caller the bundle is still loaded.
         if (s_assetMap[m_assetName].reference > 1)
         {
+            s_assetMap[m_assetName].reference--;
             return false;
         }
 
