@@ -243,7 +243,7 @@ namespace BFAni
                 float time = item.time;
                 // An event at time 1 also fires when a Once clip stops playing, since nt may never
                 // pass 1 before Unity stops it.
-                if ((m_lastNTime < time && time <= nt) || (time == 1 && m_lastIsPlaying && !isPlaying && m_lastNTime > 0 && m_aniState.wrapMode == WrapMode.Once))
+                if (((m_lastNTime < time || (time == 0 && m_lastNTime == 0 && nt > 0)) && time <= nt) || (time == 1 && m_lastIsPlaying && !isPlaying && m_lastNTime > 0 && m_aniState.wrapMode == WrapMode.Once))
                 {
                     m_aniEventProcess.Add(item);
                 }
@@ -263,7 +263,7 @@ namespace BFAni
             if (wrapMode == WrapMode.Loop)
                 return;
             // Finishes once nt crosses 1, or when a Once clip stops after having advanced.
-            if ((m_lastNTime < 1 && 1 < nt) || (m_lastIsPlaying && !isPlaying && m_lastNTime > 0 && wrapMode == WrapMode.Once))
+            if ((m_lastNTime < 1 && 1 <= nt) || (m_lastIsPlaying && !isPlaying && m_lastNTime > 0 && wrapMode == WrapMode.Once))
             {
                 m_isFinish = true;
                 EmitOnFinish();
