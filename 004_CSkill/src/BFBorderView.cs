@@ -14,7 +14,7 @@ public class BFBorderView : MonoBehaviour
     /// </summary>
     private Vector2 m_lastSize = new Vector2(-1, -1);
     /// <summary>
-    /// m_lastColor is never updated, so any color other than white is reapplied every frame.
+    /// m_lastColor records the color last applied to the sprite, so a color is applied only when it changes.
     /// </summary>
     private Color m_lastColor = Color.white;
     private bool m_isVisible = true;
@@ -52,6 +52,7 @@ public class BFBorderView : MonoBehaviour
             if (m_lastColor != color)
             {
                 m_sprite.color = color;
+                m_lastColor = color;
             }
         }
     }
