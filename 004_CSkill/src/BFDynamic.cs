@@ -159,9 +159,9 @@ public class BFDynamic : BFEntity, IBFDynamic, IBFEntity
                     {
                         GameLogger.LogYellow(string.Format("sync pos right now, tag={5},sqr dist={0},nowPos={1},targetPos={2},syncSpeed{3},localSpeed{4},frame{6}",diffDist, BFCommon.WorldPosToPlanePos(moveNow.pos), move.pos,move.speed,localSpeed,tagId,BFDataMgr.instance.serverFrame));
                         isPosSync = true;
-                        // This stores clientFrame, yet the test above compares it with
-                        // serverFrame.
-                        lastFrameSyncMove = BFDataMgr.instance.clientFrame;
+                        // This stores serverFrame, the same counter the test above compares it
+                        // with.
+                        lastFrameSyncMove = BFDataMgr.instance.serverFrame;
                     }
                     else if (diffDist > 0.01f*standDist)
                     {
