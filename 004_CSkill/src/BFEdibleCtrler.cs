@@ -160,9 +160,10 @@ public class BFEdibleCtrler
     {
         int edibleCnt = m_edibleBounds.Count;
         int fishCnt = m_fishBounds.Count;
-        // With no edibles or no fish the exit check is skipped too, so pairs already in contact
-        // get no exit callback until both lists are non-empty again.
+        // With no edibles or no fish only the exit check runs, so pairs already in contact
+        // get their exit callback on this pass.
         if (edibleCnt <= 0 || fishCnt <= 0) {
+            CheckCollisionExit();
             return;
         }
         for (int i = 0; i < edibleCnt; ++i)
