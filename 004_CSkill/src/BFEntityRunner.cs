@@ -160,7 +160,7 @@ public class BFEntityRunner
 	    UpdateStatusByCache();
 	    // 这里要更新下大小,否则拉高分辨率的时候会变小
 	    if(m_datas.attribute != null)
-	        UpdateAttribute(m_datas.attribute);
+	        m_datas.attribute.ForEach(atr => UpdateAttribute(atr));
     }
 
 	/// <summary>
