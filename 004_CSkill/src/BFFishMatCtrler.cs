@@ -54,7 +54,12 @@ public class BFFishMatCtrler
 			Material material = ResourceManager.instance.Instantiate<Material>(matId);
 			if (null != material && null != obj)
 			{
+				int index = (this.m_skinMats != null) ? System.Array.IndexOf(this.m_skinMats, obj.sharedMaterial) : -1;
 				obj.material = material;
+				if (index >= 0)
+				{
+					this.m_skinMats[index] = material;
+				}
 			}
 		}
 	}
