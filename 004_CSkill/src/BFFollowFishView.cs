@@ -78,10 +78,10 @@ public class BFFollowFishView
                 }
             }
         }
+        m_fishLimit = king.cfg.followFishNum;
         // Assigned through the property so the label, tween and limit lock update together.
         fishNum = num;
 
-        m_fishLimit = king.cfg.followFishNum;
         m_numLimitLbl.text = string.Format("/{0}", m_fishLimit);
     }
 
@@ -182,6 +182,7 @@ public class BFFollowFishView
     private object OnLevelUp(params object[] param)
     {
         ShowLevelUpAni(param);
+        UpdateNextLvlGene();
         return null;
     }
 
@@ -231,8 +232,8 @@ public class BFFollowFishView
     private void UpdateFishNum()
     {
         int v = 0;
-        // Recounts the local player's followers; every group must have a non-null list here.
-        var king = BFLogicMgr.instance.playCtrler.localPlayer.kingFish;
+        // Recounts the focused player's followers; every group must have a non-null list here.
+        var king = BFLogicMgr.instance.playCtrler.focusedPlayer.kingFish;
         var groups = king.groups;
         for (int i = 0, max = groups.Count; i < max; i++)
         {
