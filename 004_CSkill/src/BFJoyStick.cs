@@ -242,6 +242,12 @@ public class BFJoyStick
                 }
                 else {
                     UnregistTouchEvent();
+                    if (!m_isIdle) {
+                        m_blockTrans.localPosition = Vector3.zero;
+                        ReleaseJoyStick();
+                        DragCallback();
+                    }
+                    m_startInOriginArea = false;
                     SetStickActvie(false);
                 }
             }
