@@ -29,6 +29,7 @@ public class BFMoveBite : BFMoveClientDrive
         {
             // Already touching, so the bite plays right away. Otherwise it plays when movement
             // stops.
+            m_itf.moveTarget.pos = m_itf.moveNow.pos;
             PlayAttAni();
         }
         m_itf.moveTarget.rot = dirPos;
