@@ -28,6 +28,7 @@ public class BFMoveKingFire : BFMoveClientDrive
         if (!m_skillData.IsTrigger())
         {
             EmitOnFinish();
+            return;
         }
 
         // The payload is the target position and optionally the target fish in param[1].
