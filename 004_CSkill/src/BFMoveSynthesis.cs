@@ -43,6 +43,7 @@ public class BFMoveSynthesis : BFMoveClientDrive
         // acts as a multiplier on the current offset, not a fixed distance.
         Vector3 targetPos = m_roundPos + m_vect * m_itf.radius;
         m_targetPos = targetPos;
+        m_vect = targetPos - m_roundPos;
         int flag = m_vect.z > 0f ? 1 : -1;
         m_rotateAxis = BFCommon.GetLookRotation(m_vect) * Vector3.up;
         // Tilts the orbit axis 20 degrees, with the sign taken from z, so fish on opposite sides
@@ -61,9 +62,9 @@ public class BFMoveSynthesis : BFMoveClientDrive
         if (m_state == State.Rotate)
         {
             m_roundTimer += delta;
-            // Lerp clamps its factor at 1, so the angle reaches 360 only after 1 s. With
-            // kRoundTime 0.8 the orbit stops at about 288 degrees.
-            float angle = Mathf.Lerp(0f, 360f, m_roundTimer);
+            // The factor is normalised by kRoundTime, so the angle reaches 360 when the orbit
+            // time is up.
+            float angle = Mathf.Lerp(0f, 360f, m_roundTimer / kRoundTime);
             Vector3 target = Quaternion.AngleAxis(angle, m_rotateAxis) * m_vect + m_roundPos;
             // Pins the orbit point to the fish depth plane so rotation never moves the fish off
             // that plane.
