@@ -44,11 +44,11 @@ public class BFRoomSyncTime
 
     /// <summary>
     /// Requests only repeat after the game has started; before that, each reply chains the next
-    /// request.
+    /// request, and an outstanding request is resent every interval.
     /// </summary>
     public void Update()
     {
-        if (m_syncState != SyncTimeState.TimedSync) { return; }
+        if (m_syncState != SyncTimeState.TimedSync && m_lastReqHasReturn) { return; }
 
         float dt = Time.deltaTime;
 
