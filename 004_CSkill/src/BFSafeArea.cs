@@ -32,7 +32,7 @@ public class BFSafeArea
 
     /// <summary>
     /// Each sync restarts from the current, possibly mid-move, rectangle. A time of zero or less
-    /// applies nothing to the view, since the target is not copied to current.
+    /// applies the target to current and to the view at once.
     /// </summary>
     public virtual void Sync(BFSyncData.SafeArea data)
     {
@@ -41,6 +41,8 @@ public class BFSafeArea
             InitUpdateParams(data);
             if (m_duration <= 0)
             {
+                m_curPos = m_targetPos;
+                m_curSize = m_targetSize;
                 UpdateView();
                 OnStopMove();
             }
