@@ -244,6 +244,8 @@ public class BFSearchEnemyCtrler
     public void ClearTarget()
     {
         this.m_list.Clear();
+        if (m_lockTarget)
+            m_king.ai.SetVar("TOUCH_TARGET", null);
         m_lockTarget = false;
         ChangeSearchTarget(null);
     }
