@@ -77,6 +77,7 @@ public abstract class BaseScrollItem : MonoBehaviour
     //设置特殊节点
     private void initPecItem(BaseScrollView.SpecItemVo vo)
     {
+        if(_specItem != null) GameObject.Destroy(_specItem);
         _specItem = NGUIComponentFactory.createWidget(gameObject, "friendsAddBtn", Vector3.zero, UIWidget.Pivot.Center, -1);
         _specItem.AddComponent(vo.itemType);
         GameLogger.Log("initPecItem");
