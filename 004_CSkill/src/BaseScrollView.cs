@@ -565,7 +565,7 @@ public class BaseScrollView : UIScrollView
 		{
 			return;
 		}
-		if (this._specItem != null && this.m_dataList != null)
+		if (this._specItem != null && this.m_dataList != null && !this.m_dataList.Contains(this._specItem))
 		{
 			if (this._specItem.index)
 			{
@@ -877,6 +877,10 @@ public class BaseScrollView : UIScrollView
 		// through scrolling.
 		if (this.ItemList.Count < this.m_visibleCount + 3 && this.ItemList.Count < this.m_dataList.Count)
 		{
+			if (this._specItem != null)
+			{
+				this.m_dataList.Remove(this._specItem);
+			}
 			this.updateListData(this.m_dataList, this._itemType);
 		}
 	}
