@@ -242,7 +242,11 @@ namespace BattleFishAI
         {
             base.OnUpdate();
             if (isNeedToUpdate && mRunState == NodeRunState.Running &&  node != null && node.isNeedToUpdate && node.runState == NodeRunState.Running)
+            {
                 node.OnUpdate();
+                if (node.runState != NodeRunState.Running)
+                    mRunState = NodeRunState.Finish;
+            }
         }
 
         public override void OnStop()
