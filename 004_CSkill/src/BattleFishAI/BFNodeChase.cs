@@ -178,7 +178,7 @@ namespace BattleFishAI
         {
             Vector3 myPos = m_fish.moveNow.pos;
             //如果自己与 自己的国王鱼之间的距离 大于 cfg指定的取消追击最大距离
-            if ((myPos - m_king.moveNow.pos).sqrMagnitude > m_maxAwayDistSqrt)
+            if (m_king != null && (myPos - m_king.moveNow.pos).sqrMagnitude > m_maxAwayDistSqrt)
             {
                 OnStop();
             }
