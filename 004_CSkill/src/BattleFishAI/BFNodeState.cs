@@ -216,6 +216,15 @@ namespace BattleFishAI
 
             base.OnUpdate();
 
+            if (mRunState != NodeRunState.Running)
+            {
+                if (node != null && node.runState == NodeRunState.Running)
+                {
+                    node.OnStop();
+                }
+                return;
+            }
+
             if (node != null && node.isNeedToUpdate && node.runState == NodeRunState.Running)
             {
                 node.OnUpdate();
