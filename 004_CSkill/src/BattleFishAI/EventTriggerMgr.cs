@@ -130,9 +130,11 @@ namespace BattleFishAI
             {
                 return;
             }
-            // The shared cache is cleared here, so an event emitted from inside a trigger clears
-            // the outer pass's list; avoid nested emits.
-            mCacheEmitList.Clear();
+            // The shared cache is taken for this pass; an event emitted from inside a trigger
+            // finds it taken and uses its own list.
+            List<EventTrigger> emitList = mCacheEmitList ?? new List<EventTrigger>();
+            mCacheEmitList = null;
+            emitList.Clear();
 
             // 根据触发条件选择事件触发器，将满足条件的加入待做列表
             EventDesc eventDesc = null;
@@ -143,23 +145,24 @@ namespace BattleFishAI
                     EventTrigger tri = ls[i];
                     if (eventDesc.TriggerCond(tri, param))
                     {
-                        mCacheEmitList.Add(tri);
+                        emitList.Add(tri);
                     }
                 }
             }
             else
             {
-                mCacheEmitList.AddRange(ls);
+                emitList.AddRange(ls);
             }
 
             // 如果待做列表中存在触发器，则遍历对应的事件触发器
-            for (int i = 0, imax = mCacheEmitList.Count; i < imax; ++i)
+            for (int i = 0, imax = emitList.Count; i < imax; ++i)
             {
-                var tri = mCacheEmitList[i];
+                var tri = emitList[i];
                 tri.OnTrigger(param);
             }
 
-            mCacheEmitList.Clear();
+            emitList.Clear();
+            mCacheEmitList = emitList;
         }
     }
 }
