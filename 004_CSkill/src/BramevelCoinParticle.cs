@@ -67,6 +67,7 @@ public class BramevelCoinParticle : MonoBehaviour
         isInitCoinPos = true;
         mNotePos.Clear();
         noteDir = aimpos - transform.position;
+        spos = Camera.main.WorldToScreenPoint(aimpos);
         dtime = 0f;
         dtime2 = 0f;
         weight = 0;
@@ -112,15 +113,16 @@ public class BramevelCoinParticle : MonoBehaviour
                 // 0.1), or once it has passed the target along noteDir.
                 if ((offset.sqrMagnitude < 0.1f) || (Vector3.Dot(offset, noteDir) <= 0))
                 {
-                    if (i < 3)
+                    bool firstArrival = m_Particles[i].startSize != 0.01f;
+                    if (i < 3 && firstArrival)
                     {
                         LEP.getObj("SFX_A", aimpos);
                     }
-                    // Arrived coins are shrunk, not removed, so pathovernum grows on every
-                    // flying-phase frame that each of them stays here.
+                    // Arrived coins are shrunk, not removed; the shrunk size marks them so each
+                    // is counted once.
                     m_Particles[i].startSize = 0.01f;
 
-                    pathovernum++;
+                    if (firstArrival) pathovernum++;
                     if (pathovernum >= coinnumber)
                     {
                         if (callbackbool)
