@@ -29,10 +29,12 @@ public class BramevelEffPool : MonoBehaviour {
     public GameObject getObj(string name, Vector3 pos)
     {
         GameObject gameObject = null;
-        if (EffPool.Count > 0)
+        string cloneName = name.Substring(name.LastIndexOf('/') + 1) + "(Clone)";
+        int idx = EffPool.FindIndex(e => e.name == cloneName);
+        if (idx >= 0)
         {
-            gameObject = EffPool[0];
-            EffPool.RemoveAt(0);
+            gameObject = EffPool[idx];
+            EffPool.RemoveAt(idx);
             gameObject.transform.position = pos;
             bramevel_AutoDestructPoolObj lak = gameObject.GetComponent<bramevel_AutoDestructPoolObj>();
             // The prefab must carry bramevel_AutoDestructPoolObj, which hands the object back through
