@@ -22,9 +22,10 @@ namespace CSkill {
 				return;
 			}
 
-			int idx = 0, len = ls.Count;
+			var snap = ls.ToArray();
+			int idx = 0, len = snap.Length;
 			for( ; idx < len; ++idx ) {
-				var it = ls[idx];
+				var it = snap[idx];
 				it( event_, param );
 			}
 		}
