@@ -93,9 +93,9 @@ namespace CSkill
                     return;
                 }
                 Vector3 forward = m_bullet.moveNow.forward;
-                // Turns the bullet's direction into a perpendicular one, (x,y,z) to (x,-z,y), so
+                // Turns the bullet's direction into a perpendicular one, (x,y,z) to (0,-z,y), so
                 // the fish moves across the bullet's path.
-                Vector3 newForward = new Vector3(forward.x, -forward.z, forward.y);
+                Vector3 newForward = new Vector3(0f, -forward.z, forward.y).normalized;
                 // Flipped if needed to point along the fish's current heading, so the dodge does
                 // not turn the fish back.
                 if (Vector3.Dot(newForward, this.m_fish.moveNow.forward) < 0)
