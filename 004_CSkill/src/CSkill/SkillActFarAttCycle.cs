@@ -127,8 +127,8 @@ namespace CSkill
 
             protected void OnBulletDestroy(BFLocalBulletBase bullet)
             {
-                // Returns whenever the bullet is non-null.
-                if (bullet != null)
+                // Returns when the bullet is null.
+                if (bullet == null)
                 {
                     return;
                 }
