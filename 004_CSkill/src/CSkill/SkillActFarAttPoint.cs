@@ -53,9 +53,8 @@ namespace CSkill
 					// The end point is stored so the later Run call fires at the same point that
 					// OnTrigger chose.
 					m_bulletEndPos = (BFVector3)(Vector3)param [0];
-				} else {
+				} else if (m_fish != null) {
 					// With no target given, the shot lands at full attack range straight ahead.
-					// This line reads m_fish before the null check below.
 					m_bulletEndPos = (BFVector3)(m_fish.moveNow.pos + m_fish.moveNow.forward * attackRange);
 				}
 
@@ -78,7 +77,7 @@ namespace CSkill
 
 				// Only a kAction event fires here; no tags are bound and no bullet is cached for
 				// this attack.
-				if (evInfo.act != null && evInfo.act.triggerType == BFFishAction.kAction) {
+				if (m_fish != null && evInfo.act != null && evInfo.act.triggerType == BFFishAction.kAction) {
 					CreateLocalBullet (false, m_fish.moveNow.pos, (Vector3)m_bulletEndPos);
 				}
 			}
