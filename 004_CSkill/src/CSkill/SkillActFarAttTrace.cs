@@ -71,7 +71,9 @@ namespace CSkill
 
 				if (evInfo.act != null) {
 					if (evInfo.act.triggerType == BFFishAction.kAction) {
-						CreateLocalBullet (m_fish.moveNow.pos, m_fish.moveNow.forward, m_target, evInfo.act.servertag, evInfo.act.clientTag);
+						if (m_fish != null) {
+							CreateLocalBullet (m_fish.moveNow.pos, m_fish.moveNow.forward, m_target, evInfo.act.servertag, evInfo.act.clientTag);
+						}
 					}else {
 						SetBulletTag (evInfo.act.servertag, evInfo.act.clientTag);
 					}
