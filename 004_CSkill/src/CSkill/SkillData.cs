@@ -162,6 +162,8 @@ namespace CSkill {
 				}
 			}
 
+			mCDTimer = mTotalCd;
+
 			int idx = 0, len = mActData.Length;
 			for( ; idx < len; ++idx ) {
 				var it = mActData[idx];
@@ -216,8 +218,8 @@ namespace CSkill {
 			int idx = 0, len = mActData.Length;
 			for( ; idx < len; ++idx ) {
 				var it = mActData[idx];
-				// Assumes every action entry is non-null, unlike the other loops here.
-				if( it.info.type == type ) {
+				// Skips null action entries, like the other loops here.
+				if( it != null && it.info.type == type ) {
 					return true;
 				}
 			}
@@ -228,7 +230,7 @@ namespace CSkill {
 			int idx = 0, len = mActData.Length;
 			for( ; idx < len; ++idx ) {
 				var it = mActData[idx];
-				if( it.info.type == type ) {
+				if( it != null && it.info.type == type ) {
 					return it;
 				}
 			}
@@ -292,7 +294,9 @@ namespace CSkill {
 		public void AddParam( int paramIdx, int buffIdx, int childIdx, float value ) {
 			if( buffIdx >= 0 && buffIdx < mActData.Length ) {
 				var effData = mActData[buffIdx];
-				effData.AddParam( paramIdx, value );
+				if( effData != null ) {
+					effData.AddParam( paramIdx, value );
+				}
 			}
 		}
 
