@@ -125,6 +125,7 @@ namespace CSkill
             // A null addData here means the skill is either unknown or already held; only the
             // already-held case matches in the loop below.
             SkillData addData = this.AddSkill(skillId,lv);
+            bool wasInForeach = this.mIsInForeachEvent;
             this.mIsInForeachEvent = true;
             for (int i = 0, icnt=mSkillDataLs.Count; i < icnt; i++)
             {
@@ -143,15 +144,19 @@ namespace CSkill
                     data.OnEvent(this.mCurEvent);
                 }
             }
-            this.mIsInForeachEvent = false;
-            this.CheckRemove();
+            this.mIsInForeachEvent = wasInForeach;
+            if (!wasInForeach)
+            {
+                this.CheckRemove();
+            }
         }
         public SkillData GetSkillData(int skillId)
         {
             SkillData result = null;
             // The flag is set but no CheckRemove follows; queued ids wait until the next call that
-            // runs CheckRemove. If this runs nested inside another loop, clearing the flag also
-            // ends deferral for the rest of that outer loop.
+            // runs CheckRemove. The previous flag value is restored, so an enclosing loop keeps
+            // deferring removals.
+            bool wasInForeach = this.mIsInForeachEvent;
             this.mIsInForeachEvent = true;
             for (int i = 0, icnt = mSkillDataLs.Count; i < icnt; i++)
             {
@@ -162,7 +167,7 @@ namespace CSkill
                     break;
                 }
             }
-            this.mIsInForeachEvent = false;
+            this.mIsInForeachEvent = wasInForeach;
             return result;
         }
         public List<SkillData> GetSkillDataLs()
