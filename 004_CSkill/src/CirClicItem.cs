@@ -115,6 +115,7 @@ public class CirClicItem : MonoBehaviour
             interval = 0;
         }
         Transform firstTmp = trans[0];
+        Transform[] origin = (Transform[])trans.Clone();
         for (int i = 0, len = trans.Length, shiftIndex = 0; i < len; i++)
         {
             int newIndex = GetIndex(shiftIndex + interval, len);
@@ -125,7 +126,7 @@ public class CirClicItem : MonoBehaviour
             }
             else
             {
-                target = trans[newIndex];
+                target = origin[newIndex];
             }
 
             trans[shiftIndex] = target;
