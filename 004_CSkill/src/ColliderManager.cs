@@ -1653,7 +1653,7 @@ public class ColliderManager : MonoBehaviour
     private BulletBoundBox GetBulletBoundBoxFromCache(Transform trans, float radius, float radiusNet, HitedCallBack callBack)
     {
         BulletBoundBox targetBoundBoxRes = null;
-        if (bulletBoundCache.Count > 0)
+        if (bulletBoundCache.Count > 0 && false == hitedBullet.Contains(bulletBoundCache.Peek()))
         {
             targetBoundBoxRes = bulletBoundCache.Dequeue();
             targetBoundBoxRes.SetValue(trans, radius, radiusNet, callBack);
