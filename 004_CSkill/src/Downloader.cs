@@ -83,9 +83,10 @@ public class Downloader : MonoBehaviour {
 		}
 		else //error
 		{
-			// On error the callback is never invoked, so the caller receives no State.ErrorQuit
-			// from this path.
+			// On error the callback is invoked with State.ErrorQuit.
 			m_needUpdate	=	false;
+			m_state = State.ErrorQuit;
+			invokeCallback();
 		}
 	}
 
