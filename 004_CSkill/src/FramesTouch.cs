@@ -62,14 +62,16 @@ public class TouchCtrler
 	}
 
 	/// <summary>
-	/// Only the click, long tap and drag handlers are cleared; press, drag start and drag end
-	/// handlers stay set.
+	/// All press, click, long tap and drag handlers are cleared.
 	/// </summary>
 	public void Destroy()
 	{
 		onClick = null;
         onLongTap = null;
 		onDrag = null;
+		onPress = null;
+		onDragStart = null;
+		onDragEnd = null;
 	}
 
 	/// <summary>
@@ -138,9 +140,9 @@ public class TouchCtrler
 				fingers[t] = new Finger();
 				fingers[t].fingerIdx = touch.fingerId;
 				fingers[t].gesture = GestureType.None;
-				// A new finger always starts in Began, whatever phase Unity reports, so the first
-				// frame never ends or moves it.
-				fingers[t].phase = TouchPhase.Began;
+				// A new finger starts in Began unless Unity already reports it ended or cancelled,
+				// so the first frame never moves it.
+				fingers[t].phase = (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) ? touch.phase : TouchPhase.Began;
 				fingers[t].curPos = touch.position;
 				fingers[t].startPos = touch.position;
 				fingers[t].startTime = Time.realtimeSinceStartup;
