@@ -135,17 +135,23 @@ public class GTimer : MonoBehaviour {
             return e.action == null;
         });
 
-        for (int i = 0; i < list.Count; i++ )
+        GEvent[] events = list.ToArray();
+        for (int i = 0; i < events.Length; i++ )
         {
-            // runTime counts ticks since the event was added and is never reset.
-            list[i].runTime++;
-            // After the first run delay becomes 0, so later ticks all pass the test. With period 2
-            // and delay 1, the first run is at tick 3 and it then runs every tick, not every
-            // second one.
-            if (list[i].runTime >= list[i].period + list[i].delay )
+            GEvent evt = events[i];
+            if (!list.Contains(evt))
             {
-                list[i].delay = 0;
-                list[i].action(list[i].arg);
+                continue;
+            }
+            // runTime counts ticks since the event was added or last ran.
+            evt.runTime++;
+            // After the first run delay becomes 0 and runTime restarts. With period 2
+            // and delay 1, the first run is at tick 3 and it then runs every second tick.
+            if (evt.runTime >= evt.period + evt.delay )
+            {
+                evt.delay = 0;
+                evt.runTime = 0;
+                evt.action(evt.arg);
             }
         }
     }
