@@ -50,6 +50,7 @@ public class Installer
 		else
 		{
 			GameLogger.LogError("extract failed.");
+			invokeCallback(true);
 		}
 	}
 
