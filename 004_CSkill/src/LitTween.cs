@@ -281,8 +281,8 @@ class LitTween {
 				Vector3 pos, dir;
 				crspline.InterpPosAndDir(u, out pos, out dir);
 				transform.localPosition = pos;
-				// Position is local but rotation is set in world space.
-				transform.rotation = Quaternion.LookRotation(dir);
+				// Position and rotation are both set in parent space.
+				transform.localRotation = Quaternion.LookRotation(dir);
 			} else {
 				transform.localPosition = crspline.Interp(u);
 			}
