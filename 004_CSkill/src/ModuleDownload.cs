@@ -43,12 +43,20 @@ public class ModuleDownload : MonoBehaviour {
 
     public void Start()
     {
-        m_request = WebRequest.Create(m_url);
-        WebResponse re = m_request.GetResponse();
-        m_ns = re.GetResponseStream();
-        string savePath = Application.streamingAssetsPath + "/" + m_bundleName;
-        GameLogger.Log("download savePath: " + savePath);
-        m_fs = new FileStream(savePath, FileMode.Create);
+        try
+        {
+            m_request = WebRequest.Create(m_url);
+            WebResponse re = m_request.GetResponse();
+            m_ns = re.GetResponseStream();
+            string savePath = Application.streamingAssetsPath + "/" + m_bundleName;
+            GameLogger.Log("download savePath: " + savePath);
+            m_fs = new FileStream(savePath, FileMode.Create);
+        }
+        catch (Exception e)
+        {
+            this.downloadError(e);
+            return;
+        }
 
         if (m_thread == null) {
             m_thread = new Thread(this.downloadFunc);
@@ -109,6 +117,7 @@ public class ModuleDownload : MonoBehaviour {
         this.logError(ex);
         if (m_ns != null) m_ns.Close();
         if (m_fs != null) m_fs.Close();
+        m_isDone = true;
     }
 
     private void logError(Exception ex)
