@@ -160,10 +160,11 @@ public class MonoBhvSimGameObject : MonoBehaviour
     {
         // Disabled items are skipped. Their timers and coroutines pause too, because those advance
         // inside item.Update.
-        for (int i = 0, count = ls_items.Count; i < count; i++)
+        MonoBhvSim.MonoBhvSimItem[] items = ls_items.ToArray();
+        for (int i = 0, count = items.Length; i < count; i++)
         {
-            MonoBhvSim.MonoBhvSimItem item = ls_items[i];
-            if (item.enabled)
+            MonoBhvSim.MonoBhvSimItem item = items[i];
+            if (item.enabled && ls_items.Contains(item))
             {
                 item.Update();
             }
