@@ -230,7 +230,7 @@ public class NGUIComponentFactory
 	static public GameObject createSprite(GameObject parent, string name, string spriteInAtlas, Vector3 size, Vector3 pos, int basicSprite_type, int pivot, int depth)
 	{
 		UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(spriteInAtlas);
-		return NGUIComponentFactory.createSprite(parent, name, atlas, spriteInAtlas, size, pos, (UIWidget.Pivot)pivot, true, depth, (UIBasicSprite.Type)basicSprite_type);
+		return NGUIComponentFactory.createSprite(parent, name, atlas, spriteInAtlas, size, pos, (UIWidget.Pivot)pivot, false, depth, (UIBasicSprite.Type)basicSprite_type);
 	}
 
 	[NoToLua]
