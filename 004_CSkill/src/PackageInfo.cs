@@ -35,6 +35,7 @@ public class PackageInfo
 				{
 					string verfiyMD5 = UpdateOnline.Util.GetMD5FromFile(m_saveFullPath);
 					m_exist =  verfiyMD5.Equals(md5);
+					if (m_exist) break;
 				}
 			}
 		}
