@@ -62,9 +62,13 @@ public class PlayerHeadCreater : MonoBehaviour
         m_size = size;
         if (this.gameObject.activeInHierarchy)
         {
-            // Stops an earlier load so only one coroutine fills this node; any frame that load
-            // already instantiated stays as a child.
+            // Stops an earlier load so only one coroutine fills this node; any frame an earlier
+            // load already instantiated is destroyed.
             StopAllCoroutines();
+            for (int i = 0, length = this.transform.childCount; i < length; i++)
+            {
+                GameObject.Destroy(this.transform.GetChild(i).gameObject);
+            }
             StartCoroutine(LoadHeadIconByUrlAndCreate(url, size));
         }
     }
