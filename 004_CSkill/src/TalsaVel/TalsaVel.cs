@@ -447,13 +447,17 @@ internal class CallbackRecv : MonoBehaviour
     {
         // Only one message is handled per frame, so a burst of messages is spread over several
         // frames.
-        if (mMsgQueue.Count > 0)
+        string msg = null;
+        lock (mMsgQueueLock)
         {
-            string msg = (string)mMsgQueue.Dequeue();
-            if (msg != null)
+            if (mMsgQueue.Count > 0)
             {
-                ProcessMsg(msg);
+                msg = (string)mMsgQueue.Dequeue();
             }
+        }
+        if (msg != null)
+        {
+            ProcessMsg(msg);
         }
     }
 
