@@ -103,6 +103,7 @@ public class TweenScoreRoll : MonoBehaviour
             // of adding another tween.
             mTweenLongValue = TweenLongValue.Begin(mGameObject, duation, to, from, delay);
             EventDelegate.Set(mTweenLongValue.onChange, OnValueChange);
+            if (duation <= 0f) OnValueChange();
         }
         else
         {
