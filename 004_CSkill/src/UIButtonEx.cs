@@ -36,6 +36,7 @@ public class UIButtonEx : UIButton
             // and no sound.
             return;
         }
+        base.OnClick();
         if (onBtnClick != null)
         {
             onBtnClick(m_gameObject);
