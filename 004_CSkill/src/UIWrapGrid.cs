@@ -291,13 +291,27 @@ public class UIWrapGrid : MonoBehaviour
     {
         ResetChildPositionsFromEnd();
 
-        //total row
-        int totalRow = Mathf.CeilToInt((maxIndex + 1) / (float)colCount);
-        if (totalRow >= rowCount)       // enough to scroll
+        if (mHorizontal)
         {
-            //offset row for last 1 row
-            int offsetRow = totalRow - rowCount;
-            mScroll.MoveRelative(new Vector3(0, (offsetRow + 0.5f) * itemHeight, 0));
+            //total column
+            int totalCol = Mathf.CeilToInt((maxIndex + 1) / (float)rowCount);
+            if (totalCol >= colCount)       // enough to scroll
+            {
+                //offset column for last 1 column
+                int offsetCol = totalCol - colCount;
+                mScroll.MoveRelative(new Vector3(-(offsetCol + 0.5f) * itemWidth, 0, 0));
+            }
+        }
+        else
+        {
+            //total row
+            int totalRow = Mathf.CeilToInt((maxIndex + 1) / (float)colCount);
+            if (totalRow >= rowCount)       // enough to scroll
+            {
+                //offset row for last 1 row
+                int offsetRow = totalRow - rowCount;
+                mScroll.MoveRelative(new Vector3(0, (offsetRow + 0.5f) * itemHeight, 0));
+            }
         }
 
         mScroll.InvalidateBounds();
@@ -306,7 +320,7 @@ public class UIWrapGrid : MonoBehaviour
 
     public void WrapContent()
     {
-        if (mPanel == null) return;
+        if (mPanel == null || mScroll == null) return;
 
         int maxRenderIndex = rowCount * colCount;
         // Every item has its own cell, so no wrapping happens and the content stays clamped to the
@@ -430,6 +444,10 @@ public class UIWrapGrid : MonoBehaviour
                         item.localPosition = pos;
                         UpdateItem(item, i, realIndex);
                     }
+                    else
+                    {
+                        allWithinRange = false;
+                    }
                 }
                 else if (distance > halfRows)
                 {
@@ -442,6 +460,10 @@ public class UIWrapGrid : MonoBehaviour
                     {
                         item.localPosition = pos;
                         UpdateItem(item, i, realIndex);
+                    }
+                    else
+                    {
+                        allWithinRange = false;
                     }
                 }
                 else if (mFirstTime && (minIndex <= realIndex && realIndex <= maxIndex))
