@@ -177,6 +177,7 @@ unit_test 3 {
 			case NetState.ConnectFail:
 			{
 				GameLogger.LogError("UpdateChecker NetState.ConnectFail");
+				InvokeCallback(Result_E.TryEnterGame);
 			}
 			break;
 			case NetState.ConnectSuccess:
@@ -251,6 +252,7 @@ unit_test 3 {
 		m_state = State_E.GetUpdateInfo;
 		if (isResponseError(arg))
 		{
+			InvokeCallback(Result_E.TryEnterGame);
 			return;
 		}
 
@@ -281,6 +283,7 @@ unit_test 3 {
 				m_runTime = 0f;
 				m_state = State_E.TimeoutError;
 				m_connection.Close();
+				InvokeCallback(Result_E.TryEnterGame);
 			}
 		}
 	}
