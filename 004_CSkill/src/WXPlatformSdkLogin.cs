@@ -42,13 +42,14 @@ public class WXPlatformSdkLogin : BasePlatformSdkLogin
             _loginRet.needShowDesc = true;
             _loginRet.descStr = "errcode:" + ret.errcode + ",errmsg:" + ret.errmsg;
         }
-        if (null != m_loginCb)
-        {
-            m_loginCb(_loginRet);
-            // Cleared after the call, so a repeated event does not invoke the callback twice.
-            m_loginCb = null;
-        }
+        System.Action<BasePlatformSdkLogin.LoginResult> cb = m_loginCb;
+        // Cleared before the call, so a repeated event does not invoke the callback twice.
+        m_loginCb = null;
         m_isLogin = false;
+        if (null != cb)
+        {
+            cb(_loginRet);
+        }
     }
 
     public override void Logout()
@@ -76,12 +77,14 @@ public class WXPlatformSdkLogin : BasePlatformSdkLogin
             _loginRet.needShowDesc = true;
             _loginRet.descStr = "errcode:" + ret.errcode + ",errmsg:" + ret.errmsg;
         }
-        if (null != m_refreshTokenCb)
-        {
-            m_refreshTokenCb(_loginRet, m_isLogin);
-            m_refreshTokenCb = null;
-        }
+        System.Action<BasePlatformSdkLogin.LoginResult, bool> cb = m_refreshTokenCb;
+        bool isLogin = m_isLogin;
+        m_refreshTokenCb = null;
         m_isLogin = false;
+        if (null != cb)
+        {
+            cb(_loginRet, isLogin);
+        }
     }
 
     public override bool IsAppInstall(GamePlatform gp)
