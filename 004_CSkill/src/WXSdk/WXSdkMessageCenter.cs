@@ -49,7 +49,10 @@ namespace WXSdk
         //PUSH
         public void EnqueueMsg(string msg)
         {
-            m_resultQueue.Enqueue(msg);
+            lock (m_queueLock)
+            {
+                m_resultQueue.Enqueue(msg);
+            }
         }
 
         //POP
