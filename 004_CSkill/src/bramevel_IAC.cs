@@ -129,7 +129,7 @@ public class bramevel_IAC : MonoBehaviour {
                 index = 0;
                 break;
             case PlayMode.PingPong:
-                index = m_playForward? endframe_SET : 1;
+                index = m_playForward? endframe_SET - startframe_SET : 1;
                 m_playForward = !m_playForward;
                 break;
         }
