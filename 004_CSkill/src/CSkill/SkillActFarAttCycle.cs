@@ -76,6 +76,10 @@ namespace CSkill
                     // attaches the server tag to a local bullet.
                     if (evInfo.act.triggerType == 0)
                     {
+                        if (this.m_fish == null)
+                        {
+                            return;
+                        }
                         Vector3 startPos = this.m_fish.moveNow.pos;
                         Vector3 endPos = startPos + this.m_fish.moveNow.forward * attackRange;
                         CreateLocalBullet(startPos, endPos, evInfo.act.servertag, evInfo.act.clientTag);

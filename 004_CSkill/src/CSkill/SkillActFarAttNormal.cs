@@ -62,7 +62,9 @@ namespace CSkill
 				// client tags to a bullet already cached.
 				if (evInfo.act != null) {
 					if (evInfo.act.triggerType == BFFishAction.kAction) {
-						CreateLocalBullet (m_fish.moveNow.pos, m_fish.moveNow.forward, evInfo.act.servertag, evInfo.act.clientTag);
+						if (m_fish != null) {
+							CreateLocalBullet (m_fish.moveNow.pos, m_fish.moveNow.forward, evInfo.act.servertag, evInfo.act.clientTag);
+						}
 					}else {
 						SetBulletTag (evInfo.act.servertag, evInfo.act.clientTag);
 					}
