@@ -318,6 +318,23 @@ namespace Game.Tests
             Assert.True(RunUntil(() => sizes.Count > 0 && sizes[sizes.Count - 1] == new Vector2(40, 20)), string.Join(" ", sizes) + string.Join("\n", Log.FindAll(l => l.Contains("xception"))));
             EventDispatcher.instance.UnRegist("BF_SAFE_AREA_UPDATE", onArea);
             Assert.True(sizes.Count > 10 && sizes[0].x < 100 && sizes[0].x > 40 && sizes[sizes.Count / 2].x < sizes[0].x);
+            // With no time, the size the room gives holds at once.
+            BFSafeArea area = null;
+            MyEventHandler onSync = args => { area = (BFSafeArea)args[0]; return null; };
+            EventDispatcher.instance.Regist("BF_SAFE_AREA_SYNC", onSync);
+            ProtocolProcessor.Dispatch(Frame("safearea", A(T("refid", 1, "posx", 0, "posy", 0, "width", 30, "heigh", 10, "time", 0))));
+            Assert.True(RunUntil(() => area != null));
+            EventDispatcher.instance.UnRegist("BF_SAFE_AREA_SYNC", onSync);
+            Assert.Equal(new Vector2(30, 10), area.curSize);
+
+            // A finger lifted in the frame it went down on open water fires the shot too.
+            Assert.True(RunUntil(() => shot.IsTrigger()));
+            water = (Vector2)BFCommon.cam.WorldToScreenPoint(BFCommon.PlanePosToWorldPos(king.planePos + new Vector2(-6, 0)));
+            flying = new System.Collections.Generic.List<BFLocalBulletNormal>(Object.FindObjectsOfType<BFLocalBulletNormal>());
+            Input.SetTouches(new Touch { fingerId = 1, position = water, phase = TouchPhase.Ended });
+            RunUntil(() => true);
+            Input.SetTouches();
+            Assert.True(RunUntil(() => System.Array.Exists(Object.FindObjectsOfType<BFLocalBulletNormal>(), b => !flying.Contains(b))));
 
             ProtocolProcessor.Dispatch(Frame("killnotices", A(T("killer_nickname", "fin", "killer_baseid", 1, "dead_nickname", "gill", "dead_baseid", 1, "count", 1))));
             var killTips = GlobalObjs.s_curMainPanel.transform.Find("killTips");

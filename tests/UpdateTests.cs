@@ -88,12 +88,15 @@ namespace Game.Tests
         [Fact]
         public void ABadPackageAWrongMd5AndAnUnreachableUpdateServerLeaveTheVersion()
         {
-            // No update server listening: the check fails to connect.
-            Updater.Create().Startup(r => { });
-            Assert.True(RunUntil(() => Log.Exists(l => l.Contains("UpdateChecker NetState.ConnectFail"))));
+            // No update server listening: the check fails to connect, and the caller is told to go on.
+            object done = null;
+            Updater.Create().Startup(r => done = r);
+            Assert.True(RunUntil(() => done != null));
+            Assert.Contains(Log, l => l.Contains("UpdateChecker NetState.ConnectFail"));
             Updater.Dispose();
 
-            // A package whose bytes are no zip: downloaded, but not extracted, and the version stays.
+            // A package whose bytes are no zip: downloaded, but not extracted, and the version stays; the
+            // caller is told to go on.
             string folder = Path.Combine(Path.GetTempPath(), "update-" + System.Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
@@ -105,8 +108,10 @@ namespace Game.Tests
                     "\"package_infos\":[{\"url\":\"http://127.0.0.1:7790/1.zip\",\"md5\":\"" + md5 + "\",\"size\":" + bad.Length + "}]}");
                 m_server.updateFolder = folder;
                 m_server.StartUpdate(7789, 7790);
-                Updater.Create().Startup(r => { });
-                Assert.True(RunUntil(() => Log.Exists(l => l.Contains("extract failed.")), 10f));
+                done = null;
+                Updater.Create().Startup(r => done = r);
+                Assert.True(RunUntil(() => done != null, 10f));
+                Assert.Contains(Log, l => l.Contains("extract failed."));
                 Assert.Equal("1.0.0.0", VersionMgr.data.resIdentifer);
                 Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "version.txt")));
                 Updater.Dispose();
