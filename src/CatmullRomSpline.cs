@@ -76,20 +76,20 @@ public class CatmullRomSpline
 		// Length-3 segments share t in 0..1. With 6 points there are 3 segments, so t=0.5 gives
 		// 1.5, which is segment 1 at local 0.5. At t=1 the segment index 3 is clamped to 2 with
 		// local 1, so the last point is never read past.
-		int num = points.Length - 3;
-		int num2 = Mathf.Min(Mathf.FloorToInt(t * (float)num), num - 1);
-		float num3 = t * (float)num - (float)num2;
+		int segments = points.Length - 3;
+		int segment = Mathf.Min(Mathf.FloorToInt(t * segments), segments - 1);
+		float u = t * segments - segment;
 
-		Vector3 vector = points[num2];
-		Vector3 vector2 = points[num2 + 1];
-		Vector3 vector3 = points[num2 + 2];
-		Vector3 vector4 = points[num2 + 3];
-		float num4 = num3 * num3;
-		float num5 = num4 * num3;
-		return (-0.5f * num5 + num4 - 0.5f * num3) * vector +
-			(1.5f * num5 - 2.5f * num4 + 1f) * vector2 +
-			(-1.5f * num5 + 2f * num4 + 0.5f * num3) * vector3 +
-			(num5 - num4) * 0.5f * vector4;
+		Vector3 p0 = points[segment];
+		Vector3 p1 = points[segment + 1];
+		Vector3 p2 = points[segment + 2];
+		Vector3 p3 = points[segment + 3];
+		float u2 = u * u;
+		float u3 = u2 * u;
+		return (-0.5f * u3 + u2 - 0.5f * u) * p0 +
+			(1.5f * u3 - 2.5f * u2 + 1f) * p1 +
+			(-1.5f * u3 + 2f * u2 + 0.5f * u) * p2 +
+			(u3 - u2) * 0.5f * p3;
 	}
 
 	/// <summary>
@@ -98,19 +98,19 @@ public class CatmullRomSpline
 	/// </summary>
 	public static Vector3 InterpDir(Vector3[] points, float t)
 	{
-		int num = points.Length - 3;
-		int num2 = Mathf.Min(Mathf.FloorToInt(t * (float)num), num - 1);
-		float num3 = t * (float)num - (float)num2;
+		int segments = points.Length - 3;
+		int segment = Mathf.Min(Mathf.FloorToInt(t * segments), segments - 1);
+		float u = t * segments - segment;
 		
-		Vector3 vector = points[num2];
-		Vector3 vector2 = points[num2 + 1];
-		Vector3 vector3 = points[num2 + 2];
-		Vector3 vector4 = points[num2 + 3];
-		float num4 = num3 * num3;
-		return (-1.5f * num4 + 2f * num3 - 0.5f) * vector +
-			(4.5f * num4 - 5f * num3) * vector2 +
-			(-4.5f * num4 + 4f * num3 + 0.5f) * vector3 +
-			(1.5f * num4 - num3) * vector4;
+		Vector3 p0 = points[segment];
+		Vector3 p1 = points[segment + 1];
+		Vector3 p2 = points[segment + 2];
+		Vector3 p3 = points[segment + 3];
+		float u2 = u * u;
+		return (-1.5f * u2 + 2f * u - 0.5f) * p0 +
+			(4.5f * u2 - 5f * u) * p1 +
+			(-4.5f * u2 + 4f * u + 0.5f) * p2 +
+			(1.5f * u2 - u) * p3;
 	}
 
 	/// <summary>
@@ -119,23 +119,23 @@ public class CatmullRomSpline
 	/// </summary>
 	public static void InterpPosAndDir(Vector3[] points, float t, out Vector3 pos, out Vector3 dir)
 	{
-		int num = points.Length - 3;
-		int num2 = Mathf.Min(Mathf.FloorToInt(t * (float)num), num - 1);
-		float num3 = t * (float)num - (float)num2;
+		int segments = points.Length - 3;
+		int segment = Mathf.Min(Mathf.FloorToInt(t * segments), segments - 1);
+		float u = t * segments - segment;
 
-		Vector3 vector = points[num2];
-		Vector3 vector2 = points[num2 + 1];
-		Vector3 vector3 = points[num2 + 2];
-		Vector3 vector4 = points[num2 + 3];
-		float num4 = num3 * num3;
-		float num5 = num4 * num3;
-		pos = (-0.5f * num5 + num4 - 0.5f * num3) * vector +
-			(1.5f * num5 - 2.5f * num4 + 1f) * vector2 +
-			(-1.5f * num5 + 2f * num4 + 0.5f * num3) * vector3 +
-			(num5 - num4) * 0.5f * vector4;
-		dir = (-1.5f * num4 + 2f * num3 - 0.5f) * vector +
-			(4.5f * num4 - 5f * num3) * vector2 +
-			(-4.5f * num4 + 4f * num3 + 0.5f) * vector3 +
-			(1.5f * num4 - num3) * vector4;		
+		Vector3 p0 = points[segment];
+		Vector3 p1 = points[segment + 1];
+		Vector3 p2 = points[segment + 2];
+		Vector3 p3 = points[segment + 3];
+		float u2 = u * u;
+		float u3 = u2 * u;
+		pos = (-0.5f * u3 + u2 - 0.5f * u) * p0 +
+			(1.5f * u3 - 2.5f * u2 + 1f) * p1 +
+			(-1.5f * u3 + 2f * u2 + 0.5f * u) * p2 +
+			(u3 - u2) * 0.5f * p3;
+		dir = (-1.5f * u2 + 2f * u - 0.5f) * p0 +
+			(4.5f * u2 - 5f * u) * p1 +
+			(-4.5f * u2 + 4f * u + 0.5f) * p2 +
+			(1.5f * u2 - u) * p3;		
 	}
 }
