@@ -29,18 +29,18 @@ public class BFFishMatCtrler
 
 	private void InitMat()
 	{
-		SkinnedMeshRenderer[] componentsInChildren = this.m_trans.transform.GetComponentsInChildren<SkinnedMeshRenderer>();
-		if (componentsInChildren == null || componentsInChildren.Length == 0)
+		SkinnedMeshRenderer[] renderers = this.m_trans.transform.GetComponentsInChildren<SkinnedMeshRenderer>();
+		if (renderers == null || renderers.Length == 0)
 		{
 			return;
 		}
-		int num = componentsInChildren.Length;
-		this.m_skinMats = new Material[num];
-		for (int i = 0; i < num; i++)
+		int count = renderers.Length;
+		this.m_skinMats = new Material[count];
+		for (int i = 0; i < count; i++)
 		{
 			// Reading .material makes a per-renderer copy, so the changes below do not reach
 			// shared assets.
-			this.m_skinMats[i] = componentsInChildren[i].material;
+			this.m_skinMats[i] = renderers[i].material;
 		}
 		// The first material's queue is the one restored for every material by ResetMatRenderQ.
 		this.m_renderQueue = this.m_skinMats[0].renderQueue;
@@ -50,12 +50,12 @@ public class BFFishMatCtrler
 	{
 		if (matId > 0)
 		{
-			SkinnedMeshRenderer obj = this.m_itf.slot.GetObj<SkinnedMeshRenderer>("bodyMesh");
+			SkinnedMeshRenderer bodyMesh = this.m_itf.slot.GetObj<SkinnedMeshRenderer>("bodyMesh");
 			Material material = ResourceManager.instance.Instantiate<Material>(matId);
-			if (null != material && null != obj)
+			if (null != material && null != bodyMesh)
 			{
-				int index = (this.m_skinMats != null) ? System.Array.IndexOf(this.m_skinMats, obj.sharedMaterial) : -1;
-				obj.material = material;
+				int index = (this.m_skinMats != null) ? System.Array.IndexOf(this.m_skinMats, bodyMesh.sharedMaterial) : -1;
+				bodyMesh.material = material;
 				if (index >= 0)
 				{
 					this.m_skinMats[index] = material;
@@ -89,8 +89,8 @@ public class BFFishMatCtrler
 	{
 		if (this.m_skinMats != null && this.m_skinMats.Length > 0)
 		{
-			int num = this.m_skinMats.Length;
-			for (int i = 0; i < num; i++)
+			int count = this.m_skinMats.Length;
+			for (int i = 0; i < count; i++)
 			{
 				Material material = this.m_skinMats[i];
 				float a = material.GetColor("_Color").a;
@@ -105,8 +105,8 @@ public class BFFishMatCtrler
 	{
 		if (this.m_skinMats != null)
 		{
-			int num = this.m_skinMats.Length;
-			for (int i = 0; i < num; i++)
+			int count = this.m_skinMats.Length;
+			for (int i = 0; i < count; i++)
 			{
 				this.m_skinMats[i].SetFloat("_AniChange", value);
 			}
@@ -117,8 +117,8 @@ public class BFFishMatCtrler
 	{
 		if (this.m_skinMats != null)
 		{
-			int num = this.m_skinMats.Length;
-			for (int i = 0; i < num; i++)
+			int count = this.m_skinMats.Length;
+			for (int i = 0; i < count; i++)
 			{
 				Material material = this.m_skinMats[i];
 				Color color = material.GetColor("_Color");
@@ -152,8 +152,8 @@ public class BFFishMatCtrler
 	{
 		if (this.m_skinMats != null)
 		{
-			int num = this.m_skinMats.Length;
-			for (int i = 0; i < num; i++)
+			int count = this.m_skinMats.Length;
+			for (int i = 0; i < count; i++)
 			{
 				this.m_skinMats[i].renderQueue = renderQueue;
 			}
@@ -164,8 +164,8 @@ public class BFFishMatCtrler
 	{
 		if (this.m_skinMats != null)
 		{
-			int num = this.m_skinMats.Length;
-			for (int i = 0; i < num; i++)
+			int count = this.m_skinMats.Length;
+			for (int i = 0; i < count; i++)
 			{
 				this.m_skinMats[i].renderQueue = this.m_renderQueue;
 			}
