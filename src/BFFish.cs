@@ -412,13 +412,13 @@ public class BFFish : BFDynamic, IBFFish
 
 	protected override void ProcessMove()
 	{
-		BFSyncMoveType bFSyncMoveType = BFSyncMoveType.None;
+		BFSyncMoveType lastMoveType = BFSyncMoveType.None;
 		if (this.m_moveSort.Count > 0)
 		{
 			// Only the newest queued server move decides whether a vortex pull starts, ends or
 			// continues.
-			bFSyncMoveType = this.m_moveSort[this.m_moveSort.Count - 1].type;
-			if (bFSyncMoveType == BFSyncMoveType.VortexAttract)
+			lastMoveType = this.m_moveSort[this.m_moveSort.Count - 1].type;
+			if (lastMoveType == BFSyncMoveType.VortexAttract)
 			{
 				this.OnVortexAttractStart();
 			}
@@ -431,7 +431,7 @@ public class BFFish : BFDynamic, IBFFish
 			}
 		}
 		base.ProcessMove();
-		if (bFSyncMoveType == BFSyncMoveType.VortexAttract)
+		if (lastMoveType == BFSyncMoveType.VortexAttract)
 		{
 			this.OnVortexAttractReady();
 		}
@@ -474,16 +474,16 @@ public class BFFish : BFDynamic, IBFFish
 	{
 		// The yaw is normalised to 0..360. It counts as flipped when more than 90 degrees from
 		// 180, so 10 degrees is flipped and 200 degrees is not.
-		float num = (this.m_trans.eulerAngles.y + 360f) % 360f;
-		bool flag = Mathf.Abs(num - 180f) > 90f;
+		float yaw = (this.m_trans.eulerAngles.y + 360f) % 360f;
+		bool flipped = Mathf.Abs(yaw - 180f) > 90f;
 		bool? isFlipped = this.m_isFlipped;
-		if (isFlipped.GetValueOrDefault() != flag || isFlipped == null)
+		if (isFlipped.GetValueOrDefault() != flipped || isFlipped == null)
 		{
 			Vector3 localScale = this.m_subTrans.localScale;
 			// Only the sign of x changes, so any size scale already on the sub-transform is kept.
-			localScale.x = Mathf.Abs(localScale.x) * (float)((!flag) ? 1 : -1);
+			localScale.x = Mathf.Abs(localScale.x) * (flipped ? -1 : 1);
 			this.m_subTrans.localScale = localScale;
-			this.m_isFlipped = new bool?(flag);
+			this.m_isFlipped = flipped;
 		}
 	}
 
@@ -580,11 +580,11 @@ public class BFFish : BFDynamic, IBFFish
 		{
 			// The target can be missing or already destroyed; the skill hit is still reported so
 			// the skill can go on.
-			BFFish bFFish = BFLogicMgr.instance.world.GetEntity(act.attacked) as BFFish;
-			if (bFFish != null && !bFFish.isDestroyed)
+			BFFish target = BFLogicMgr.instance.world.GetEntity(act.attacked) as BFFish;
+			if (target != null && !target.isDestroyed)
 			{
-				this.AttackHit(bFFish);
-				bFFish.BeAttacked(act.attacker);
+				this.AttackHit(target);
+				target.BeAttacked(act.attacker);
 			}
 			this.m_skillOwner.SkillHit(act.skillId, act.actId, new object[]
 			{
@@ -776,8 +776,8 @@ public class BFFish : BFDynamic, IBFFish
 		// null is returned.
 		if (this.driveType == MoveDriveType.ClientDrive)
 		{
-			BFMoveClientDrive bFMoveClientDrive = this.moveCtrler.curMove as BFMoveClientDrive;
-			if (bFMoveClientDrive != null && bFMoveClientDrive.enaLocalDrive)
+			BFMoveClientDrive clientDrive = this.moveCtrler.curMove as BFMoveClientDrive;
+			if (clientDrive != null && clientDrive.enaLocalDrive)
 			{
 				return base.GetSvrMoveInfo();
 			}

@@ -45,9 +45,9 @@ public class BFFishFactory
 		GameObject gameObject = this.CreateFishObj(kingCfg.resId, null);
 		if (gameObject != null)
 		{
-			BFKingFish bFKingFish = new BFKingFish(type, gameObject.transform, tagId, fishId);
-			bFKingFish.Init(kingCfg, colorId, isPlayerSelf, isPlayerFocused);
-			return bFKingFish;
+			BFKingFish king = new BFKingFish(type, gameObject.transform, tagId, fishId);
+			king.Init(kingCfg, colorId, isPlayerSelf, isPlayerFocused);
+			return king;
 		}
 		return null;
 	}
@@ -65,9 +65,9 @@ public class BFFishFactory
 			Transform transform = gameObject.transform;
 			transform.parent = GlobalObjs.s_foodContainer.transform;
 			transform.localScale = Vector3.one;
-			BFFishFood bFFishFood = new BFFishFood(transform, tagId, foodId);
-			bFFishFood.Init(cfg);
-			return bFFishFood;
+			BFFishFood food = new BFFishFood(transform, tagId, foodId);
+			food.Init(cfg);
+			return food;
 		}
 		return null;
 	}
@@ -86,13 +86,13 @@ public class BFFishFactory
 		GameObject gameObject = new GameObject("group");
 		Transform transform = gameObject.transform;
 		transform.parent = GlobalObjs.s_fishContainer.transform;
-		BFFollowGroup bFFollowGroup = new BFFollowGroup(transform, groupTag, groupId);
-		bFFollowGroup.Init(kingFish, cfg, colorId);
+		BFFollowGroup group = new BFFollowGroup(transform, groupTag, groupId);
+		group.Init(kingFish, cfg, colorId);
 		if (kingFish != null)
 		{
-			kingFish.AddGroup(bFFollowGroup);
+			kingFish.AddGroup(group);
 		}
-		return bFFollowGroup;
+		return group;
 	}
 
 	public BFFollowFish CreateFollowFish(int fishTag, int groupTag, int fishId, int level, Vector3 offsetPos)
@@ -103,8 +103,8 @@ public class BFFishFactory
 			GameLogger.LogError(string.Format("createFollowFish fail, can't find cfg, fishId = {0}", fishId));
 			return null;
 		}
-		BFFollowGroup bFFollowGroup = BFLogicMgr.instance.world.GetEntity(groupTag) as BFFollowGroup;
-		if (bFFollowGroup == null)
+		BFFollowGroup group = BFLogicMgr.instance.world.GetEntity(groupTag) as BFFollowGroup;
+		if (group == null)
 		{
 			// No GameObject is created when the group is missing, so nothing is left behind in the
 			// scene.
@@ -116,12 +116,12 @@ public class BFFishFactory
 			GameLogger.LogError(string.Format("createFollowFish fail, can't find res, resId = {0}", cfg.resId));
 			return null;
 		}
-		int colorId = bFFollowGroup.colorId;
-		BFFollowFish bFFollowFish = new BFFollowFish(gameObject.transform, fishTag, fishId, level, offsetPos);
+		int colorId = group.colorId;
+		BFFollowFish followFish = new BFFollowFish(gameObject.transform, fishTag, fishId, level, offsetPos);
 		// Follow fish take their colour and team from their group, not from the caller.
-		bFFollowFish.Init(cfg, bFFollowGroup, colorId, bFFollowGroup.teamId);
-		bFFollowGroup.AddFish(bFFollowFish);
-		return bFFollowFish;
+		followFish.Init(cfg, group, colorId, group.teamId);
+		group.AddFish(followFish);
+		return followFish;
 	}
 
 	public BFEnergy CreateEnergy(int tagId, int id)
@@ -138,9 +138,9 @@ public class BFFishFactory
 			Transform transform = gameObject.transform;
 			transform.parent = GlobalObjs.s_foodContainer.transform;
 			transform.localScale = Vector3.one;
-			BFEnergy bFEnergy = new BFEnergy(transform, tagId, id);
-			bFEnergy.Init(cfg);
-			return bFEnergy;
+			BFEnergy energy = new BFEnergy(transform, tagId, id);
+			energy.Init(cfg);
+			return energy;
 		}
 		return null;
 	}
@@ -157,9 +157,9 @@ public class BFFishFactory
 		{
 			Transform transform = gameObject.transform;
 			transform.SetParent(GlobalObjs.s_neutralContainer.transform);
-			BFReef bFReef = new BFReef(transform, tagId, id);
-			bFReef.Init(cfg);
-			return bFReef;
+			BFReef reef = new BFReef(transform, tagId, id);
+			reef.Init(cfg);
+			return reef;
 		}
 		return null;
 	}
@@ -181,9 +181,9 @@ public class BFFishFactory
 			transform.parent = GlobalObjs.s_neutralContainer.transform;
 			transform.localScale = Vector3.one;
 			gameObject.transform.SetParent(transform);
-			BFVortex bFVortex = new BFVortex(transform, tagId, id);
-			bFVortex.Init(cfg);
-			return bFVortex;
+			BFVortex vortex = new BFVortex(transform, tagId, id);
+			vortex.Init(cfg);
+			return vortex;
 		}
 		return null;
 	}
@@ -200,9 +200,9 @@ public class BFFishFactory
 		{
 			Transform transform = gameObject.transform;
 			transform.SetParent(GlobalObjs.s_neutralContainer.transform);
-			BFWormhole bFWormhole = new BFWormhole(transform, tagId, id);
-			bFWormhole.Init(cfg);
-			return bFWormhole;
+			BFWormhole wormhole = new BFWormhole(transform, tagId, id);
+			wormhole.Init(cfg);
+			return wormhole;
 		}
 		return null;
 	}
@@ -219,9 +219,9 @@ public class BFFishFactory
 		{
 			Transform transform = gameObject.transform;
 			transform.SetParent(GlobalObjs.s_fishContainer.transform);
-			BFNeutralMonster bFNeutralMonster = new BFNeutralMonster(transform, tagId, id);
-			bFNeutralMonster.Init(cfg);
-			return bFNeutralMonster;
+			BFNeutralMonster monster = new BFNeutralMonster(transform, tagId, id);
+			monster.Init(cfg);
+			return monster;
 		}
 		return null;
 	}
@@ -238,9 +238,9 @@ public class BFFishFactory
 		{
 			Transform transform = gameObject.transform;
 			transform.SetParent(GlobalObjs.s_fishContainer.transform);
-			BFBuffDrop bFBuffDrop = new BFBuffDrop(transform, tagId, id);
-			bFBuffDrop.Init(cfg);
-			return bFBuffDrop;
+			BFBuffDrop drop = new BFBuffDrop(transform, tagId, id);
+			drop.Init(cfg);
+			return drop;
 		}
 		return null;
 	}
@@ -257,9 +257,9 @@ public class BFFishFactory
 		{
 			Transform transform = gameObject.transform;
 			transform.SetParent(GlobalObjs.s_fishContainer.transform);
-			BFBullet bFBullet = new BFBullet(transform, tagId, bulletId);
-			bFBullet.Init(cfg);
-			return bFBullet;
+			BFBullet bullet = new BFBullet(transform, tagId, bulletId);
+			bullet.Init(cfg);
+			return bullet;
 		}
 		return null;
 	}
