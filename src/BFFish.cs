@@ -476,8 +476,7 @@ public class BFFish : BFDynamic, IBFFish
 		// 180, so 10 degrees is flipped and 200 degrees is not.
 		float yaw = (this.m_trans.eulerAngles.y + 360f) % 360f;
 		bool flipped = Mathf.Abs(yaw - 180f) > 90f;
-		bool? isFlipped = this.m_isFlipped;
-		if (isFlipped.GetValueOrDefault() != flipped || isFlipped == null)
+		if (this.m_isFlipped != flipped)
 		{
 			Vector3 localScale = this.m_subTrans.localScale;
 			// Only the sign of x changes, so any size scale already on the sub-transform is kept.

@@ -912,7 +912,7 @@ public class BFKingFish : BFFish
         //基类以非碰撞体的方式加入粗检测aabb tree
         base.AddToCollisionDetect();
         //主角具有碰撞体，要单独以事件模式加入精细检测
-        BFColliderMgr.instance.AddCol(BFColLayerType.Food_King, false, this.tagId, this.trans, (BFFloat)(double)this.radius, false, null, null, null);
+        BFColliderMgr.instance.AddCol(BFColLayerType.Food_King, false, this.tagId, this.trans, this.radius, false, null, null, null);
     }
 
     protected override void RemoveFromCollisionDetect()
