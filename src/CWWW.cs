@@ -395,7 +395,7 @@ public class CWWW
                     chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
                     // TimeSpan(0, 1, 0) allows one minute for fetching revocation data.
                     chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan (0, 1, 0);
-                    chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllFlags;
+                    chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
                     bool chainIsValid = chain.Build ((X509Certificate2)certificate);
                     if(!chainIsValid)
                     {

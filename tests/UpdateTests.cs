@@ -86,6 +86,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AServerCertificateNoTrustedRootSignsIsRefused()
+        {
+            using var key = System.Security.Cryptography.RSA.Create(2048);
+            var request = new System.Security.Cryptography.X509Certificates.CertificateRequest("CN=127.0.0.1", key,
+                System.Security.Cryptography.HashAlgorithmName.SHA256, System.Security.Cryptography.RSASignaturePadding.Pkcs1);
+            using var cert = request.CreateSelfSigned(System.DateTimeOffset.Now.AddDays(-1), System.DateTimeOffset.Now.AddDays(1));
+            using var chain = new System.Security.Cryptography.X509Certificates.X509Chain();
+            Assert.False(chain.Build(cert));
+            Assert.False(new CWWW(null).MyRemoteCertificateValidationCallback(null, cert, chain,
+                System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors));
+        }
+
+        [Fact]
         public void ABadPackageAWrongMd5AndAnUnreachableUpdateServerLeaveTheVersion()
         {
             // No update server listening: the check fails to connect, and the caller is told to go on.
