@@ -89,6 +89,13 @@ public class CWWW
     {
         m_state = State_E.End;
 
+        // Cleared before the streams close, so the read that their closing breaks is not retried.
+        if (null != m_thread)
+        {
+            // The download loop ends once the field is cleared.
+            m_thread = null;
+        }
+
         if (null != m_ns)
         {
             m_ns.Close();
@@ -97,12 +104,6 @@ public class CWWW
         if (null != m_fs)
         {
             m_fs.Close();
-        }
-
-        if (null != m_thread)
-        {
-            // The download loop ends once the field is cleared.
-            m_thread = null;
         }
     }
     private void download(PackageInfo info)
