@@ -22,8 +22,8 @@ namespace WXSdk
 
 
         /// <summary>
-        /// Never returns null: invalid JSON is logged and yields a default LoginRet, with errcode 0
-        /// and all strings null.
+        /// Never returns null: invalid JSON is logged and yields a LoginRet with errcode -1 and the
+        /// text as errmsg, as a failed request does.
         /// </summary>
         public static LoginRet ParseJson(string json)
         {
@@ -37,7 +37,10 @@ namespace WXSdk
                 Debug.Log("errro:" + ex.Message + "\n" + ex.StackTrace);
             }
 
-            return new LoginRet();
+            LoginRet failed = new LoginRet();
+            failed.errcode = -1;
+            failed.errmsg = json;
+            return failed;
         }
 
         public override string ToString()

@@ -153,7 +153,7 @@ namespace WXSdk
         //3.请求token回调
         public void OnLoginNotify(string jsonRet)
         {
-            // Parse failures reach handlers as a default LoginRet, never null.
+            // Parse failures reach handlers as a failed LoginRet (errcode -1), never null.
             LoginRet ret = LoginRet.ParseJson(jsonRet);
             WXSdkEvent.instance.HandleLoginNotify(ret);
         }
