@@ -61,8 +61,8 @@ public partial class BramevelSpeedIAC : MonoBehaviour {
       index=0;
       addTime = 0.0f;
     }else{
-      indexCout_X = indexCout - (indexCout_Y * uvAnimationTileX);
       indexCout_Y = indexCout / uvAnimationTileX; 
+      indexCout_X = indexCout - (indexCout_Y * uvAnimationTileX);
     }
     setTextureScale = new Vector2(moveX, moveY);
     // UV origin is bottom-left, so rows count down from the top: with 4 rows, row 0 gives offset y

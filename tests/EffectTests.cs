@@ -71,8 +71,8 @@ namespace Game.Tests
             Assert.True(RunUntil(() =>
             {
                 var o = mat.GetTextureOffset("_MainTex");
-                seen.Add(new Vector2(o.x % 1f, o.y));
-                return seen.Count >= 3;
+                seen.Add(o);
+                return seen.Contains(new Vector2(0f, 0.5f));
             }));
             Assert.Equal(new Vector2(0.25f, 0.25f), mat.GetTextureScale("_MainTex"));
             // Frames 0 to 4 of a 4 by 4 sheet: the top row, then the first of the second.
