@@ -811,7 +811,7 @@ public class AudioManager
         {
             return;
         }
-        ctrl.PlayBgm(clip, param, cfg, m_musicFactor);
+        ctrl.PlayBgm(clip, param, cfg, m_isMusicMute ? 0f : m_musicFactor);
     }
 
     public void PlayBgClip(AudioCtrler ctrler, AudioParam param, AudioCfg cfg, AudioClip clip)
@@ -820,7 +820,7 @@ public class AudioManager
         {
             return;
         }
-        ctrler.PlayBgm(clip, param, cfg, m_musicFactor);
+        ctrler.PlayBgm(clip, param, cfg, m_isMusicMute ? 0f : m_musicFactor);
     }
 
 	public void StopBg(string audioName, float fadeTime = 0.0f, OnAudioFadeOutCallback cb = null)
@@ -919,8 +919,8 @@ public class AudioManager
     public void ChangeMusicVolume(float musicFactor)
     {
         m_musicFactor = musicFactor;
-        // While muted, the new factor is only stored and is applied when a later volume change or
-        // the next play uses it.
+        // While muted, the new factor is only stored, and music started meanwhile plays at 0;
+        // unmuting applies it.
         if (!m_isMusicMute)
         {
             mContainer.ChangeBgmVolume(musicFactor);
@@ -988,7 +988,7 @@ public class AudioManager
         // index 3.
         const int bgmIdIdx = 3;
         AudioCtrler ctrl = mContainer.GetBgmAudio(bgmIdIdx);
-        ctrl.PlayBgm(clip, param, cfg, m_musicFactor);
+        ctrl.PlayBgm(clip, param, cfg, m_isMusicMute ? 0f : m_musicFactor);
     }
 
     public void RemoveAudio(string name)

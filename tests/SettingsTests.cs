@@ -35,6 +35,25 @@ namespace Game.Tests.Started
         }
 
         [Fact]
+        public void MusicStartedWhileMutedIsSilent()
+        {
+            var channel = AudioManager.instance.GetBgmAudioCtrlerByIndex(3);
+            AudioManager.instance.SetMusicMute(true);
+            try
+            {
+                AudioManager.instance.PlayBg("bgm_battle.ogg", 0.1f, true);
+                Assert.True(StartedGame.Play(1f, () => channel.isPlaying));
+                StartedGame.Play(0.3f);
+                Assert.Equal(0f, channel.audioSource.volume);
+            }
+            finally
+            {
+                AudioManager.instance.SetMusicMute(false);
+            }
+            AudioManager.instance.StopBg("bgm_battle.ogg");
+        }
+
+        [Fact]
         public void F4OpensTheGmPanelWhoseDialogHasTheSizeAskedForAndItsPictures()
         {
             Input.SetKey(KeyCode.F4, true);
