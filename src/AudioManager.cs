@@ -840,7 +840,7 @@ public class AudioManager
     }
 
     //所有不是背景音乐的声音都调用此方法播放
-    public void Play(string name, bool isLoop = false, bool isCache = false, int frequency = 1, float volFactor = 1f, bool affected = true)
+    public void Play(string name, bool isLoop = false, bool isCache = false, int frequency = 1, float volFactor = 1f, bool affected = true, bool isOpponent = false)
     {
         if(name == null)
         {
@@ -848,7 +848,7 @@ public class AudioManager
             return;
         }
         AudioParam param = new AudioParam();
-        param.name = name; param.isLoop = isLoop; param.isCache = isCache; param.frequency = frequency; param.volumeFactor = volFactor; param.affected = affected;
+        param.name = name; param.isLoop = isLoop; param.isCache = isCache; param.frequency = frequency; param.volumeFactor = volFactor; param.affected = affected; param.isOpponent = isOpponent;
         AudioCfg cfg = mCfgTab.GetAudioCfg(param.name);//要播放的音效配置表
         if (cfg != null)
         {
@@ -861,12 +861,12 @@ public class AudioManager
         // Zero or negative delays play immediately.
         if(delay <= 0f)
         {
-            Play(name, isLoop, isCache, frequency, volFactor, affected);
+            Play(name, isLoop, isCache, frequency, volFactor, affected, isOpponent);
         }else
         {
             // The delayed call looks up the config only when it fires, so a name freed in the
             // meantime plays nothing.
-            DelayCallMgr.Call(() => { Play(name, isLoop, isCache, frequency, volFactor, affected); }, delay);
+            DelayCallMgr.Call(() => { Play(name, isLoop, isCache, frequency, volFactor, affected, isOpponent); }, delay);
         }
     }
 	

@@ -32,6 +32,12 @@ namespace Game.Tests.Started
             Assert.Equal(0.8f, playing.volume, 3);
             UICamera.Click(pause.GetObj<Component>("continue").gameObject);
             AudioManager.instance.StopAudio("fish_add_spd.ogg", false);
+
+            // An opponent's sound plays at the opponent factor, 0.5, of the same volume.
+            AudioManager.instance.PlayWithDelay(0f, "fish_add_spd.ogg", true, true);
+            Assert.True(StartedGame.Play(1f, () => System.Array.Exists(Object.FindObjectsOfType<AudioSource>(),
+                a => a.isPlaying && a.clip != null && a.clip.name == "fish_add_spd" && Mathf.Abs(a.volume - 0.4f) < 0.001f)));
+            AudioManager.instance.StopAudio("fish_add_spd.ogg", false);
         }
 
         [Fact]
