@@ -671,13 +671,15 @@ public class AudioManager
             audioSource.volume = (mFadeTo - mFadeFrom) * percent + mFadeFrom;
             if (percent >= 1.0f)
             {
+                // Kept for the callback, since Stop clears it.
+                string stoppedName = audioName;
                 Stop();
                 this.enabled = false;
                 this.audioSource.enabled = false;
                 // Puts back the volume from before the fade once the channel has stopped.
                 audioSource.volume = mFadeFrom;
                 if (mFadeOutCb != null)
-                    mFadeOutCb(audioName);
+                    mFadeOutCb(stoppedName);
             }
         }
 

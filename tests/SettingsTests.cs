@@ -41,7 +41,7 @@ namespace Game.Tests.Started
         }
 
         [Fact]
-        public void MusicStartedWhileMutedIsSilent()
+        public void MusicStartedWhileMutedIsSilentAndATrackFadedOutNamesItself()
         {
             var channel = AudioManager.instance.GetBgmAudioCtrlerByIndex(3);
             AudioManager.instance.SetMusicMute(true);
@@ -56,7 +56,11 @@ namespace Game.Tests.Started
             {
                 AudioManager.instance.SetMusicMute(false);
             }
-            AudioManager.instance.StopBg("bgm_battle.ogg");
+
+            string stopped = null;
+            AudioManager.instance.StopBg("bgm_battle.ogg", 0.1f, name => stopped = name);
+            Assert.True(StartedGame.Play(1f, () => stopped != null));
+            Assert.Equal("bgm_battle.ogg", stopped);
         }
 
         [Fact]
